@@ -1,0 +1,13 @@
+using Fenberel.Wrapper.Entidades.Funciones.UTIL;
+
+namespace Fenberel.Wrapper.Entidades.InfoRelevante.Genericas
+{
+    /// <summary>
+    /// Same shape as PurchasePrice. Either currency may be null.
+    /// </summary>
+    public class SalePrice
+    {
+        public double? usd { get; set; }
+        public double? eur { get; set; }
+    }
+}

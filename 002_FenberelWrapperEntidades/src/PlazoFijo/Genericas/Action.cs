@@ -1,0 +1,8 @@
+namespace Fenberel.Wrapper.Entidades.PlazoFijo.Genericas
+{
+    public class Action
+    {
+        public string code { get; set; }
+        public string description { get; set; }
+    }
+}

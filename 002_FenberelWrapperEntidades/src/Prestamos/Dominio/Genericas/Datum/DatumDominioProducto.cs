@@ -1,0 +1,12 @@
+using System.Collections.Generic;
+
+namespace Fenberel.Wrapper.Entidades.Prestamos.Dominio.Genericas.Datum
+{
+    /// <summary>
+    /// Domain data; Offers may be null.
+    /// </summary>
+    public class DatumDominioProducto
+    {
+        public List<Dominio.Genericas.Offer> Offers { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Fenberel.Wrapper.Entidades.Tenencias.MovimientosTarjeta
+{
+    public class AccumulativeAmountMonthly
+    {
+        public double? amount { get; set; }
+        public string currency { get; set; }
+    }
+}

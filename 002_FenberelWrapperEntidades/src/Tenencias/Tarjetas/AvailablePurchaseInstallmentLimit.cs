@@ -1,0 +1,8 @@
+namespace Fenberel.Wrapper.Entidades.Tenencias.Tarjetas
+{
+    public class AvailablePurchaseInstallmentLimit
+    {
+        public double? amount { get; set; }
+        public string currency { get; set; }
+    }
+}

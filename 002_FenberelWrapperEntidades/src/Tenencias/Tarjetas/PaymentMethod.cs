@@ -1,0 +1,8 @@
+namespace Fenberel.Wrapper.Entidades.Tenencias.Tarjetas
+{
+    public class PaymentMethod
+    {
+        public string code { get; set; }
+        public string description { get; set; }
+    }
+}

@@ -1,0 +1,31 @@
+using System.Net.Http;
+using System.Web.Http;
+using Fenberel.Core.Domain;
+using Fenberel.Core.Helpers;
+using Fenberel.Wrapper.Entidades;
+using Fenberel.Wrapper.Entidades.Log;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+
+namespace Fenberel.Wrapper.API.Controllers.BUS
+{
+    /// <summary>
+    /// Rebuilds the cached bus header for the current session.
+    /// </summary>
+    public class SessionController : ControllerGenerica
+    {
+        [HttpGet]
+        public string PreCargarEncabezado()
+        {
+            //SI YA EXISTE UN ENCABEZADO CACHEADO LO REMUEVO
+            if (Caching.ExisteCache<EncabezadoBusRequest>(SessionId))
+                Caching.Remover<EncabezadoBusRequest>(SessionId);
+
+            //PRECARGO LOS DATOS NECESARIOS
+            base.PrecargarHeader(string.Empty, false);
+            
+            // Returns the header now cached under SessionId, serialized as JSON.
+            return JsonConvert.SerializeObject(Caching.Gestionar<EncabezadoBusRequest>(SessionId, new object()));
+        }
+    }
+}
