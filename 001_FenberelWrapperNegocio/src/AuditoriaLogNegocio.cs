@@ -9,6 +9,7 @@ using Microsoft.Xrm.Sdk;
 using Microsoft.Xrm.Sdk.Query;
 using System;
 using System.Collections.Generic;
+using BusquedaPersonas = Fenberel.Core.Domain.Logueo.Auditoria.BusquedaPersonas;
 
 namespace Fenberel.Wrapper.Negocio
 {
@@ -118,7 +119,7 @@ namespace Fenberel.Wrapper.Negocio
                 dataLogExterno.Producto.TIPOCUENTA = DataBody.TIPOCUENTA;
                 // Printing comes last, after header and body are filled, so the record carries the
                 // employee's organization and roles.
-                dataLogExterno.ImprimirAuditoria(TipoAuditoria.LogDataCuenta);
+                dataLogExterno.ImprimirAuditoria(TipoAuditoria.Producto);
             }
             catch (Exception)
             {
@@ -192,7 +193,7 @@ namespace Fenberel.Wrapper.Negocio
                 bodyPersonas.QUERY = data.PERSONAS.QUERY;
                 dataLogExterno.Body = new BusquedaPersonas();
                 dataLogExterno.Body = bodyPersonas;
-                dataLogExterno.ImprimirAuditoria(TipoAuditoria.BusquedaPersonas);
+                dataLogExterno.ImprimirAuditoria(TipoAuditoria.Busqueda);
             }
             catch
             {
@@ -274,7 +275,7 @@ namespace Fenberel.Wrapper.Negocio
                     dataLogExterno.PersonaFisica.PROVEEDOR = ((Wrapper.Entidades.Auditoria.PersonaFisica)data.PERSONA).PROVEEDOR;
                     dataLogExterno.PersonaFisica.TIPOCUITCUIL = ((Wrapper.Entidades.Auditoria.PersonaFisica)data.PERSONA).TIPOCUITCUIL;
                     dataLogExterno.PersonaFisica.TIPODOC = ((Wrapper.Entidades.Auditoria.PersonaFisica)data.PERSONA).TIPODOC;
-                    dataLogExterno.ImprimirAuditoria(TipoAuditoria.PersonaFisica);
+                    dataLogExterno.ImprimirAuditoria(TipoAuditoria.Fisica);
                 }
                 else
                 {
@@ -286,7 +287,7 @@ namespace Fenberel.Wrapper.Negocio
                     dataLogExterno.PersonaJuridica.NIVELBANCAPRIVADA = ((Wrapper.Entidades.Auditoria.PersonaJuridica)data.PERSONA).NIVELBANCAPRIVADA;
                     dataLogExterno.PersonaJuridica.NROCUITCUIL = ((Wrapper.Entidades.Auditoria.PersonaJuridica)data.PERSONA).NROCUITCUIL;
                     dataLogExterno.PersonaJuridica.RAZONSOCIAL = ((Wrapper.Entidades.Auditoria.PersonaJuridica)data.PERSONA).RAZONSOCIAL;
-                    dataLogExterno.ImprimirAuditoria(TipoAuditoria.PersonaJuridica);
+                    dataLogExterno.ImprimirAuditoria(TipoAuditoria.Juridica);
                 }
             }
             catch(Exception)

@@ -5,7 +5,7 @@ using Fenberel.Wrapper.Entidades.BUS;
 using Fenberel.Wrapper.Entidades.CajaSeguridad.Datum;
 using Fenberel.Wrapper.Entidades.Cotizaciones.Datum;
 using Fenberel.Wrapper.Entidades.Enums;
-using Fenberel.Wrapper.Entidades.Enums.OptionsSet;
+using static Fenberel.Wrapper.Entidades.Enums.OptionsSet;
 using Fenberel.Wrapper.Entidades.IntegrantesDeCampania.Genericas.Datum;
 using Fenberel.Wrapper.Entidades.InfoRelevante.Genericas.Datum;
 using Fenberel.Wrapper.Entidades.NVSM.Personas.Modificacion.Fisica;

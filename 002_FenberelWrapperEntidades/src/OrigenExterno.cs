@@ -9,5 +9,21 @@ public enum OrigenExterno
     NVSM,
     YPRM,
     WSH,
-    CRM
+    CRM,
+    API,
+    APP,
+    BGP,
+    BUS_Modificacion,
+    ControllerAPI,
+    Desplegable,
+    MS_AG_EstadoCuenta,
+    MS_AG_EstadoCuenta_PDF,
+    MS_AG_Tenencias_Cuentas,
+    OTRO,
+    ObtenerTablasStarWare,
+    ObtenerTokenJourney,
+    PROCESOS,
+    SFDC,
+    SIBEL,
+    WebSite
 }

@@ -6,7 +6,6 @@ using Fenberel.Core.Services.AZURE;
 using Fenberel.Wrapper.Entidades;
 using Fenberel.Wrapper.Entidades.AzureAd.Request;
 using Fenberel.Wrapper.Entidades.AzureAd.Response;
-using Fenberel.Wrapper.Entidades.AzureAd.Tipificado;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;

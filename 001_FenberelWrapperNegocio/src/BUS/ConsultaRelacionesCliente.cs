@@ -3,7 +3,6 @@ using Fenberel.Core.Domain.Logueo;
 using Fenberel.Core.Helpers;
 using Fenberel.Core.Services;
 using Fenberel.Wrapper.Entidades.BUS;
-using Fenberel.Wrapper.Entidades.CRM;
 using Fenberel.Wrapper.Entidades.Log;
 using Fenberel.Wrapper.Negocio.CRM;
 using Microsoft.Xrm.Sdk;
@@ -53,7 +52,7 @@ namespace Fenberel.Wrapper.Negocio.BUS
             XmlDocument totalDocument = new XmlDocument();
 
             string url = this.Ambiente.URL;
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(url, Constantes.TipoLog.Trace));
+            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.Trace));
 
             try
             {
@@ -67,7 +66,7 @@ namespace Fenberel.Wrapper.Negocio.BUS
                 var body = this.Ambiente.Datosdeconfiguracion;
                 body = body.Replace("{0}", Misc.Serializar(header, "http://ws.banco.example/webservices/globales/bgbaheader/2_0_0", "_01"));
                 body = body.Replace("{1}", IdHost);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(body, Constantes.TipoLog.Debug));
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(body, TipoLog.Debug));
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin Armado de Header"));
 
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"));
@@ -90,7 +89,7 @@ namespace Fenberel.Wrapper.Negocio.BUS
                         totalDocument = docDet;
                         rellamar = false;
                         DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("ERROR - Respuesta inválida del servicio BASTANTEO."));
-                        DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(docDet.InnerXml, Constantes.TipoLog.ReceibedResponse), LogEventLevel.Error);
+                        DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(docDet.InnerXml, TipoLog.ReceibedResponse), LogEventLevel.Error);
                     }
                     else
                     {
@@ -123,7 +122,7 @@ namespace Fenberel.Wrapper.Negocio.BUS
                 // The partial document is assigned here but never returned because the exception
                 // is rethrown.
                 totalDocument = docDet;
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(ConsultaRelacionesCliente).Name}", Constantes.TipoLog.Exception), LogEventLevel.Error, ex);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(ConsultaRelacionesCliente).Name}", TipoLog.EXCEPTION), LogEventLevel.Error, ex);
                 throw new Exception(ex.Message, ex);
             }
 

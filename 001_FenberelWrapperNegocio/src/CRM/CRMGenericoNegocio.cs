@@ -145,7 +145,7 @@ namespace Fenberel.Wrapper.Negocio.CRM
                 entidades.Criteria.AddCondition(columnsFilter[i], ConditionOperator.Equal, dataFilterValues[i]);
             }
 
-            var valores = (EntityCollection)ObtenerFiltrado(entidades);
+            var valores = (EntityCollection)(object)ObtenerFiltrado(entidades);
 
             return valores;
         }
@@ -164,7 +164,7 @@ namespace Fenberel.Wrapper.Negocio.CRM
             entidades.Criteria = new FilterExpression();
             entidades.Criteria.AddCondition(columnFilter, ConditionOperator.Equal, dataFilterValue);
 
-            var valores = (EntityCollection)ObtenerFiltrado(entidades);
+            var valores = (EntityCollection)(object)ObtenerFiltrado(entidades);
 
             if (valores.Entities.Count > 0)
             {
@@ -192,7 +192,7 @@ namespace Fenberel.Wrapper.Negocio.CRM
             entidades.Criteria = new FilterExpression();
             entidades.Criteria.AddCondition(columnFilter, ConditionOperator.Equal, dataFilterValue);
 
-            var valores = (EntityCollection)ObtenerFiltrado(entidades);
+            var valores = (EntityCollection)(object)ObtenerFiltrado(entidades);
 
             if (valores.Entities.Count > 0)
             {
@@ -220,7 +220,7 @@ namespace Fenberel.Wrapper.Negocio.CRM
 
             entidades.Criteria.AddCondition("mcs_registrocorporativoid", ConditionOperator.Equal, entityReference.Id);
 
-            var valores = (EntityCollection)ObtenerFiltrado(entidades);
+            var valores = (EntityCollection)(object)ObtenerFiltrado(entidades);
 
             if (valores.Entities.Count > 0)
             {

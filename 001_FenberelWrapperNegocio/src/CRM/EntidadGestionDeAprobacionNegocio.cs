@@ -2,7 +2,6 @@ using Fenberel.Core.Helpers;
 using Fenberel.Core.Services;
 using Fenberel.Wrapper.Entidades;
 using Fenberel.Wrapper.Entidades.Enums;
-using Fenberel.Wrapper.Entidades.Varios;
 using Microsoft.Xrm.Sdk;
 using System;
 using System.Collections.Generic;

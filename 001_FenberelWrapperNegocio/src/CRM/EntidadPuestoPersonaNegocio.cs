@@ -2,7 +2,6 @@ using Fenberel.Core.Helpers;
 using Fenberel.Core.Services;
 using Fenberel.Wrapper.Entidades;
 using Fenberel.Wrapper.Entidades.ReglasAsignacion.Genericas;
-using Fenberel.Wrapper.Entidades.Ribbon;
 using Microsoft.Xrm.Sdk;
 using Microsoft.Xrm.Sdk.Query;
 using System;

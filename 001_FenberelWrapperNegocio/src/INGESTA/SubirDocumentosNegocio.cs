@@ -46,7 +46,7 @@ namespace Fenberel.Wrapper.Negocio.INGESTA
             try
             {
                 _dataLogInterno.SetDataLog(_dataLogInterno.objLogueo.Get("Inicio insertar mensaje en cola MQ Ingesta"), Serilog.Events.LogEventLevel.Information, null);
-                _dataLogInterno.SetDataLog(_dataLogInterno.objLogueo.Get("DocumentoIngesta: " + JsonConvert.SerializeObject(_documentoIngesta), TipoLog.REQUEST), Serilog.Events.LogEventLevel.Information, null);
+                _dataLogInterno.SetDataLog(_dataLogInterno.objLogueo.Get("DocumentoIngesta: " + JsonConvert.SerializeObject(_documentoIngesta), TipoLog.Request), Serilog.Events.LogEventLevel.Information, null);
 
                 // The message is built from the configured template only when it is empty, so a
                 // caller-supplied message is sent unchanged.
@@ -84,19 +84,19 @@ namespace Fenberel.Wrapper.Negocio.INGESTA
         {
             _dataLogInterno.SetDataLog(_dataLogInterno.objLogueo.Get("Inicio insertar documentacion solicitud en ingesta"), Serilog.Events.LogEventLevel.Information, null);
 
-            var base64Contrato = ObtenerBase64(pdfContrato, TipoDocumental.CONTRATO.ToString(), "_0:Contenido");
+            var base64Contrato = ObtenerBase64(pdfContrato, TipoDocumental.Contrato.ToString(), "_0:Contenido");
             var base64TerminosYCondiciones = ObtenerBase64(pdfTerminosYCondiciones, TipoDocumental.TERMINOS_CONDICIONES.ToString(), "_0:Contenido");
             var base64Sms = ObtenerBase64(pdfSmsToken, TipoDocumental.RESPALDO_SMS.ToString(), "_0:Contenido");
 
             // One shared _documentoIngesta is changed in turn for each document, so these calls
             // must run one after another and never in parallel.
-            InsertarDocumentoSolicitudEnCola(base64Contrato, TipoDocumental.CONTRATO);
+            InsertarDocumentoSolicitudEnCola(base64Contrato, TipoDocumental.Contrato);
             InsertarDocumentoSolicitudEnCola(base64TerminosYCondiciones, TipoDocumental.TERMINOS_CONDICIONES);
             InsertarDocumentoSolicitudEnCola(base64Sms, TipoDocumental.RESPALDO_SMS);
 
             if (!string.IsNullOrEmpty(base64Fus))
             {
-                InsertarDocumentoSolicitudEnCola(base64Fus, TipoDocumental.FUS);
+                InsertarDocumentoSolicitudEnCola(base64Fus, TipoDocumental.Fus);
             }
 
             _dataLogInterno.SetDataLog(_dataLogInterno.objLogueo.Get("Fin insertar documentacion solicitud en ingesta"), Serilog.Events.LogEventLevel.Information, null);
@@ -112,7 +112,7 @@ namespace Fenberel.Wrapper.Negocio.INGESTA
             {
                 _documentoIngesta.TipoDocumental = Convert.ToInt32(tipoDocumental);
                 _documentoIngesta.Contenido = documento;
-                _documentoIngesta.NombreArchivo = _documentoIngesta.ObtenerNombreArchivo(tipoDocumental, TipoArchivo.PDF);
+                _documentoIngesta.NombreArchivo = _documentoIngesta.ObtenerNombreArchivo(tipoDocumental, TipoArchivo.pdf);
                 // Clearing the message forces InsertarDocumentoEnIngesta to rebuild it from the
                 // fields just set; otherwise the previous document's message would be sent.
                 _documentoIngesta.MensajeParaInsertar = string.Empty;

@@ -1,4 +1,3 @@
-using Logueo.Guardian;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
@@ -6,8 +5,6 @@ using Fenberel.Services;
 using Microsoft.Xrm.Sdk.Query;
 using Fenberel.Core.Domain;
 using Fenberel.Wrapper.Entidades.Tenencias.ExtractosBancarios;
-using Fenberel.Wrapper.Negocio.Helpers;
-using Fenberel.Wrapper.Entidades.Extensions;
 using Fenberel.Wrapper.Entidades.Enums;
 
 namespace Fenberel.Wrapper.Negocio.POM

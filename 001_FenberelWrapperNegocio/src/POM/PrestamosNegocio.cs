@@ -11,7 +11,6 @@ using Newtonsoft.Json.Linq;
 using Serilog.Events;
 using System;
 using System.Collections.Generic;
-using static Fenberel.Wrapper.Entidades.Core.Enum;
 
 namespace Fenberel.Wrapper.Negocio.POM
 {
@@ -47,7 +46,7 @@ namespace Fenberel.Wrapper.Negocio.POM
             PideOfertaResponse resultado = new PideOfertaResponse();
             var url = Ambiente.URL.ToString();
             #endregion
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.REQUEST), LogEventLevel.Information);
+            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.Request), LogEventLevel.Information);
             // The request body is logged in full before sending, and the raw response is logged
             // after it. Anything they carry ends up in the log.
             DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(JsonConvert.SerializeObject(request.requestBody), TipoLog.REQUEST_BODY), LogEventLevel.Information);
@@ -63,7 +62,7 @@ namespace Fenberel.Wrapper.Negocio.POM
 
                 var resultadoSolicitud = EjecutarSolicitud(url, JsonConvert.SerializeObject(request.requestBody), token);
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"), LogEventLevel.Information);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(resultadoSolicitud, TipoLog.RESPONSE), LogEventLevel.Information);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(resultadoSolicitud, TipoLog.Response), LogEventLevel.Information);
 
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a deserializar el response"), LogEventLevel.Information);
                 // The response is parsed and then turned back into text before the typed
@@ -74,7 +73,7 @@ namespace Fenberel.Wrapper.Negocio.POM
                 resultado = new PideOfertaResponse(converterResponse.ToString());
             }
             catch (Exception ex) {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Error en GetPideOferta", TipoLog.ERROR), LogEventLevel.Error, ex);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Error en GetPideOferta", TipoLog.Error), LogEventLevel.Error, ex);
                 // The rethrow wraps the original exception, so callers catching a specific
                 // exception type must inspect InnerException.
                 throw new Exception(ex.Message, ex);
@@ -84,7 +83,7 @@ namespace Fenberel.Wrapper.Negocio.POM
                 // the start, so Meta must be set by the parameterless constructor, or this line
                 // throws and hides the rethrown error.
                 resultado.Meta.messageId = DataLogInterno.objLogueo.MessageId;
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.REQUEST), LogEventLevel.Information);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.Request), LogEventLevel.Information);
             }
             return resultado;
         }
@@ -98,7 +97,7 @@ namespace Fenberel.Wrapper.Negocio.POM
             // Replace throw before the try block, so nothing is logged as an error.
             var url = Ambiente.URL.Replace("{0}",request.idCatalogo).ToString();
             #endregion
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.REQUEST), LogEventLevel.Information);
+            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.Request), LogEventLevel.Information);
            
             try
             {
@@ -108,7 +107,7 @@ namespace Fenberel.Wrapper.Negocio.POM
                
                 var resultadoSolicitud = EjecutarSolicitud(url, string.Empty, token);
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"), LogEventLevel.Information);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(resultadoSolicitud, TipoLog.RESPONSE), LogEventLevel.Information);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(resultadoSolicitud, TipoLog.Response), LogEventLevel.Information);
 
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a deserializar el response"), LogEventLevel.Information);
                 var converterResponse = JsonConvert.DeserializeObject(resultadoSolicitud);
@@ -116,12 +115,12 @@ namespace Fenberel.Wrapper.Negocio.POM
                 resultado = new DominioProductoResponse(converterResponse.ToString());
             }
             catch (Exception ex) {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Error en GetDominioProducto", TipoLog.ERROR), LogEventLevel.Error, ex);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Error en GetDominioProducto", TipoLog.Error), LogEventLevel.Error, ex);
                 throw new Exception(ex.Message, ex);
             }
             finally {
                 resultado.Meta.messageId = DataLogInterno.objLogueo.MessageId;
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.REQUEST), LogEventLevel.Information);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.Request), LogEventLevel.Information);
             }
             return resultado;
         }
@@ -132,7 +131,7 @@ namespace Fenberel.Wrapper.Negocio.POM
             ConsultaPorIdHostResponse resultado = new ConsultaPorIdHostResponse();
             var url = Ambiente.URL.ToString();
             #endregion
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.REQUEST), LogEventLevel.Information);
+            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.Request), LogEventLevel.Information);
 
             try
             {
@@ -142,7 +141,7 @@ namespace Fenberel.Wrapper.Negocio.POM
                 // from an earlier call on this instance is used.
                 var resultadoSolicitud = EjecutarSolicitud(url, string.Empty, token);
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"), LogEventLevel.Information);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(resultadoSolicitud, TipoLog.RESPONSE), LogEventLevel.Information);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(resultadoSolicitud, TipoLog.Response), LogEventLevel.Information);
 
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a deserializar el response"), LogEventLevel.Information);
                 var converterResponse = JsonConvert.DeserializeObject(resultadoSolicitud);
@@ -150,12 +149,12 @@ namespace Fenberel.Wrapper.Negocio.POM
                 resultado = new ConsultaPorIdHostResponse(converterResponse.ToString());
             }
             catch (Exception ex) {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Error en GetConsultaPorIdHost", TipoLog.ERROR), LogEventLevel.Error, ex);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Error en GetConsultaPorIdHost", TipoLog.Error), LogEventLevel.Error, ex);
                 throw new Exception(ex.Message, ex);
             }
             finally {
                 resultado.Meta.messageId = DataLogInterno.objLogueo.MessageId;
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.REQUEST), LogEventLevel.Information);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.Request), LogEventLevel.Information);
             }
             return resultado;
         }
@@ -166,7 +165,7 @@ namespace Fenberel.Wrapper.Negocio.POM
             SimulaOfertaResponse resultado = new SimulaOfertaResponse();
             var url = Ambiente.URL.ToString();
             #endregion
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.REQUEST), LogEventLevel.Information);
+            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.Request), LogEventLevel.Information);
             DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(JsonConvert.SerializeObject(request.simulaOfertaRequest), TipoLog.REQUEST_BODY), LogEventLevel.Information);
 
             try
@@ -180,7 +179,7 @@ namespace Fenberel.Wrapper.Negocio.POM
 
                 var resultadoSolicitud = EjecutarSolicitud(url, JsonConvert.SerializeObject(request.simulaOfertaRequest), token);
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"), LogEventLevel.Information);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(resultadoSolicitud, TipoLog.RESPONSE), LogEventLevel.Information);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(resultadoSolicitud, TipoLog.Response), LogEventLevel.Information);
 
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a deserializar el response"), LogEventLevel.Information);
                 var converterResponse = JsonConvert.DeserializeObject(resultadoSolicitud);
@@ -189,13 +188,13 @@ namespace Fenberel.Wrapper.Negocio.POM
             }
             catch (Exception ex)
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Error en GetSimulaOferta", TipoLog.ERROR), LogEventLevel.Error, ex);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Error en GetSimulaOferta", TipoLog.Error), LogEventLevel.Error, ex);
                 throw new Exception(ex.Message, ex);
             }
             finally
             {
                 resultado.Meta.messageId = DataLogInterno.objLogueo.MessageId;
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.REQUEST), LogEventLevel.Information);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.Request), LogEventLevel.Information);
             }
             return resultado;
         }
@@ -206,7 +205,7 @@ namespace Fenberel.Wrapper.Negocio.POM
             ActualizaOfertaResponse resultado = new ActualizaOfertaResponse();
             var url = Ambiente.URL.ToString();
             #endregion
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.REQUEST), LogEventLevel.Information);
+            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.Request), LogEventLevel.Information);
             DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(JsonConvert.SerializeObject(request.actualizaOfertaRequest), TipoLog.REQUEST_BODY), LogEventLevel.Information);
 
             try
@@ -217,7 +216,7 @@ namespace Fenberel.Wrapper.Negocio.POM
 
                 var resultadoSolicitud = EjecutarSolicitud(url, JsonConvert.SerializeObject(request.actualizaOfertaRequest), token);
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"), LogEventLevel.Information);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(resultadoSolicitud, TipoLog.RESPONSE), LogEventLevel.Information);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(resultadoSolicitud, TipoLog.Response), LogEventLevel.Information);
 
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a deserializar el response"), LogEventLevel.Information);
                 var converterResponse = JsonConvert.DeserializeObject(resultadoSolicitud);
@@ -225,12 +224,12 @@ namespace Fenberel.Wrapper.Negocio.POM
                 resultado = new ActualizaOfertaResponse(converterResponse.ToString());
             }
             catch (Exception ex) {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Error en GetActualizaOferta", TipoLog.ERROR), LogEventLevel.Error, ex);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Error en GetActualizaOferta", TipoLog.Error), LogEventLevel.Error, ex);
                 throw new Exception(ex.Message, ex);
             }
             finally {
                 resultado.Meta.messageId = DataLogInterno.objLogueo.MessageId;
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.REQUEST), LogEventLevel.Information);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.Request), LogEventLevel.Information);
             }
             return resultado;
         }
@@ -241,7 +240,7 @@ namespace Fenberel.Wrapper.Negocio.POM
             ConsultaSolicitudPorIdHostResponse resultado = new ConsultaSolicitudPorIdHostResponse();
             var url = Ambiente.URL.ToString();
             #endregion
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.REQUEST), LogEventLevel.Information);
+            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.Request), LogEventLevel.Information);
 
             try
             {
@@ -251,7 +250,7 @@ namespace Fenberel.Wrapper.Negocio.POM
 
                 var resultadoSolicitud = EjecutarSolicitud(url, string.Empty, token);
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"), LogEventLevel.Information);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(resultadoSolicitud, TipoLog.RESPONSE), LogEventLevel.Information);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(resultadoSolicitud, TipoLog.Response), LogEventLevel.Information);
 
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a deserializar el response"), LogEventLevel.Information);
                 var converterResponse = JsonConvert.DeserializeObject(resultadoSolicitud);
@@ -262,12 +261,12 @@ namespace Fenberel.Wrapper.Negocio.POM
                 // This log text uses the name GetSolicitudIdHost, not the method name, so search
                 // the logs for that text. GetConsultaSolicitudPorOrderId logs the same text, and
                 // the two can only be told apart by URL.
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Error en GetSolicitudIdHost", TipoLog.ERROR), LogEventLevel.Error, ex);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Error en GetSolicitudIdHost", TipoLog.Error), LogEventLevel.Error, ex);
                 throw new Exception(ex.Message, ex);
             }
             finally {
                 resultado.Meta.messageId = DataLogInterno.objLogueo.MessageId;
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.REQUEST), LogEventLevel.Information);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.Request), LogEventLevel.Information);
             }
             return resultado;
         }
@@ -280,7 +279,7 @@ namespace Fenberel.Wrapper.Negocio.POM
             // A null idSolicitud throws before the try block.
             var url = Ambiente.URL.Replace("{0}", idSolicitud).ToString();
             #endregion
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.REQUEST), LogEventLevel.Information);
+            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.Request), LogEventLevel.Information);
 
             try
             {
@@ -290,7 +289,7 @@ namespace Fenberel.Wrapper.Negocio.POM
 
                 var resultadoSolicitud = EjecutarSolicitud(url, string.Empty, token);
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"), LogEventLevel.Information);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(resultadoSolicitud, TipoLog.RESPONSE), LogEventLevel.Information);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(resultadoSolicitud, TipoLog.Response), LogEventLevel.Information);
 
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a deserializar el response"), LogEventLevel.Information);
                 var converterResponse = JsonConvert.DeserializeObject(resultadoSolicitud);
@@ -298,12 +297,12 @@ namespace Fenberel.Wrapper.Negocio.POM
                 resultado = new ConsultaSolicitudPorIdHostResponse(converterResponse.ToString());
             }
             catch (Exception ex) {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Error en GetSolicitudIdHost", TipoLog.ERROR), LogEventLevel.Error, ex);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Error en GetSolicitudIdHost", TipoLog.Error), LogEventLevel.Error, ex);
                 throw new Exception(ex.Message, ex);
             }
             finally {
                 resultado.Meta.messageId = DataLogInterno.objLogueo.MessageId;
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.REQUEST), LogEventLevel.Information);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.Request), LogEventLevel.Information);
             }
             return resultado;
         }
@@ -314,7 +313,7 @@ namespace Fenberel.Wrapper.Negocio.POM
             CambiarEstadoResponse resultado = new CambiarEstadoResponse();
             var url = Ambiente.URL.ToString();
             #endregion
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.REQUEST), LogEventLevel.Information);
+            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.Request), LogEventLevel.Information);
             DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(JsonConvert.SerializeObject(request.requestCambiarEstado), TipoLog.REQUEST_BODY), LogEventLevel.Information);
 
             try
@@ -325,7 +324,7 @@ namespace Fenberel.Wrapper.Negocio.POM
 
                 var resultadoSolicitud = EjecutarSolicitud(url, JsonConvert.SerializeObject(request.requestCambiarEstado), token);
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"), LogEventLevel.Information);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(resultadoSolicitud, TipoLog.RESPONSE), LogEventLevel.Information);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(resultadoSolicitud, TipoLog.Response), LogEventLevel.Information);
 
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a deserializar el response"), LogEventLevel.Information);
                 var converterResponse = JsonConvert.DeserializeObject(resultadoSolicitud);
@@ -333,12 +332,12 @@ namespace Fenberel.Wrapper.Negocio.POM
                 resultado = new CambiarEstadoResponse(converterResponse.ToString());
             }
             catch (Exception ex) {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Error en GetCambiarEstado", TipoLog.ERROR), LogEventLevel.Error, ex);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Error en GetCambiarEstado", TipoLog.Error), LogEventLevel.Error, ex);
                 throw new Exception(ex.Message, ex);
             }
             finally {
                 resultado.Meta.messageId = DataLogInterno.objLogueo.MessageId;
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.REQUEST), LogEventLevel.Information);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.Request), LogEventLevel.Information);
             }
             return resultado;
         }
@@ -349,7 +348,7 @@ namespace Fenberel.Wrapper.Negocio.POM
             CrearSolicitudResponse resultado = new CrearSolicitudResponse();
             var url = Ambiente.URL.ToString();
             #endregion
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.REQUEST), LogEventLevel.Information);
+            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.Request), LogEventLevel.Information);
             DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(JsonConvert.SerializeObject(request.solicitudRequest), TipoLog.REQUEST_BODY), LogEventLevel.Information);
 
             try
@@ -360,7 +359,7 @@ namespace Fenberel.Wrapper.Negocio.POM
 
                 var resultadoSolicitud = EjecutarSolicitud(url, JsonConvert.SerializeObject(request.solicitudRequest), token);
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"), LogEventLevel.Information);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(resultadoSolicitud, TipoLog.RESPONSE), LogEventLevel.Information);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(resultadoSolicitud, TipoLog.Response), LogEventLevel.Information);
 
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a deserializar el response"), LogEventLevel.Information);
                 var converterResponse = JsonConvert.DeserializeObject(resultadoSolicitud);
@@ -368,12 +367,12 @@ namespace Fenberel.Wrapper.Negocio.POM
                 resultado = new CrearSolicitudResponse(converterResponse.ToString());
             }
             catch (Exception ex) {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Error en GetCrearSolicitud", TipoLog.ERROR), LogEventLevel.Error, ex);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Error en GetCrearSolicitud", TipoLog.Error), LogEventLevel.Error, ex);
                 throw new Exception(ex.Message, ex);
             }
             finally {
                 resultado.Meta.messageId = DataLogInterno.objLogueo.MessageId;
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.REQUEST), LogEventLevel.Information);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.Request), LogEventLevel.Information);
             }
             return resultado;
         }

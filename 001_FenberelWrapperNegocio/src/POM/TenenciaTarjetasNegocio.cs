@@ -95,7 +95,7 @@ namespace Fenberel.Wrapper.Negocio.POM
             {
                 // Every value other than Credit, including the default enum value, is routed to
                 // the debit profile.
-                if (type == TiposTarjetaEnum.Credit)
+                if (type == TiposTarjetaEnum.Credito)
                     return GetCreditCardsProfile(token, urlServicio);
                 else
                     return GetDebitCardsProfile(token, urlServicio);

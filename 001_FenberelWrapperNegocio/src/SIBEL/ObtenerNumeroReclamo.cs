@@ -55,7 +55,7 @@ namespace Fenberel.Wrapper.Negocio.SIBEL
                 // template sets the request shape and this method only supplies the id.
                 datosdeconfiguracion = datosdeconfiguracion.Replace("{0}",  incidentid);
                 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(datosdeconfiguracion, TipoLog.REQUEST), Serilog.Events.LogEventLevel.Information, null);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(datosdeconfiguracion, TipoLog.Request), Serilog.Events.LogEventLevel.Information, null);
 
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin Armado de Header"), Serilog.Events.LogEventLevel.Information, null);
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"), Serilog.Events.LogEventLevel.Information, null);
@@ -68,13 +68,13 @@ namespace Fenberel.Wrapper.Negocio.SIBEL
 
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"), Serilog.Events.LogEventLevel.Information, null);
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(respuesta.InnerXml, TipoLog.RESPONSE), Serilog.Events.LogEventLevel.Information, null);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(respuesta.InnerXml, TipoLog.Response), Serilog.Events.LogEventLevel.Information, null);
 
                 // A response that fails this check becomes an exception, so callers only ever
                 // receive a response that passed it.
                 if (Funciones.VerificarRespuestaBUS(respuesta))
                 {
-                    DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(respuesta.InnerXml, TipoLog.RESPONSE), Serilog.Events.LogEventLevel.Error, null);
+                    DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(respuesta.InnerXml, TipoLog.Response), Serilog.Events.LogEventLevel.Error, null);
                     
                 }
                 else

@@ -1,5 +1,4 @@
 using Fenberel.Wrapper.Entidades.Cotizaciones.Datum;
-using Fenberel.Wrapper.Entidades.Funciones.UTIL;
 using Fenberel.Wrapper.Entidades.InfoRelevante.Genericas;
 using Fenberel.Wrapper.Entidades.InfoRelevante.Genericas.Datum;
 using System;

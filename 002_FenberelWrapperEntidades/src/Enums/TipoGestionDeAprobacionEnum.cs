@@ -10,6 +10,10 @@ namespace Fenberel.Wrapper.Entidades.Enums
         [Description("Autorización TAM")]
         AutorizacionTAM = 803750000,
         [Description("Blanqueo de Pin")]
-        BlanqueoDePIN = 803750001
+        BlanqueoDePIN = 803750001,
+        [Description("Canales digitales")]
+        Canales_digitales = 803750002,
+        [Description("Presolicitud de datos personales")]
+        PresolicitudDeDatosPersonales = 803750003
     }
 }

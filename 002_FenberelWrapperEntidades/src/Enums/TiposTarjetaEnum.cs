@@ -18,7 +18,9 @@ namespace Fenberel.Wrapper.Entidades.Enums
         /// Tarjeta de Debito
         /// </summary>
         [Description("debitcard")]
-        Debito
+        Debito,
+        Consolidado,
+        Todos
 
     }
 }

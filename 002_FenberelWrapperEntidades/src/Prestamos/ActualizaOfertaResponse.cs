@@ -1,4 +1,3 @@
-using Fenberel.Core.Funciones;
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,3 @@
-using Fenberel.Core.Funciones;
 using System.Collections.Generic;
 
 namespace Fenberel.Wrapper.Entidades.Prestamos

@@ -34,4 +34,11 @@ namespace Fenberel.Core.Domain
             this.id_pom = ID_POM;
         }
     }
+
+    public enum TipoToken
+    {
+        Create,
+        AccessToken,
+        RefreshToken
+    }
 }

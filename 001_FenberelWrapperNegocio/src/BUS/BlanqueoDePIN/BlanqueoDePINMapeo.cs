@@ -88,6 +88,30 @@ namespace Fenberel.Wrapper.Negocio.BUS.BlanqueoDePIN
             }
 
         }
+
+        /// <summary>
+        /// Maps the children of one Datos node: only a Respuesta of "00" is copied.
+        /// </summary>
+        public void Elementos(XmlNode xmlNode)
+        {
+            if (xmlNode != null && xmlNode.ChildNodes.Count > 0)
+            {
+                for (int i = 0; i < xmlNode.ChildNodes.Count; i++)
+                {
+                    switch (xmlNode.ChildNodes[i].Name)
+                    {
+                        case "_0:Respuesta":
+                            if (xmlNode.ChildNodes[i].InnerText == "00")
+                            {
+                                _response.Respuesta = xmlNode.ChildNodes[i].InnerText;
+                            }
+                            break;
+                        default:
+                            break;
+                    }
+                }
+            }
+        }
         #endregion
     }
 }

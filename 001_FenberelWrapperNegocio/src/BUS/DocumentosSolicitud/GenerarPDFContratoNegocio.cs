@@ -119,7 +119,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.DocumentosSolicitud
             documentoIngesta.TipoDocumental = 1413;
             documentoIngesta.TipoDocumentoCliente = "DNI";
             documentoIngesta.Contenido = documentoIngesta.ObtenerBase64DesdeRespuesta(informacionParaArchivoIngesta.xml, "_0:Contenido");
-            documentoIngesta.NombreArchivo = documentoIngesta.ObtenerNombreArchivo(TipoDocumental.RESOLUCION_SOLICITUD, TipoArchivo.PDF);
+            documentoIngesta.NombreArchivo = documentoIngesta.ObtenerNombreArchivo(TipoDocumental.RESOLUCION_SOLICITUD, TipoArchivo.pdf);
         }
 
         /// <summary>

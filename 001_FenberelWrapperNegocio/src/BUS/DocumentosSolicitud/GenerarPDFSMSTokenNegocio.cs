@@ -101,7 +101,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.DocumentosSolicitud
             documentoIngesta.NombreCliente = informacionParaArchivoIngesta.metadataParaArchivo.Nombre;
             documentoIngesta.TipoDocumentoCliente = "DNI";
             documentoIngesta.Contenido = documentoIngesta.ObtenerBase64DesdeRespuesta(informacionParaArchivoIngesta.xml, "_0:Contenido");
-            documentoIngesta.NombreArchivo = documentoIngesta.ObtenerNombreArchivo(TipoDocumental.SOLICITUD, TipoArchivo.PDF);
+            documentoIngesta.NombreArchivo = documentoIngesta.ObtenerNombreArchivo(TipoDocumental.SOLICITUD, TipoArchivo.pdf);
         }
 
         /// <summary>

@@ -120,7 +120,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.DocumentosSolicitud
             documentoIngesta.TipoDocumentoCliente = "DNI";
             documentoIngesta.TipoDocumental = 1034;
             documentoIngesta.Contenido = documentoIngesta.ObtenerBase64DesdeRespuesta(informacionParaArchivoIngesta.xml, "_0:Contenido");
-            documentoIngesta.NombreArchivo = documentoIngesta.ObtenerNombreArchivo(TipoDocumental.TERMINOS_Y_CONDICIONES, TipoArchivo.PDF);
+            documentoIngesta.NombreArchivo = documentoIngesta.ObtenerNombreArchivo(TipoDocumental.TERMINOS_Y_CONDICIONES, TipoArchivo.pdf);
         }
 
         /// <summary>

@@ -4,7 +4,6 @@ using Fenberel.Core.Helpers;
 using Fenberel.Core.Services;
 using Fenberel.Wrapper.Entidades;
 using Fenberel.Wrapper.Entidades.BUS.FIMA;
-using Fenberel.Wrapper.Entidades.Commons;
 using Fenberel.Wrapper.Entidades.Enums;
 using Fenberel.Wrapper.Entidades.Log;
 using System;

@@ -325,7 +325,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.InfoCliente
                             body2 = body.Replace("</_0:ProductosSolicitados>", $"</_0:ProductosSolicitados>{Environment.NewLine}{serializedInfoBureaus}");
 
 
-                            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(body2, TipoLog.Body), LogEventLevel.Information);
+                            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(body2, TipoLog.BODY), LogEventLevel.Information);
 
                             DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Fin Mapeo de Datos de Rellamada para Reintento: {intento.ToString()}"), LogEventLevel.Information);
                         }

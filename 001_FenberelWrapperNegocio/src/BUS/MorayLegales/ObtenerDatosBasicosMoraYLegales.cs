@@ -47,7 +47,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.MorayLegales
 
             string lEndPointUrl = Ambiente.URL;
 
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"{lEndPointUrl}", Logueo.TipoLog.Configuracion));
+            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"{lEndPointUrl}", TipoLog.Configuracion));
 
             try
             {
@@ -59,7 +59,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.MorayLegales
                 // envelope.
                 messagePorFecha = messagePorFecha.Replace("{1}", SecurityElement.Escape(IdPersona));
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"{messagePorFecha}", Logueo.TipoLog.Interna));
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"{messagePorFecha}", TipoLog.Interna));
 
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Fin Armado de Header"));
 
@@ -68,7 +68,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.MorayLegales
                 xmlDocument = Ejecutar(messagePorFecha);
 
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Finalicé la invocación al servicio"));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"{xmlDocument.InnerXml}", Logueo.TipoLog.XML_Response));
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"{xmlDocument.InnerXml}", TipoLog.XML_Response));
 
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Inicio Mapeo de respuesta del Servicio."));
                 ObtenerDatosBasicosMoraYLegalesMapeo mapper = new ObtenerDatosBasicosMoraYLegalesMapeo(xmlDocument);
@@ -84,7 +84,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.MorayLegales
             }
             catch (Exception ex)
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(ObtenerDatosBasicosMoraYLegales).Name}", Logueo.TipoLog.Error), LogEventLevel.Error, ex);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(ObtenerDatosBasicosMoraYLegales).Name}", TipoLog.Error), LogEventLevel.Error, ex);
                 // The original exception is wrapped as the inner exception, so its type is no
                 // longer visible to catch filters.
                 throw new Exception(ex.Message, ex);
@@ -94,7 +94,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.MorayLegales
                 // Runs on both the success and the exception path, stamping the current response
                 // with the log's message id.
                 response.QUATEVOResultadoOperacion.MessageId = DataLogInterno.objLogueo.MessageId;
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Fin reglas de Negocio del servicio.", Logueo.TipoLog.Configuracion));
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Fin reglas de Negocio del servicio.", TipoLog.Configuracion));
             }
 
 

@@ -214,7 +214,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.OperacionesFIMA
             // reported as a business error.
             if (_response.OperacionFIMA.Count == 0)
             {
-                _response.Errors = Funciones.MappearError(new Evento(Enums.TipoEventoEnum.Negocio));
+                _response.Errors = Funciones.MappearError(new Evento(Entidades.Enums.TipoEventoEnum.Negocio));
             }
         }
     }

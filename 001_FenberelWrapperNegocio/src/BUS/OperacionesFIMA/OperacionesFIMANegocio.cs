@@ -79,7 +79,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.OperacionesFIMA
                 {
                     // On failure the response is rebuilt with a Servicio event, keeping only the
                     // bus result fields, so operations already mapped are dropped.
-                    listarOperacionesResponse = new ListarOperacionesResponse(new Evento(Enums.TipoEventoEnum.Servicio), listarOperacionesResponse.QUATEVOResultadoOperacion);
+                    listarOperacionesResponse = new ListarOperacionesResponse(new Evento(Entidades.Enums.TipoEventoEnum.Servicio), listarOperacionesResponse.QUATEVOResultadoOperacion);
                 }
                 
             }

@@ -1,6 +1,5 @@
 using Fenberel.Core.Domain;
 using Fenberel.Core.Domain.Logueo;
-using Fenberel.Core.Enums.Visitors;
 using Fenberel.Core.Helpers;
 using Fenberel.Core.Services;
 using Fenberel.Wrapper.Entidades;
@@ -8,7 +7,6 @@ using Fenberel.Wrapper.Entidades.BUS.Personas;
 using Fenberel.Wrapper.Entidades.BUS.Personas.Alta;
 using Fenberel.Wrapper.Entidades.BUS.Personas.Alta.Fisica;
 using Fenberel.Wrapper.Entidades.BUS.Personas.Alta.Juridica;
-using Fenberel.Wrapper.Entidades.Commons;
 using System;
 using System.Security;
 using System.Xml;

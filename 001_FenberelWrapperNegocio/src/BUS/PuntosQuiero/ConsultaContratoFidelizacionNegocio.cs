@@ -45,7 +45,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.PuntosQuiero
 
             string lEndPointUrl = Ambiente.URL;
 
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"{lEndPointUrl}", Logueo.TipoLog.Configuracion));
+            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"{lEndPointUrl}", TipoLog.Configuracion));
 
             try
             {
@@ -60,7 +60,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.PuntosQuiero
                 // & cannot break the request body.
                 messagePorFecha = messagePorFecha.Replace("{1}", SecurityElement.Escape(IdPersona));
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"{messagePorFecha}", Logueo.TipoLog.Interna));
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"{messagePorFecha}", TipoLog.Interna));
 
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Fin Armado de Header"));
 
@@ -69,7 +69,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.PuntosQuiero
                 xmlDocument = Ejecutar(messagePorFecha);
 
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Finalicé la invocación al servicio"));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"{xmlDocument.InnerXml}", Logueo.TipoLog.XML_Response));
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"{xmlDocument.InnerXml}", TipoLog.XML_Response));
 
                 DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Inicio Mapeo de respuesta del Servicio."));
                 PuntosQuieroMapeo mapper = new PuntosQuieroMapeo(xmlDocument);
@@ -85,7 +85,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.PuntosQuiero
             }
             catch (Exception ex)
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(ConsultaContratoFidelizacionNegocio).Name}", Logueo.TipoLog.Error), LogEventLevel.Error, ex);
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(ConsultaContratoFidelizacionNegocio).Name}", TipoLog.Error), LogEventLevel.Error, ex);
                 // The cause is kept as the inner exception, but its original type is lost, so
                 // callers can catch only Exception.
                 throw new Exception(ex.Message, ex);
@@ -95,7 +95,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.PuntosQuiero
                 // This runs on the exception path as well, and it tags whichever response object
                 // is current at that moment with the log's message id.
                 response.QUATEVOResultadoOperacion.MessageId = DataLogInterno.objLogueo.MessageId;
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Fin reglas de Negocio del servicio.", Logueo.TipoLog.Configuracion));
+                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Fin reglas de Negocio del servicio.", TipoLog.Configuracion));
             }
 
 

@@ -1,7 +1,6 @@
 using Fenberel.Core.Domain;
 using Fenberel.Core.Domain.Logueo;
 using Fenberel.Core.Services;
-using Fenberel.Wrapper.Entidades.Atributos;
 using Fenberel.Wrapper.Entidades.BUS.Tarjetas;
 using Fenberel.Wrapper.Entidades.Log;
 using System;

@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using Fenberel.Services;
 using Fenberel.Wrapper.Entidades;
+using Microsoft.Xrm.Sdk;
 using Microsoft.Xrm.Sdk.Query;
 using Fenberel.Wrapper.Entidades.NVSM.Personas.Modificacion;
 using Fenberel.Wrapper.Entidades.NVSM.Personas.Modificacion.Fisica;
@@ -12,12 +13,9 @@ using Newtonsoft.Json;
 using Fenberel.Wrapper.Entidades.NVSM.Personas.Modificacion.Response;
 using Fenberel.Wrapper.Entidades.NVSM.Personas.Modificacion.Request;
 using Fenberel.Wrapper.Entidades.Log;
-using Fenberel.Wrapper.Entidades.Log.Destinos;
-using Fenberel.Wrapper.Entidades.Log.Parametros;
 using Fenberel.Core.Domain.Logueo;
 using Fenberel.Core.Domain;
 using Serilog.Events;
-using Fenberel.Wrapper.Negocio.CRM.UserManager;
 
 namespace Fenberel.Wrapper.Negocio.NVSM.Persona
 {

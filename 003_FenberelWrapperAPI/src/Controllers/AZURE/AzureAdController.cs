@@ -1,6 +1,5 @@
 using Fenberel.Core.Domain;
 using Fenberel.Core.Helpers;
-using Fenberel.Wrapper.API.Configuraciones.Interfaces;
 using Fenberel.Wrapper.API.Configuraciones.Utils;
 using Fenberel.Wrapper.Entidades.AzureAd.Request;
 using Fenberel.Wrapper.Entidades.AzureAd.Response;
@@ -40,7 +39,7 @@ namespace Fenberel.Wrapper.API.Controllers.AZURE
             }
             catch (Exception ex)
             {
-                this._loggerServices.SetDataLog(((Logueo)this._loggerServices.objLogueo).Get("Error en " + this.ServiceName + ". Excepción: " + ex.ToString(), TipoLog.ERROR), TipoErrorLog.ERROR);
+                this._loggerServices.SetDataLog(((Logueo)this._loggerServices.objLogueo).Get("Error en " + this.ServiceName + ". Excepción: " + ex.ToString(), TipoLog.Error), TipoErrorLog.ERROR);
 
                 AzureAdResponse response = new AzureAdResponse(ex);
 

@@ -1,5 +1,4 @@
 using Fenberel.Core.Helpers;
-using Fenberel.Wrapper.API.Configuraciones.Interfaces;
 using Fenberel.Wrapper.Entidades.Log;
 using Fenberel.Wrapper.API.Configuraciones.Utils;
 using Newtonsoft.Json;

@@ -11,6 +11,8 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Web.Http;
 using System.Web.Http.Results;
+using PersonaFisica = Fenberel.Wrapper.Entidades.Auditoria.PersonaFisica;
+using PersonaJuridica = Fenberel.Wrapper.Entidades.Auditoria.PersonaJuridica;
 
 
 namespace Fenberel.Wrapper.API.Controllers.Admin

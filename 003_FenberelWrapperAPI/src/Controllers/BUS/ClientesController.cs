@@ -3,7 +3,6 @@ using Fenberel.Core.Helpers;
 using Fenberel.Wrapper.Entidades;
 using Fenberel.Wrapper.Entidades.BUS;
 using Fenberel.Wrapper.Entidades.Log;
-using Fenberel.Wrapper.Entidades.NVSM.InfoCliente.Request;
 using Fenberel.Wrapper.Negocio.BUS;
 using Fenberel.Wrapper.Negocio.BUS.InfoCliente;
 using Newtonsoft.Json;

@@ -1,7 +1,6 @@
 using Fenberel.Core;
 using Fenberel.Core.Domain;
 using Fenberel.Core.Helpers;
-using Fenberel.Wrapper.API.Controllers.Datos;
 using Fenberel.Wrapper.Negocio.CRM;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -12,7 +11,6 @@ using System.Web.Http;
 using Fenberel.Wrapper.Entidades;
 using Fenberel.Wrapper.Entidades.Log;
 using System.Web;
-using Fenberel.Wrapper.Entidades.PersonaFlags;
 
 namespace Fenberel.Wrapper.API.Controllers.CRM
 {

@@ -3,7 +3,6 @@ using System.Net.Http;
 using System.Web;
 using System.Web.Http;
 using Fenberel.Core.Domain.Logueo;
-using Fenberel.Wrapper.API.Controllers.Datos;
 using Fenberel.Wrapper.Entidades.Log;
 using Fenberel.Wrapper.Negocio.CRM;
 using Newtonsoft.Json;

@@ -1,12 +1,6 @@
 using System;
-using Fenberel.Core.Exceptions;
-using Fenberel.Core.Exceptions.Datos;
-using Fenberel.Core.Helpers.Exceptions;
-using Fenberel.Core.Logging.Instrumentation;
-using Fenberel.Wrapper.API.Controllers.Datos;
 using Fenberel.Wrapper.Entidades;
 using Fenberel.Core.Domain;
-using Fenberel.Wrapper.Entidades.Connected_Services;
 using Fenberel.Wrapper.Entidades.Log;
 using Fenberel.Wrapper.Negocio.INGESTA;
 using Newtonsoft.Json;

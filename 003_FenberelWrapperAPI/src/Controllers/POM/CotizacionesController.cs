@@ -1,4 +1,3 @@
-using Fenberel.Wrapper.API.Models.POM;
 using Fenberel.Wrapper.Entidades.Log;
 using Fenberel.Wrapper.Entidades;
 using Fenberel.Wrapper.Negocio.POM;
@@ -7,13 +6,10 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Net.Http;
 using System.Web.Http;
-using Fenberel.Wrapper.Entidades.Personas;
 using Serilog.Events;
 using Fenberel.Wrapper.Entidades.Enums;
 using Fenberel.Core.Domain.Logueo;
-using Fenberel.Wrapper.API.Controllers.PreOnline.Reglas;
 using System.Web.UI.WebControls;
-using Fenberel.Wrapper.API.Controllers.PreOnline.RestPreOnline;
 
 namespace Fenberel.Wrapper.API.Controllers.POM
 {

@@ -2,7 +2,6 @@ using Fenberel.Core.Domain;
 using Fenberel.Wrapper.Entidades;
 using Fenberel.Wrapper.Entidades.BUS;
 using Fenberel.Wrapper.Entidades.BUS.BlanqueoDePIN.Response;
-using Fenberel.Wrapper.Entidades.CRM;
 using Fenberel.Wrapper.Entidades.DocumentosSolicitud;
 using Fenberel.Wrapper.Entidades.Enums;
 using Fenberel.Wrapper.Entidades.Ingesta;
@@ -25,7 +24,7 @@ using System.Collections.Generic;
 using System.Net;
 using System.Web.Http;
 using System.Web.Http.Description;
-using System.Web.UI.WebControls.Expressions;
+using Microsoft.Xrm.Sdk.Query;
 using System.Xml;
 using static Fenberel.Wrapper.Entidades.Funciones;
 
@@ -88,7 +87,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM
                 PrestamosNegocio lNegocioPrestamos = new PrestamosNegocio(lConfRolesSoloLectura, this._loggerServices);
                 if (lNegocioPrestamos.esRolSoloLectura(_legajo))
                 {
-                    _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("El usuario tiene rol solo lectura", TipoLog.Warning), LogEventLevel.Error);
+                    _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("El usuario tiene rol solo lectura", TipoLog.WARNING), LogEventLevel.Error);
                     return JObject.Parse(JsonConvert.SerializeObject(new Fenberel.Wrapper.Entidades.Prestamos.SimulaOfertaResponse(new Fenberel.Wrapper.Entidades.Evento(TipoEventoEnum.USUARIO_SOLO_TIENE_ROL_LECTURA), new Guid(_loggerServices.objLogueo.MessageId))));
                 }
                 string responseJson = JsonConvert.SerializeObject(lNegocio.ValidarSMSToken(ObtenerToken(SMSTokenValidate.datosPersona.idHost, "UrlObtenerTokenParaSmsToken"),JsonConvert.SerializeObject(SMSTokenValidate.Token)));
@@ -140,8 +139,8 @@ namespace Fenberel.Wrapper.API.Controllers.POM
                 PrestamosNegocio lNegocioPrestamos = new PrestamosNegocio(lConfRolesSoloLectura, this._loggerServices);
                 if (lNegocioPrestamos.esRolSoloLectura(usuarioCRM.domainname))
                 {
-                    _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("El usuario tiene rol solo lectura", TipoLog.Warning), LogEventLevel.Error);
-                    _op.Descripcion = GetDescription(TipoEventoEnum.USUARIO_SOLO_TIENE_ROL_LECTURA);
+                    _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("El usuario tiene rol solo lectura", TipoLog.WARNING), LogEventLevel.Error);
+                    _op.Descripcion = Funciones.GetDescription(TipoEventoEnum.USUARIO_SOLO_TIENE_ROL_LECTURA);
                     return JObject.Parse(JsonConvert.SerializeObject(new BlanquearPINResponse(new Evento(TipoEventoEnum.USUARIO_SOLO_TIENE_ROL_LECTURA), _op)));
                 }
 
@@ -151,7 +150,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM
 
                 if (responseJson == null)
                 {
-                    _op.Descripcion = GetDescription(TipoEventoEnum.OCURRIO_UN_ERROR_INTERNO);
+                    _op.Descripcion = Funciones.GetDescription(TipoEventoEnum.OCURRIO_UN_ERROR_INTERNO);
                     return JObject.Parse(JsonConvert.SerializeObject(new BlanquearPINResponse(new Evento(TipoEventoEnum.OCURRIO_UN_ERROR_INTERNO), _op)));
                 }
                 else
@@ -159,7 +158,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM
                     dynamic lSMSTokenValidateResponse = JObject.Parse(responseJson.ToString());
                     if (!ValidarResponseToken(lSMSTokenValidateResponse))
                     {
-                        _op.Descripcion = GetDescription(TipoEventoEnum.EXCEPCION_INTERNA);
+                        _op.Descripcion = Funciones.GetDescription(TipoEventoEnum.EXCEPCION_INTERNA);
                         return JObject.Parse(JsonConvert.SerializeObject(new BlanquearPINResponse(new Evento(TipoEventoEnum.EXCEPCION_INTERNA), _op)));
                     }
 
@@ -276,7 +275,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM
                         {
                             EntidadGestionDeAprobacionNegocio<object, object> negocioGestionDeAprobacion = new EntidadGestionDeAprobacionNegocio<object, object>();
                             Dictionary<string, object> campos = new Dictionary<string, object>();
-                            campos.Add("mcs_name", GetDescription(TipoGestionDeAprobacionEnum.Canales_digitales) + "-" + EntitypersonaCRM.Attributes["name"].ToString());
+                            campos.Add("mcs_name", Funciones.GetDescription(TipoGestionDeAprobacionEnum.Canales_digitales) + "-" + EntitypersonaCRM.Attributes["name"].ToString());
                             campos.Add("mcs_origen", new OptionSetValue((int)TipoGestionDeAprobacionEnum.Canales_digitales));
                             campos.Add("mcs_unidadorganizativaid", new EntityReference("mcs_unidadorganizativa", ((EntityReference)EntitypersonaCRM.Attributes["mcs_sucursalmadreid"]).Id));
                             campos.Add("mcs_personaid", new EntityReference("account", EntitypersonaCRM.Id));
@@ -296,7 +295,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM
                     }
                     else
                     {
-                        _op.Descripcion = GetDescription(TipoEventoEnum.LA_PERSONA_NO_EXISTE_EN_CRM);
+                        _op.Descripcion = Funciones.GetDescription(TipoEventoEnum.LA_PERSONA_NO_EXISTE_EN_CRM);
                         return JObject.Parse(JsonConvert.SerializeObject(new BlanquearPINResponse(new Evento(TipoEventoEnum.LA_PERSONA_NO_EXISTE_EN_CRM), _op)));
                     }
                 }
@@ -474,7 +473,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM
                 ConfiguracionAmbiente lConf = ConfiguracionAmbiente.Find(a => a.Nombre == ServiceName);
                 if (lConf == null)
                 {
-                    _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("No se pudo obtener configuración ambiente", TipoLog.Warning), LogEventLevel.Error);
+                    _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("No se pudo obtener configuración ambiente", TipoLog.WARNING), LogEventLevel.Error);
                 }
                 PrestamosNegocio PrestamosNegocio = new PrestamosNegocio(lConf, this._loggerServices);
 

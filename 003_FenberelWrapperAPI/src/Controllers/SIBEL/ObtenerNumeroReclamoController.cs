@@ -1,15 +1,9 @@
 using Fenberel.Core.Domain;
-using Fenberel.Core.Exceptions;
-using Fenberel.Core.Helpers.Exceptions;
-using Fenberel.Core.Exceptions.Datos;
-using Fenberel.Wrapper.API.Controllers.Datos;
 using Fenberel.Wrapper.Entidades;
-using Fenberel.Wrapper.Entidades.Connected_Services;
 using Fenberel.Wrapper.Entidades.Log;
 using Fenberel.Wrapper.Negocio.SIBEL;
 using System;
 using System.Web.Http;
-using Fenberel.Core.Logging.Instrumentation;
 using Entidades = Fenberel.Wrapper.Entidades;
 using System.Xml;
 using Newtonsoft.Json.Linq;

@@ -1,4 +1,3 @@
-using Fenberel.Wrapper.API.Models.POM;
 using Fenberel.Wrapper.Entidades.Log;
 using Fenberel.Wrapper.Entidades;
 using Fenberel.Wrapper.Entidades.WSH.ResultadoNeto;
@@ -8,7 +7,6 @@ using Newtonsoft.Json.Linq;
 using System;
 using System.Net.Http;
 using System.Web.Http;
-using Swashbuckle.Swagger.Annotations;
 using Context = Serilog.Log;
 using Fenberel.Core.Domain.Logueo;
 using Fenberel.Wrapper.Entidades.Enums;

@@ -61,7 +61,7 @@ namespace Fenberel.Core.Domain.Logueo
         /// other than Information, Error, Warning and Verbose (Debug, Fatal) write nothing, but the
         /// logger is still closed.
         /// </summary>
-        public void Imprimir(string mensaje, LogEventLevel logEventLevel, Exception excepcion = null)
+        public void Imprimir(string mensaje, LogEventLevel logEventLevel = LogEventLevel.Information, Exception excepcion = null)
         {
             if (string.IsNullOrEmpty(Configuracion.Obtener<string>(pathLog)))
             {

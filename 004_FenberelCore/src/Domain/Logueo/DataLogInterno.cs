@@ -63,7 +63,7 @@ namespace Fenberel.Core.Domain.Logueo
 
         public List<string> Pila { get; set; }
 
-        public object objLogueo { get; set; }
+        public dynamic objLogueo { get; set; }
 
         public Guid SessionId { get; set; }
 

@@ -18,6 +18,7 @@ namespace Fenberel.Core.Domain.Logueo
             switch (logFileOutput)
             {
                 case SeriLogFileOutput.General:
+                case SeriLogFileOutput.ALL:
                     this.pathFormat = Configuracion.Obtener<string>("pathFormatGeneral");
                     break;
                 case SeriLogFileOutput.Auditoria:

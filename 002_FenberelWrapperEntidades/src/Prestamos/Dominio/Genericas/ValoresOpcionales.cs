@@ -1,5 +1,3 @@
-using Fenberel.Wrapper.Entidades.Prestamos.Dominio.Genericas.Offers;
-using Fenberel.Wrapper.Entidades.Prestamos.Dominio.Genericas.EncabezadosComunComponent;
 using System.Collections.Generic;
 
 namespace Fenberel.Wrapper.Entidades.Prestamos.Dominio.Genericas

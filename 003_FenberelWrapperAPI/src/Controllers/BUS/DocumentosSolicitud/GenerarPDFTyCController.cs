@@ -1,6 +1,5 @@
 using Fenberel.Core.Domain;
 using Fenberel.Core.Helpers;
-using Fenberel.Wrapper.API.Configuraciones.Interfaces;
 using Fenberel.Wrapper.API.Configuraciones.Utils;
 using Fenberel.Wrapper.Entidades.Log;
 using Fenberel.Wrapper.Negocio.BUS.DocumentosSolicitud;
@@ -58,7 +57,7 @@ namespace Fenberel.Wrapper.API.Controllers.BUS.DocumentosSolicitud
             }
             catch (Exception ex)
             {
-                this._loggerServices.SetDataLog(this._logueo.Get("Error en " + this.ServiceName + ". Excepción: " + ex, TipoLog.ERROR), TipoErrorLog.ERROR);
+                this._loggerServices.SetDataLog(this._logueo.Get("Error en " + this.ServiceName + ". Excepción: " + ex, TipoLog.Error), TipoErrorLog.ERROR);
                 return JObject.Parse(JsonConvert.SerializeObject(ex));
             }
             finally

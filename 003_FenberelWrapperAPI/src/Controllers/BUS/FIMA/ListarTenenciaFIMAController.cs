@@ -1,15 +1,12 @@
 using System;
 using System.Net.Http;
 using System.Web.Http;
-using Swashbuckle.Swagger.Annotations;
 using Newtonsoft.Json;
-using Fenberel.Wrapper.Negocio.BUS.BonificationStatus;
 using Fenberel.Wrapper.Negocio;
 using Fenberel.Wrapper.Entidades;
 using Newtonsoft.Json.Linq;
 using Fenberel.Wrapper.Entidades.Log;
 using Fenberel.Core.Domain;
-using Fenberel.Wrapper.Entidades.BUS.Tenencias.FIMA;
 using Fenberel.Wrapper.Negocio.BUS.FIMA;
 
 namespace Fenberel.Wrapper.API.Controllers.BUS.FIMA

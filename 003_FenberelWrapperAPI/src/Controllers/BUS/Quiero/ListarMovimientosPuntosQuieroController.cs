@@ -1,7 +1,6 @@
 using System;
 using System.Net.Http;
 using System.Web.Http;
-using Swashbuckle.Swagger.Annotations;
 using Newtonsoft.Json;
 using Fenberel.Wrapper.Negocio.BUS.ListarMovimientosPuntos;
 using Fenberel.Wrapper.Negocio;
@@ -10,7 +9,6 @@ using Fenberel.Core.Domain;
 using Fenberel.Wrapper.Entidades;
 using Newtonsoft.Json.Linq;
 using Fenberel.Wrapper.Entidades.BUS.ListarProximosVencimientoPuntos;
-using Fenberel.Wrapper.Negocio.BUS.BonificationStatus;
 using Fenberel.Wrapper.Entidades.BUS.TAM;
 
 namespace Fenberel.Wrapper.API.Controllers.BUS.Quiero

@@ -1,7 +1,6 @@
 using System;
 using System.Net.Http;
 using System.Web.Http;
-using Swashbuckle.Swagger.Annotations;
 using Newtonsoft.Json;
 using Fenberel.Wrapper.Negocio.BUS.ListarMovimientosPuntos;
 using Fenberel.Wrapper.Negocio;

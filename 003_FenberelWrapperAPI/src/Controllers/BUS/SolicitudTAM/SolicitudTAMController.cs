@@ -1,12 +1,9 @@
-using Fenberel.Wrapper.Entidades.Usuario;
 using Fenberel.Wrapper.Negocio.BUS;
 using System;
 using System.Web.Http;
 using System.Net.Http;
 using System.Web.Http.Description;
-using System.Web.Http.Cors;
 using Newtonsoft.Json;
-using Fenberel.Wrapper.Entidades.ClienteHost;
 using Fenberel.Wrapper.Negocio;
 using Newtonsoft.Json.Linq;
 using Fenberel.Wrapper.Entidades.Log;

@@ -1,7 +1,6 @@
 using Fenberel.Wrapper.Entidades;
 using Fenberel.Wrapper.Entidades.Tenencias.MovimientosTarjeta;
 using Fenberel.Wrapper.Entidades.Enums;
-using Fenberel.Wrapper.Entidades.HeaderIntegracionSistemas;
 using Fenberel.Wrapper.Entidades.Log;
 using Fenberel.Wrapper.Negocio.BUS;
 using Fenberel.Wrapper.Negocio.BUS.Tarjetas;

@@ -1,11 +1,5 @@
 using Fenberel.Core.Domain;
-using Fenberel.Core.Exceptions;
-using Fenberel.Core.Exceptions.Datos;
-using Fenberel.Core.Helpers.Exceptions;
-using Fenberel.Core.Logging.Instrumentation;
-using Fenberel.Wrapper.API.Controllers.Datos;
 using Fenberel.Wrapper.Entidades;
-using Fenberel.Wrapper.Entidades.Connected_Services;
 using Fenberel.Wrapper.Entidades.Log;
 using Fenberel.Wrapper.Negocio.CRM;
 using Fenberel.Wrapper.Negocio.POM;
@@ -16,7 +10,6 @@ using System;
 using System.Data.SqlClient;
 using System.Net.Http;
 using System.Web.Http;
-using static Fenberel.Wrapper.Entidades.AdmConfidencialidadPersona.AdmConfidencialidadPersonaEnums;
 
 namespace Fenberel.Wrapper.API.Controllers.POM.AdmConfidencialidadPersona
 {

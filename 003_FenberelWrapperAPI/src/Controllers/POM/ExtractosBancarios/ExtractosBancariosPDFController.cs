@@ -2,16 +2,10 @@ using System;
 using Newtonsoft.Json;
 using System.Web.Http;
 using Fenberel.Core.Domain;
-using Fenberel.Wrapper.API.Models;
 using Fenberel.Wrapper.Entidades;
-using Fenberel.Wrapper.Entidades.Clientes.Clientes;
 using Fenberel.Wrapper.Entidades.Enums;
-using Fenberel.Wrapper.Entidades.Tarjetas;
 using Fenberel.Wrapper.Entidades.Tenencias.ExtractosBancarios;
-using Fenberel.Wrapper.Entidades.Tenencias.ExtractosBancarios.ExtractosPDFRequests;
 using Fenberel.Wrapper.Negocio.POM;
-using Fenberel.Wrapper.Negocio.Cyber;
-using Fenberel.Wrapper.Entidades.Clientes.ClientesPreDesglosados;
 using Fenberel.Wrapper.Entidades.Log;
 using Serilog.Events;
 

@@ -18,7 +18,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.InfoRelevante
         /// </summary>
         public InfoRelevanteController()
         {
-            _loggerServices.objLogueo.setOrigen(Fenberel.Wrapper.Entidades.OrigenExterno.Desplegable);
+            _loggerServices.objLogueo.setOrigen(OrigenExterno.Desplegable);
             _logueo = _loggerServices.objLogueo;
         }
 
@@ -37,7 +37,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.InfoRelevante
 
                 if (objConfig == null)
                 {
-                    _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("No se pudo obtener configuración ambiente", TipoLog.ERROR), Serilog.Events.LogEventLevel.Error);
+                    _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("No se pudo obtener configuración ambiente", TipoLog.Error), Serilog.Events.LogEventLevel.Error);
                 }
 
                 var InformacionRelevanteNegocio = new InfoRelevanteNegocio(objConfig, _loggerServices);
@@ -60,7 +60,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.InfoRelevante
             }
             catch (Exception ex)
             {
-                _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("Error en " + ServiceName + ". Excepción: " + ex?.ToString(), TipoLog.ERROR), Serilog.Events.LogEventLevel.Error);
+                _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("Error en " + ServiceName + ". Excepción: " + ex?.ToString(), TipoLog.Error), Serilog.Events.LogEventLevel.Error);
                 // The error body requires MessageId to be a valid Guid string, or the constructor
                 // throws out of the catch.
                 return (Newtonsoft.Json.Linq.JObject.Parse(JsonConvert.SerializeObject(new Fenberel.Wrapper.Entidades.InfoRelevante.Genericas.InfoRelevante(

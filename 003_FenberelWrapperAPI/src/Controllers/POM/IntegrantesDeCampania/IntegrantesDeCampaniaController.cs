@@ -14,7 +14,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.IntegrantesDeCampania
 
         public IntegrantesDeCampaniaController()
         {
-            _loggerServices.objLogueo.setOrigen(Fenberel.Wrapper.Entidades.OrigenExterno.Desplegable);
+            _loggerServices.objLogueo.setOrigen(OrigenExterno.Desplegable);
             _logueo = _loggerServices.objLogueo;
         }
 
@@ -38,7 +38,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.IntegrantesDeCampania
                 // through the catch.
                 if (objConfig == null)
                 {
-                    _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("No se pudo obtener configuración ambiente", TipoLog.ERROR), Serilog.Events.LogEventLevel.Error);
+                    _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("No se pudo obtener configuración ambiente", TipoLog.Error), Serilog.Events.LogEventLevel.Error);
                 }
 
                 var CampaniasxClienteNeg = new IntegrantesDeCampaniaNegocio(objConfig, _loggerServices);
@@ -60,7 +60,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.IntegrantesDeCampania
             }
             catch (Exception ex)
             {
-                _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("Error en " + ServiceName + ". Excepción: " + ex?.ToString(), TipoLog.ERROR), Serilog.Events.LogEventLevel.Error);
+                _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("Error en " + ServiceName + ". Excepción: " + ex?.ToString(), TipoLog.Error), Serilog.Events.LogEventLevel.Error);
                 return (Newtonsoft.Json.Linq.JObject.Parse(JsonConvert.SerializeObject(new Fenberel.Wrapper.Entidades.IntegrantesDeCampania.Campanias(
                              new Fenberel.Wrapper.Entidades.Evento(Fenberel.Wrapper.Entidades.Enums.TipoEventoEnum.Error), new Guid(_loggerServices.objLogueo.MessageId)))));
             }
@@ -113,7 +113,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.IntegrantesDeCampania
 
                 if (objConfig == null)
                 {
-                    _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("No se pudo obtener configuración ambiente", TipoLog.ERROR), Serilog.Events.LogEventLevel.Error);
+                    _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("No se pudo obtener configuración ambiente", TipoLog.Error), Serilog.Events.LogEventLevel.Error);
                 }
 
                 var RespuestaCampaniaNeg = new IntegrantesDeCampaniaNegocio(objConfig, _loggerServices);
@@ -134,7 +134,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.IntegrantesDeCampania
             }
             catch (Exception ex)
             {
-                _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("Error en " + ServiceName + ". Excepción: " + ex?.ToString(), TipoLog.ERROR), Serilog.Events.LogEventLevel.Error);
+                _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("Error en " + ServiceName + ". Excepción: " + ex?.ToString(), TipoLog.Error), Serilog.Events.LogEventLevel.Error);
                 return (Newtonsoft.Json.Linq.JObject.Parse(JsonConvert.SerializeObject(new Fenberel.Wrapper.Entidades.IntegrantesDeCampania.RespuestaCampania(
                              new Fenberel.Wrapper.Entidades.Evento(Fenberel.Wrapper.Entidades.Enums.TipoEventoEnum.Error), new Guid(_loggerServices.objLogueo.MessageId)))));
             }
@@ -159,7 +159,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.IntegrantesDeCampania
 
                 if (objConfig == null)
                 {
-                    _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("No se pudo obtener configuración ambiente", TipoLog.ERROR), Serilog.Events.LogEventLevel.Error);
+                    _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("No se pudo obtener configuración ambiente", TipoLog.Error), Serilog.Events.LogEventLevel.Error);
                 }
 
                 var CampaniasPorOficialNeg = new IntegrantesDeCampaniaNegocio(objConfig, _loggerServices);
@@ -181,7 +181,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.IntegrantesDeCampania
             }
             catch (Exception ex)
             {
-                _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("Error en " + ServiceName + ". Excepción: " + ex?.ToString(), TipoLog.ERROR), Serilog.Events.LogEventLevel.Error);
+                _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("Error en " + ServiceName + ". Excepción: " + ex?.ToString(), TipoLog.Error), Serilog.Events.LogEventLevel.Error);
                 // The error body here is built as Campanias, not CampaniasPorOficial, so its JSON
                 // shape follows that type.
                 return (Newtonsoft.Json.Linq.JObject.Parse(JsonConvert.SerializeObject(new Fenberel.Wrapper.Entidades.IntegrantesDeCampania.Campanias(
@@ -210,7 +210,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.IntegrantesDeCampania
 
                 if (objConfig == null)
                 {
-                    _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("No se pudo obtener configuración ambiente", TipoLog.ERROR), Serilog.Events.LogEventLevel.Error);
+                    _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("No se pudo obtener configuración ambiente", TipoLog.Error), Serilog.Events.LogEventLevel.Error);
                 }
 
                 var CampaniasPorOficialMiEquipoNeg = new IntegrantesDeCampaniaNegocio(objConfig, _loggerServices);
@@ -226,7 +226,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.IntegrantesDeCampania
             }
             catch (Exception ex)
             {
-                _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("Error en " + ServiceName + ". Excepción: " + ex?.ToString(), TipoLog.ERROR), Serilog.Events.LogEventLevel.Error);
+                _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("Error en " + ServiceName + ". Excepción: " + ex?.ToString(), TipoLog.Error), Serilog.Events.LogEventLevel.Error);
                 return (Newtonsoft.Json.Linq.JObject.Parse(JsonConvert.SerializeObject(new Fenberel.Wrapper.Entidades.IntegrantesDeCampania.Campanias(
                              new Fenberel.Wrapper.Entidades.Evento(Fenberel.Wrapper.Entidades.Enums.TipoEventoEnum.Error), new Guid(_loggerServices.objLogueo.MessageId)))));
             }

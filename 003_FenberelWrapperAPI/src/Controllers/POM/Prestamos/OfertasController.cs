@@ -20,7 +20,7 @@ using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Web;
 using System.Web.Http;
-using TipoLog = Fenberel.Core.Domain.TipoLog;
+using Linea = Fenberel.Wrapper.Entidades.Prestamos.CrearSolicitud.Genericas.Linea;
 namespace Fenberel.Wrapper.API.Controllers.POM.Prestamos
 {
     /// <summary>
@@ -94,7 +94,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.Prestamos
             }
             catch (Exception ex)
             {
-                _loggerServices.SetDataLog(_logueo.Get($"Error en {ServiceName}. Excepción: {ex}", TipoLog.ERROR), Serilog.Events.LogEventLevel.Error);
+                _loggerServices.SetDataLog(_logueo.Get($"Error en {ServiceName}. Excepción: {ex}", TipoLog.Error), Serilog.Events.LogEventLevel.Error);
 
                 // Every exception is reported as EXCEPCION_REDIS, whatever its real cause. The
                 // full exception text goes only to the log.
@@ -146,7 +146,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.Prestamos
             }
             catch (Exception ex)
             {
-                _loggerServices.SetDataLog(_logueo.Get($"Error en {ServiceName}. Excepción: {ex}", TipoLog.ERROR), Serilog.Events.LogEventLevel.Error);
+                _loggerServices.SetDataLog(_logueo.Get($"Error en {ServiceName}. Excepción: {ex}", TipoLog.Error), Serilog.Events.LogEventLevel.Error);
                 EventLog.WriteEntry("Application", "Exception in DominioProducto.\n" + ex.ToString());
 
                 return JObject.Parse(JsonConvert.SerializeObject(new DominioProductoResponse(new Evento(TipoEventoEnum.EXCEPCION_REDIS), new Guid(_loggerServices.objLogueo.MessageId))));
@@ -194,7 +194,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.Prestamos
             }
             catch (Exception ex)
             {
-                _loggerServices.SetDataLog(_logueo.Get($"Error en {ServiceName}. Excepción: {ex}", TipoLog.ERROR), Serilog.Events.LogEventLevel.Error);
+                _loggerServices.SetDataLog(_logueo.Get($"Error en {ServiceName}. Excepción: {ex}", TipoLog.Error), Serilog.Events.LogEventLevel.Error);
 
                 return JObject.Parse(JsonConvert.SerializeObject(new ConsultaPorIdHostResponse(new Evento(TipoEventoEnum.EXCEPCION_REDIS), new Guid(_loggerServices.objLogueo.MessageId))));
             }
@@ -251,7 +251,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.Prestamos
             }
             catch (Exception ex)
             {
-                _loggerServices.SetDataLog(_logueo.Get($"Error en {ServiceName}. Excepción: {ex}", TipoLog.ERROR), Serilog.Events.LogEventLevel.Error);
+                _loggerServices.SetDataLog(_logueo.Get($"Error en {ServiceName}. Excepción: {ex}", TipoLog.Error), Serilog.Events.LogEventLevel.Error);
                 EventLog.WriteEntry("Application", "Exception in SimulaActualizaOferta.\n" + ex.ToString());
 
                 return JObject.Parse(JsonConvert.SerializeObject(new SimulaOfertaResponse(new Evento(TipoEventoEnum.EXCEPCION_REDIS), new Guid(_loggerServices.objLogueo.MessageId))));
@@ -300,7 +300,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.Prestamos
             }
             catch (Exception ex)
             {
-                _loggerServices.SetDataLog(_logueo.Get($"Error en {ServiceName}. Excepción: {ex}", TipoLog.ERROR), Serilog.Events.LogEventLevel.Error);
+                _loggerServices.SetDataLog(_logueo.Get($"Error en {ServiceName}. Excepción: {ex}", TipoLog.Error), Serilog.Events.LogEventLevel.Error);
 
                 return JObject.Parse(JsonConvert.SerializeObject(new ConsultaSolicitudPorIdHostResponse(new Evento(TipoEventoEnum.EXCEPCION_REDIS), new Guid(_loggerServices.objLogueo.MessageId))));
             }
@@ -350,7 +350,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.Prestamos
             }
             catch (Exception ex)
             {
-                _loggerServices.SetDataLog(_logueo.Get($"Error en {ServiceName}. Excepción: {ex}", TipoLog.ERROR), Serilog.Events.LogEventLevel.Error);
+                _loggerServices.SetDataLog(_logueo.Get($"Error en {ServiceName}. Excepción: {ex}", TipoLog.Error), Serilog.Events.LogEventLevel.Error);
 
                 return JObject.Parse(JsonConvert.SerializeObject(new ConsultaSolicitudPorIdHostResponse(new Evento(TipoEventoEnum.EXCEPCION_REDIS), new Guid(_loggerServices.objLogueo.MessageId))));
             }
@@ -424,7 +424,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.Prestamos
             }
             catch (Exception ex)
             {
-                _loggerServices.SetDataLog(_logueo.Get($"Error en {ServiceName}. Excepción: {ex}", TipoLog.ERROR), Serilog.Events.LogEventLevel.Error);
+                _loggerServices.SetDataLog(_logueo.Get($"Error en {ServiceName}. Excepción: {ex}", TipoLog.Error), Serilog.Events.LogEventLevel.Error);
 
                 return JObject.Parse(JsonConvert.SerializeObject(new SimulaOfertaResponse(new Evento(TipoEventoEnum.EXCEPCION_REDIS), new Guid(_loggerServices.objLogueo.MessageId))));
             }
@@ -469,12 +469,12 @@ namespace Fenberel.Wrapper.API.Controllers.POM.Prestamos
             EventLog.WriteEntry("Application", "Inicio in VerificarRespuestaActualizaOferta.");
             if(actualizaOferta.Datum == null && actualizaOferta.Errors.Any())
             {
-                _loggerServices.SetDataLog(_logueo.Get("Error en el actualiza oferta", TipoLog.ERROR), Serilog.Events.LogEventLevel.Error);        
+                _loggerServices.SetDataLog(_logueo.Get("Error en el actualiza oferta", TipoLog.Error), Serilog.Events.LogEventLevel.Error);        
                 return false;
             }
             else if(actualizaOferta.Datum == null)
             {
-                _loggerServices.SetDataLog(_logueo.Get("Error en el actualiza oferta. El objeto Datum es nulo y el objeto Errors se encuentra vacío", TipoLog.ERROR), Serilog.Events.LogEventLevel.Error);        
+                _loggerServices.SetDataLog(_logueo.Get("Error en el actualiza oferta. El objeto Datum es nulo y el objeto Errors se encuentra vacío", TipoLog.Error), Serilog.Events.LogEventLevel.Error);        
                 return false;
             }
             else if(!actualizaOferta.Datum.Any())
@@ -562,7 +562,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.Prestamos
             }
             catch (Exception ex)
             {
-                _loggerServices.SetDataLog(_logueo.Get($"Error en {ServiceName}. Excepción: {ex}", TipoLog.ERROR), Serilog.Events.LogEventLevel.Error);
+                _loggerServices.SetDataLog(_logueo.Get($"Error en {ServiceName}. Excepción: {ex}", TipoLog.Error), Serilog.Events.LogEventLevel.Error);
                 EventLog.WriteEntry("Application", "Exception in SimularOferta.\n" + ex.ToString());
 
                 return JObject.Parse(JsonConvert.SerializeObject(new SimulaOfertaResponse(new Evento(TipoEventoEnum.EXCEPCION_REDIS), new Guid(_loggerServices.objLogueo.MessageId))));
@@ -605,7 +605,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.Prestamos
             }
             catch (Exception ex)
             {
-                _loggerServices.SetDataLog(_logueo.Get($"Error en {ServiceName}. Excepción: {ex}", TipoLog.ERROR), Serilog.Events.LogEventLevel.Error);
+                _loggerServices.SetDataLog(_logueo.Get($"Error en {ServiceName}. Excepción: {ex}", TipoLog.Error), Serilog.Events.LogEventLevel.Error);
 
                 return JObject.Parse(JsonConvert.SerializeObject(new CrearSolicitudResponse(new Evento(TipoEventoEnum.EXCEPCION_REDIS), new Guid(_loggerServices.objLogueo.MessageId))));
             }
@@ -656,7 +656,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.Prestamos
             }
             catch (Exception ex)
             {
-                _loggerServices.SetDataLog(_logueo.Get($"Error en {ServiceName}. Excepción: {ex}", TipoLog.ERROR), Serilog.Events.LogEventLevel.Error);
+                _loggerServices.SetDataLog(_logueo.Get($"Error en {ServiceName}. Excepción: {ex}", TipoLog.Error), Serilog.Events.LogEventLevel.Error);
                 EventLog.WriteEntry("Application", "Exception in ActualizarOferta.\n" + ex.ToString());
 
                 result = new ActualizaOfertaResponse(new Evento(TipoEventoEnum.EXCEPCION_REDIS), new Guid(_loggerServices.objLogueo.MessageId));

@@ -17,7 +17,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.Prestamos
 
         public PrestamosMovimientosController()
         {
-            _loggerServices.objLogueo.setOrigen(Fenberel.Wrapper.Entidades.OrigenExterno.Desplegable);
+            _loggerServices.objLogueo.setOrigen(OrigenExterno.Desplegable);
             _logueo = _loggerServices.objLogueo;
         }
 
@@ -57,7 +57,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.Prestamos
             }
             catch (Exception ex)
             {
-                _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("Error en " + ServiceName + ". Excepción: " + ex?.ToString(), TipoLog.ERROR), Serilog.Events.LogEventLevel.Error);
+                _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("Error en " + ServiceName + ". Excepción: " + ex?.ToString(), TipoLog.Error), Serilog.Events.LogEventLevel.Error);
                 // The error body needs MessageId to parse as a Guid. If it does not, the Guid
                 // constructor throws from inside the catch and the exception leaves the action.
                 return (Newtonsoft.Json.Linq.JObject.Parse(JsonConvert.SerializeObject(new Fenberel.Wrapper.Entidades.Tenencias.MovimientosPrestamos.MovimientosPrestamos(

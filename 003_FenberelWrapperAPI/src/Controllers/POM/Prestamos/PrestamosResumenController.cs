@@ -14,7 +14,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.Prestamos
 
         public PrestamosResumenController()
         {
-            _loggerServices.objLogueo.setOrigen(Fenberel.Wrapper.Entidades.OrigenExterno.Desplegable);
+            _loggerServices.objLogueo.setOrigen(OrigenExterno.Desplegable);
             _logueo = _loggerServices.objLogueo;
         }
 
@@ -53,7 +53,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.Prestamos
             }
             catch (Exception ex)
             {
-                _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("Error en " + ServiceName + ". Excepción: " + ex?.ToString(), TipoLog.ERROR), Serilog.Events.LogEventLevel.Error);
+                _loggerServices.SetDataLog(_loggerServices.objLogueo.Get("Error en " + ServiceName + ". Excepción: " + ex?.ToString(), TipoLog.Error), Serilog.Events.LogEventLevel.Error);
                 // new Guid throws unless MessageId is a valid Guid string, and that exception
                 // would escape this catch.
                 return (Newtonsoft.Json.Linq.JObject.Parse(JsonConvert.SerializeObject(new Fenberel.Wrapper.Entidades.Tenencias.Prestamos.TenenciaPrestamo(

@@ -1,4 +1,3 @@
-using Fenberel.Wrapper.Entidades.Funciones.UTIL;
 namespace Fenberel.Wrapper.Entidades.NVSM.Personas.Modificacion.Juridica
 {
     /// <summary>

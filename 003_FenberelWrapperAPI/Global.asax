@@ -1,0 +1,1 @@
+<%@ Application Inherits="Fenberel.Wrapper.API.WebApiApplication" Language="C#" %>

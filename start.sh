@@ -1,0 +1,17 @@
+#!/usr/bin/env bash
+# Starts the program: builds it, then runs Mono's FastCGI server on the API folder and nginx in
+# front of it on http://127.0.0.1:8080/. Stays in the foreground; Ctrl+C or SIGTERM stops both.
+set -euo pipefail
+cd "$(dirname "$0")"
+root="$PWD"
+dotnet build 003_FenberelWrapperAPI/Fenberel.Wrapper.API.csproj --nologo -v q
+mkdir -p .run
+
+fastcgi-mono-server4 /applications=/:"$root/003_FenberelWrapperAPI" /socket=tcp:127.0.0.1:9000 /printlog=false &
+fastcgi=$!
+nginx -p "$root/" -c nginx.conf -e .run/nginx-error.log &
+web=$!
+
+trap 'kill $fastcgi $web 2>/dev/null || true; wait 2>/dev/null || true' EXIT INT TERM
+echo "Listening on http://127.0.0.1:8080/"
+wait -n $fastcgi $web
