@@ -309,7 +309,7 @@ namespace Fenberel.Wrapper.Entidades
                 xmlDocumentOnlyElements.LoadXml(Regex.Replace(xmlDocument.OuterXml, "(xmlns:?[^=]*=[\"][^\"]*[\"])", "", RegexOptions.IgnoreCase | RegexOptions.Multiline));
 
                 xmlDocument = new XmlDocument();
-                xmlDocument.LoadXml(xmlDocumentOnlyElements.InnerXml.Substring(xmlDocumentOnlyElements.InnerXml.IndexOf("<QUATEVOResultadoOperacion>"), xmlDocumentOnlyElements.InnerXml.IndexOf("</QUATEVOResultadoOperacion>") + 25));
+                xmlDocument.LoadXml(xmlDocumentOnlyElements.InnerXml.Substring(xmlDocumentOnlyElements.InnerXml.IndexOf("<QUATEVOResultadoOperacion>"), xmlDocumentOnlyElements.InnerXml.IndexOf("</QUATEVOResultadoOperacion>") + "</QUATEVOResultadoOperacion>".Length - xmlDocumentOnlyElements.InnerXml.IndexOf("<QUATEVOResultadoOperacion>")));
 
                 serializarResponse = "<QUATEVOResultadoOperacion><Severidad>{0}</Severidad><Codigo>{1}</Codigo></QUATEVOResultadoOperacion>";
 

@@ -166,11 +166,8 @@ namespace Fenberel.Wrapper.Negocio.BUS
                 // names.
                 xmLoperacion.LoadXml(Regex.Replace(xmlDocument.OuterXml, @"(xmlns:?[^=]*=[""][^""]*[""])", "", RegexOptions.IgnoreCase | RegexOptions.Multiline));
                 xmlDocument = new XmlDocument();
-                // Substring takes the end index plus 25, which is the length of
-                // "</QUATEVOResultadoOperacion>". It therefore cuts from the opening tag through the
-                // closing tag, but only when the block starts at offset 0; otherwise the length
-                // overshoots and Substring throws.
-                xmlDocument.LoadXml(xmLoperacion.InnerXml.Substring(xmLoperacion.InnerXml.IndexOf("<QUATEVOResultadoOperacion>"), xmLoperacion.InnerXml.IndexOf("</QUATEVOResultadoOperacion>") + 25));
+                // Cuts from the opening tag through the closing tag.
+                xmlDocument.LoadXml(xmLoperacion.InnerXml.Substring(xmLoperacion.InnerXml.IndexOf("<QUATEVOResultadoOperacion>"), xmLoperacion.InnerXml.IndexOf("</QUATEVOResultadoOperacion>") + "</QUATEVOResultadoOperacion>".Length - xmLoperacion.InnerXml.IndexOf("<QUATEVOResultadoOperacion>")));
 
                 xml = "<QUATEVOResultadoOperacion><Severidad>{0}</Severidad><Codigo>{1}</Codigo></QUATEVOResultadoOperacion>";
 

@@ -75,10 +75,6 @@ namespace Fenberel.Wrapper.Negocio.SIBEL
                 if (Funciones.VerificarRespuestaBUS(respuesta))
                 {
                     DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(respuesta.InnerXml, TipoLog.Response), Serilog.Events.LogEventLevel.Error, null);
-                    
-                }
-                else
-                {
                     throw new Exception("Error al Ejecutar el Servicio.");
                 }
                 return respuesta;
