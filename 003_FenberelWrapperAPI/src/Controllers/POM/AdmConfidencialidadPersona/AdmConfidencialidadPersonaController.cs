@@ -44,7 +44,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.AdmConfidencialidadPersona
         public object ObtenerAdmConfidencialidadPersona(int IdPersona, string Legajo)
         {
             //Esté parámetro es opcional y no debería enviarse, por lo que siempre se debe asignar el valor obtenido desde la dll.
-            IdPersona = idPersona == null ? 0 : System.Convert.ToInt32(idPersona);
+            IdPersona = string.IsNullOrEmpty(idPersona) ? 0 : System.Convert.ToInt32(idPersona);
             //Esté parámetro es opcional y no debería enviarse, por lo que siempre se debe asignar el valor obtenido desde la dll.
             Legajo = usuarioCRM.legajo;
 
@@ -94,8 +94,9 @@ namespace Fenberel.Wrapper.API.Controllers.POM.AdmConfidencialidadPersona
 
                 // Strips the domain prefix, backslashes and "L0" to leave the numeric file number.
                 // For example, "BGCMZ\L012345" becomes "12345", which parses to 12345. Any other
-                // leftover characters make the parse throw.
-                int legajoInt = Int32.Parse(Legajo.Replace("BGCMZ", "").Replace("\\", "").Replace("L0", ""));
+                // leftover characters make the parse throw. An empty legajo counts as 0, as an
+                // empty idPersona does above.
+                int legajoInt = string.IsNullOrEmpty(Legajo) ? 0 : Int32.Parse(Legajo.Replace("BGCMZ", "").Replace("\\", "").Replace("L0", ""));
 
                 string jsonResult = JsonConvert.SerializeObject(admConfidencialidadPersonaNegocio.GetAdmConfidencialidadPersona(IdPersona, legajoInt, ip, tipoUsuario, idsucuromedio));
                 // Serializing a null result gives the string "null", not a null reference, so an
