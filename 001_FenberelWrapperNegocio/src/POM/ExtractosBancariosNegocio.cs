@@ -101,7 +101,7 @@ namespace Fenberel.Wrapper.Negocio.POM
 
                 } else
                 {
-                    respuestaExtractoBancarioPDF = new Entidades.Tenencias.ExtractosBancarios.ExtractoBancarioPDF(new Entidades.Evento(Entidades.Enums.TipoEventoEnum.ErrorTecnico), DataLogInterno.objLogueo.MessageId);
+                    respuestaExtractoBancarioPDF = new Entidades.Tenencias.ExtractosBancarios.ExtractoBancarioPDF(new Entidades.Evento(Entidades.Enums.TipoEventoEnum.ErrorTecnico), new Guid(DataLogInterno.objLogueo.MessageId));
                 }
 
                 // On success this logs the whole base64 document; on failure it logs the raw error
