@@ -103,9 +103,8 @@ namespace Fenberel.Wrapper.Negocio.POM
                 }
                 foreach (var actividad in tmpActividadesLst)
                 {
-                    // The check is on movement_date, but process_date is what gets rewritten.
-                    // Every item is added either way.
-                    if (!string.IsNullOrEmpty(actividad.movement_date))
+                    // Only a present process_date is rewritten. Every item is added either way.
+                    if (!string.IsNullOrEmpty(actividad.process_date))
                     {
                         // Expects at least ten characters in year-month-day order, such as
                         // "2020-03-15", and produces "15/03/2020". Shorter text throws
