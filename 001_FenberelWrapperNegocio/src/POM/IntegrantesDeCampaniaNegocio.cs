@@ -208,14 +208,14 @@ namespace Fenberel.Wrapper.Negocio.POM
 
                 // The finally block still runs after this return but stamps the other object, so
                 // the message id is passed in here explicitly.
-                return new CampaniasPorOficialMiEquipo(new Evento(Fenberel.Wrapper.Entidades.Enums.TipoEventoEnum.Warning), DataLogInterno.objLogueo.MessageId);
+                return new CampaniasPorOficialMiEquipo(new Evento(Fenberel.Wrapper.Entidades.Enums.TipoEventoEnum.Warning), new Guid(DataLogInterno.objLogueo.MessageId));
             }
             catch (ExcepcionFalloEnServicio ex)
             {
                 data = DataLogInterno.objLogueo.Get($"Error en GetCampaignsByOfficerList", TipoLog.ErrorFuncionalidad);
                 DataLogInterno.SetDataLog(data, Serilog.Events.LogEventLevel.Error, ex);
 
-                return new CampaniasPorOficialMiEquipo(new Evento(Fenberel.Wrapper.Entidades.Enums.TipoEventoEnum.Error), DataLogInterno.objLogueo.MessageId);
+                return new CampaniasPorOficialMiEquipo(new Evento(Fenberel.Wrapper.Entidades.Enums.TipoEventoEnum.Error), new Guid(DataLogInterno.objLogueo.MessageId));
             }
             catch (Exception ex)
             {
