@@ -175,7 +175,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM
                             Request.fechaHora = DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss");
                             Request.tipo = "";
                             Request.legajo = usuarioCRM.legajo;
-                            Request.sucursal = EntitypersonaCRM.Attributes.Contains("mcs_nombreunidadorganizativa") ? EntitypersonaCRM.Attributes["mcs_nombreunidadorganizativa"].ToString() : "";
+                            Request.sucursal = EntitypersonaCRM.Attributes.Contains("mcs_unidadorganizativa1.mcs_nombreunidadorganizativa") ? EntitypersonaCRM.GetAttributeValue<AliasedValue>("mcs_unidadorganizativa1.mcs_nombreunidadorganizativa").Value.ToString() : "";
                             Request.contrato = "";
                             Request.Token = lSmsTokenValidate.Token;
                             Request.datosSolicitud = new DatosSolicitud();
@@ -214,7 +214,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM
                                 Legajo = usuarioCRM.legajo,
                                 MailNotificacion = EntitypersonaCRM.Attributes["emailaddress1"].ToString(),
                                 NombreCliente = EntitypersonaCRM.Attributes["mcs_nombre"].ToString(),
-                                Sucursal = EntitypersonaCRM.Attributes.Contains("mcs_nombreunidadorganizativa") ? EntitypersonaCRM.Attributes["mcs_nombreunidadorganizativa"].ToString() : "",
+                                Sucursal = EntitypersonaCRM.Attributes.Contains("mcs_unidadorganizativa1.mcs_nombreunidadorganizativa") ? EntitypersonaCRM.GetAttributeValue<AliasedValue>("mcs_unidadorganizativa1.mcs_nombreunidadorganizativa").Value.ToString() : "",
                                 NumeroDocumentoCliente = EntitypersonaCRM.Attributes["mcs_numerodocumento"].ToString(),
                                 TipoDocumentoCliente = "DNI",
                                 IdOperacion = _header.Identificadores.IdOperacion.Value,
