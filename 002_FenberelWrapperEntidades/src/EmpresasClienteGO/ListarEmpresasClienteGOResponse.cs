@@ -21,7 +21,7 @@ namespace Fenberel.Wrapper.Entidades.EmpresasClienteGO
 
     /// <summary>
     /// The parameterless constructor starts the result and the list as non-null. The error
-    /// constructor leaves both null.
+    /// constructor leaves the list null.
     /// </summary>
     [Serializable]
     public class ListarEmpresasClienteGOResponse
@@ -33,11 +33,13 @@ namespace Fenberel.Wrapper.Entidades.EmpresasClienteGO
         }
 
         /// <summary>
-        /// Only Errors is set. ListaCuits and the operation result stay null.
+        /// Errors and an empty operation result (the caller stamps its MessageId) are set.
+        /// ListaCuits stays null.
         /// </summary>
         public ListarEmpresasClienteGOResponse(Evento evento)
         {
             Errors = Funciones.MappearError(evento);
+            QUATEVOResultadoOperacion = new QUATEVOResultadoOperacion();
         }
         public List<ListaCuits> ListaCuits { get; set; }
         public List<Errors> Errors { get; set; }

@@ -177,9 +177,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.OperacionesFIMA
 
             if (nodo["_0:ValorCuotaparte"] != null)
             {
-                // Writes into Cuotapartes, so when both elements are present this value replaces
-                // the one read just above.
-                entidad.Cuotapartes = string.IsNullOrEmpty(nodo["_0:ValorCuotaparte"].InnerText) ? string.Empty : nodo["_0:ValorCuotaparte"].InnerText;
+                entidad.ValorCuotaparte = string.IsNullOrEmpty(nodo["_0:ValorCuotaparte"].InnerText) ? string.Empty : nodo["_0:ValorCuotaparte"].InnerText;
             }
 
             if (nodo["_0:LegajoOperador"] != null)

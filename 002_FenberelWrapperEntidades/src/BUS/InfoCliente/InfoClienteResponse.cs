@@ -17,11 +17,13 @@ namespace Fenberel.Wrapper.Entidades.BUS.InfoCliente
         }
 
         /// <summary>
-        /// Error path. Only Errors is filled here, so the other properties stay null.
+        /// Error path. Errors and an empty operation result (for the MessageId) are filled here,
+        /// so Dictamen and Margenes stay null.
         /// </summary>
         public InfoClienteResponse(Evento evento)
         {
             this.Errors = Funciones.MappearError(evento);
+            this.QUATEVOResultadoOperacion = new QUATEVOResultadoOperacion();
         }
 
         public QUATEVOResultadoOperacion QUATEVOResultadoOperacion { get; set; }
