@@ -197,7 +197,9 @@ namespace Fenberel.Wrapper.API
                 _headerTemp.Origen.Operador.idEsquema = Configuracion.Obtener<string>("Origen_Operador_idEsquema");
                 _headerTemp.Equipo.ip = Misc.ObtenerIPLocal();
                 _headerTemp.Equipo.nombre = Environment.MachineName;
-                string operador = HttpContext.Current.Request.LogonUserIdentity.Name.ToString();
+                // The CRM user comes first: the request's logon identity is read only without one (the
+                // Mono host does not implement LogonUserIdentity).
+                string operador = usuarioCRM?.domainname ?? HttpContext.Current.Request.LogonUserIdentity.Name.ToString();
                 if (usuarioCRM != null && usuarioCRM.domainname != null)
                 {
                     operador = usuarioCRM.domainname;
@@ -230,7 +232,7 @@ namespace Fenberel.Wrapper.API
                     _headerTemp.Equipo.nombre = Environment.MachineName;
 
 
-                     operador = HttpContext.Current.Request.LogonUserIdentity.Name.ToString();
+                     operador = usuarioCRM?.domainname ?? HttpContext.Current.Request.LogonUserIdentity.Name.ToString();
                     if (usuarioCRM != null && usuarioCRM.domainname != null)
                     {
                         operador = usuarioCRM.domainname;

@@ -17,15 +17,17 @@ namespace Fenberel.Wrapper.API.Controllers.BUS
         [HttpGet]
         public string PreCargarEncabezado()
         {
+            // The key PrecargarHeader writes the header under.
+            string key = SessionId.Replace("{0}", usuarioCRM.legajo).Replace("_{1}", string.Empty);
             //SI YA EXISTE UN ENCABEZADO CACHEADO LO REMUEVO
-            if (Caching.ExisteCache<EncabezadoBusRequest>(SessionId))
-                Caching.Remover<EncabezadoBusRequest>(SessionId);
+            if (Caching.ExisteCache<EncabezadoBusRequest>(key))
+                Caching.Remover<EncabezadoBusRequest>(key);
 
             //PRECARGO LOS DATOS NECESARIOS
             base.PrecargarHeader(string.Empty, false);
             
-            // Returns the header now cached under SessionId, serialized as JSON.
-            return JsonConvert.SerializeObject(Caching.Gestionar<EncabezadoBusRequest>(SessionId, new object()));
+            // Returns the header now cached under that key, serialized as JSON.
+            return JsonConvert.SerializeObject(Caching.Gestionar<EncabezadoBusRequest>(key, new object()));
         }
     }
 }

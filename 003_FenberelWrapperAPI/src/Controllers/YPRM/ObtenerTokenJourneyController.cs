@@ -35,7 +35,7 @@ namespace Fenberel.Wrapper.API.Controllers.YPRM
             try
             {
                 EncabezadoBusRequest encabezado = new EncabezadoBusRequest();
-                encabezado = Caching.Gestionar<EncabezadoBusRequest>(SessionId, new object());
+                encabezado = Caching.Gestionar<EncabezadoBusRequest>(SessionId.Replace("{0}", usuarioCRM.legajo).Replace("_{1}", string.Empty), new object());
                 ObtenerTokenJourney _ObtenerTokenJourney = new ObtenerTokenJourney(ConfiguracionAmbiente.Find(a => a.Nombre == ServiceName), _loggerServices);
                 System.Xml.XmlDocument _result = _ObtenerTokenJourney.ObtenerTokenJourneyPorLegajo(encabezado, idLegajo, nroLegajo);
 
