@@ -25,14 +25,16 @@ namespace Microsoft.Xrm.Tooling.Connector
                 }
 
                 // Each row: the root record and, per link alias, the linked record (null when an
-                // outer link found none).
+                // outer link found none). The criteria come after the links, as a condition may
+                // name a link's alias.
                 IEnumerable<Dictionary<string, Entity>> filas = this.Tabla(consulta.EntityName)
-                    .Where(e => Cumple(e, consulta.Criteria))
                     .Select(e => new Dictionary<string, Entity> { { string.Empty, e } });
                 foreach (Vinculo vinculo in vinculos)
                 {
                     filas = this.Unir(filas.ToList(), vinculo);
                 }
+
+                filas = filas.Where(f => Cumple(f[string.Empty], consulta.Criteria, f)).ToList();
 
                 foreach (OrderExpression orden in consulta.Orders.Reverse())
                 {
@@ -125,20 +127,28 @@ namespace Microsoft.Xrm.Tooling.Connector
             return salida;
         }
 
-        private static bool Cumple(Entity registro, FilterExpression filtro)
+        private static bool Cumple(Entity registro, FilterExpression filtro, Dictionary<string, Entity> fila = null)
         {
             if (filtro == null)
             {
                 return true;
             }
 
-            IEnumerable<bool> partes = filtro.Conditions.Select(c => Cumple(registro, c)).Concat(filtro.Filters.Select(f => Cumple(registro, f)));
+            IEnumerable<bool> partes = filtro.Conditions.Select(c => Cumple(registro, c, fila)).Concat(filtro.Filters.Select(f => Cumple(registro, f, fila)));
             return filtro.FilterOperator == LogicalOperator.And ? partes.All(p => p) : !partes.Any() || partes.Any(p => p);
         }
 
-        private static bool Cumple(Entity registro, ConditionExpression condicion)
+        /// <summary>
+        /// A condition that names an entity (a link's alias) is tested on that link's record.
+        /// </summary>
+        private static bool Cumple(Entity registro, ConditionExpression condicion, Dictionary<string, Entity> fila)
         {
-            object valor = Atributo(registro, condicion.AttributeName);
+            if (!string.IsNullOrEmpty(condicion.EntityName) && fila != null)
+            {
+                fila.TryGetValue(condicion.EntityName, out registro);
+            }
+
+            object valor = registro == null ? null : Atributo(registro, condicion.AttributeName);
             IEnumerable<object> valores = condicion.Values.SelectMany(v => v is IEnumerable && !(v is string) ? ((IEnumerable)v).Cast<object>() : new[] { v });
             switch (condicion.Operator)
             {
