@@ -133,7 +133,7 @@ namespace Fenberel.Wrapper.Negocio.CRM
                 }
                 // The branch comes through a linked-entity alias, so it is an AliasedValue and is
                 // compared as a string against sucursalMadreId.
-                if (regla.Contains("mcs_mcs_regladeasignaciondecartera_mcs_unid1.mcs_unidadorganizativaid") && ((AliasedValue)regla.Attributes["mcs_mcs_regladeasignaciondecartera_mcs_unid1.mcs_unidadorganizativaid"]).Value.ToString() == persona.sucursalMadreId)
+                if (regla.Contains("unidadOrganizativa.mcs_unidadorganizativaid") && ((AliasedValue)regla.Attributes["unidadOrganizativa.mcs_unidadorganizativaid"]).Value.ToString() == persona.sucursalMadreId)
                 {
                     reglaAsignacion.puntaje++;
                 }
@@ -158,7 +158,7 @@ namespace Fenberel.Wrapper.Negocio.CRM
         /// </summary>
         private List<Entity> FiltrarPorSucursal(Persona persona, EntityCollection reglasFiltradasPorModeloAsignacionYSegmento)
         {
-            string aliasJoinUnidadOrganizativa = "mcs_mcs_regladeasignaciondecartera_mcs_unid1.mcs_unidadorganizativaid";
+            string aliasJoinUnidadOrganizativa = "unidadOrganizativa.mcs_unidadorganizativaid";
             return reglasFiltradasPorModeloAsignacionYSegmento.Entities.Where(regla => !regla.Contains(aliasJoinUnidadOrganizativa) || ((AliasedValue)regla.Attributes[aliasJoinUnidadOrganizativa]).Value.ToString() == persona.sucursalMadreId).ToList();
         }
 

@@ -49,7 +49,7 @@ namespace Fenberel.Wrapper.API.Controllers.Admin
 
             this._loggerServices.SetDataLog(this._logueo.Get("Url Host: " + Url), TipoErrorLog.INFO);
 
-            if (Url.ToLower().Contains("desa") && Url.ToLower().Contains("inte") && Url.ToLower().Contains("homo"))
+            if (Url.ToLower().Contains("desa") || Url.ToLower().Contains("inte") || Url.ToLower().Contains("homo"))
             {
                 if (Caching.ExisteCache<System.Collections.Generic.List<Core.Domain.ConfiguracionAmbiente>>("CONFIGURACION"))
                 {
