@@ -200,10 +200,6 @@ namespace Fenberel.Wrapper.API
                 // The CRM user comes first: the request's logon identity is read only without one (the
                 // Mono host does not implement LogonUserIdentity).
                 string operador = usuarioCRM?.domainname ?? HttpContext.Current.Request.LogonUserIdentity.Name.ToString();
-                if (usuarioCRM != null && usuarioCRM.domainname != null)
-                {
-                    operador = usuarioCRM.domainname;
-                }
                 _headerTemp.Origen.Operador.Value = operador.Remove(0, operador.IndexOf(@"\") + 1);
                 _headerTemp.Origen.Equipo.ip = HttpContext.Current.Request.UserHostAddress.ToString() == "::1" ? "127.0.0.1" : HttpContext.Current.Request.UserHostAddress.ToString();
                 _headerTemp.Origen.Equipo.nombre = HttpContext.Current.Request.UserHostAddress.ToString() == "::1" ? "localhost" : HttpContext.Current.Request.UserHostName.ToString();
@@ -233,10 +229,6 @@ namespace Fenberel.Wrapper.API
 
 
                      operador = usuarioCRM?.domainname ?? HttpContext.Current.Request.LogonUserIdentity.Name.ToString();
-                    if (usuarioCRM != null && usuarioCRM.domainname != null)
-                    {
-                        operador = usuarioCRM.domainname;
-                    }
                     _headerTemp.Origen.Operador.Value = operador.Remove(0, operador.IndexOf(@"\") + 1);
                     _headerTemp.Origen.Equipo.ip = HttpContext.Current.Request.UserHostAddress.ToString() == "::1" ? "127.0.0.1" : HttpContext.Current.Request.UserHostAddress.ToString();
                     _headerTemp.Origen.Equipo.nombre = HttpContext.Current.Request.UserHostAddress.ToString() == "::1" ? "localhost" : HttpContext.Current.Request.UserHostName.ToString();

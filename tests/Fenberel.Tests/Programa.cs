@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net.Http;
 using System.Threading;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -72,13 +73,32 @@ namespace Fenberel.Tests
             return this.Cliente.GetAsync(ruta).Result.Content.ReadAsStringAsync().Result;
         }
 
-        public string Post(string ruta, string json, string metodo = "POST")
+        /// <summary>
+        /// The body of a request with a JSON body, sent as the CRM user usuarioCrm (header
+        /// MSCRMCallerID) when one is given.
+        /// </summary>
+        public string Post(string ruta, string json, string metodo = "POST", string usuarioCrm = null)
         {
             HttpRequestMessage pedido = new HttpRequestMessage(new HttpMethod(metodo), ruta)
             {
                 Content = new StringContent(json, System.Text.Encoding.UTF8, "application/json")
             };
+            if (usuarioCrm != null)
+            {
+                pedido.Headers.Add("MSCRMCallerID", usuarioCrm);
+            }
+
             return this.Cliente.SendAsync(pedido).Result.Content.ReadAsStringAsync().Result;
+        }
+
+        public JObject GetJson(string ruta)
+        {
+            return JObject.Parse(this.Get(ruta));
+        }
+
+        public JObject PostJson(string ruta, string json, string metodo = "POST", string usuarioCrm = null)
+        {
+            return JObject.Parse(this.Post(ruta, json, metodo, usuarioCrm));
         }
 
         public void Dispose()

@@ -20,20 +20,10 @@ namespace Fenberel.Tests.Jobs
             this.programa = programa;
         }
 
-        private JObject Get(string ruta)
-        {
-            return JObject.Parse(this.programa.Get(ruta));
-        }
-
-        private JObject Post(string ruta, string json)
-        {
-            return JObject.Parse(this.programa.Post(ruta, json));
-        }
-
         [Fact]
         public void ObtenerSituacionActualRoundsTheMarginsOfTheEvaluation()
         {
-            JObject r = this.Get("api/Clientes/ObtenerSituacionActual?IdPersona=1");
+            JObject r = this.programa.GetJson("api/Clientes/ObtenerSituacionActual?IdPersona=1");
             Assert.Equal("APROBADO", (string)r["Dictamen"]["Codigo"]);
             Assert.Equal(150001, (int)r["Margenes"]["Global"]["MontoCalificado"]);
             Assert.Equal(60001, (int)r["Margenes"]["Lineas"][0]["MontoDisponible"]);
@@ -45,7 +35,7 @@ namespace Fenberel.Tests.Jobs
         [Fact]
         public void ObtenerMoraPorClienteReadsArrearsAndLegalData()
         {
-            JObject r = this.Get("api/Mora/ObtenerMoraPorCliente?IdPersona=1");
+            JObject r = this.programa.GetJson("api/Mora/ObtenerMoraPorCliente?IdPersona=1");
             Assert.Equal(45, (int)r["Datos"]["Mora"]["Informacion"]["CantidadDiasMora"]);
             Assert.Equal(12500.75m, (decimal)r["Datos"]["Mora"]["Informacion"]["DeudaVencida"]);
             Assert.True((bool)r["Datos"]["Legales"]["estaEnLegales"]);
@@ -55,7 +45,7 @@ namespace Fenberel.Tests.Jobs
         [Fact]
         public void ListarReclamosPorClienteListsEveryClaim()
         {
-            JArray reclamos = (JArray)this.Get("api/Reclamos/ListarReclamosPorCliente?IdPersona=1")["Datos"]["Reclamos"];
+            JArray reclamos = (JArray)this.programa.GetJson("api/Reclamos/ListarReclamosPorCliente?IdPersona=1")["Datos"]["Reclamos"];
             Assert.Equal(new[] { "R-1001", "S-2002" }, reclamos.Select(x => (string)x["NumeroEntidad"]));
             Assert.Equal(24, (int)reclamos[1]["FechaPromesaHoras"]);
             Assert.Equal("Sector Tarjetas", (string)reclamos[0]["SectorActual"]["SectorTraduccion"]);
@@ -64,7 +54,7 @@ namespace Fenberel.Tests.Jobs
         [Fact]
         public void ListarMovimientosPuntosListsTheMovementsOfTheContract()
         {
-            JArray movimientos = (JArray)this.Get("api/Quiero/ListarMovimientosPuntosQuieroPorContrato?IdContrato=CF-778899")["Datos"]["Movimientos"];
+            JArray movimientos = (JArray)this.programa.GetJson("api/Quiero/ListarMovimientosPuntosQuieroPorContrato?IdContrato=CF-778899")["Datos"]["Movimientos"];
             Assert.Equal(2, movimientos.Count);
             Assert.Equal(400, (int)movimientos[1]["Puntos"]["Debito"]);
             Assert.Equal("Cines del Centro", (string)movimientos[1]["Beneficio"]["Costos"]["Costo"]["Proveedor"]["Nombre"]);
@@ -74,7 +64,7 @@ namespace Fenberel.Tests.Jobs
         [Fact]
         public void ListarProximosVencimientoPuntosListsTheAccruals()
         {
-            JArray acumulaciones = (JArray)this.Get("api/Quiero/ListarProximosVencimientoPuntos?IdContrato=CF-778899")["ProximosVencimientos"]["Acumulaciones"];
+            JArray acumulaciones = (JArray)this.programa.GetJson("api/Quiero/ListarProximosVencimientoPuntos?IdContrato=CF-778899")["ProximosVencimientos"]["Acumulaciones"];
             Assert.Equal(new[] { 400, 300 }, acumulaciones.Select(a => (int)a["Puntos"]["AVencer"]));
             Assert.Equal("Puntos por aniversario", (string)acumulaciones[1]["Promocion"]["Transaccion"]["Leyenda"]);
         }
@@ -82,7 +72,7 @@ namespace Fenberel.Tests.Jobs
         [Fact]
         public void PuntosQuieroPorClienteReadsTheLoyaltyContract()
         {
-            JToken contrato = this.Get("api/Quiero/PuntosQuieroPorCliente?IdPersona=1")["Datos"]["ContratoFidelizacion"];
+            JToken contrato = this.programa.GetJson("api/Quiero/PuntosQuieroPorCliente?IdPersona=1")["Datos"]["ContratoFidelizacion"];
             Assert.Equal("CF-778899", (string)contrato["IdContrato"]);
             Assert.Equal(1150, (int)contrato["Puntos"]["Disponibles"]);
             Assert.Equal(new DateTime(2026, 7, 1), (DateTime)contrato["Puntos"]["Vencimiento"]["FechaProximoVencimiento"]);
@@ -91,7 +81,7 @@ namespace Fenberel.Tests.Jobs
         [Fact]
         public void ListarTenenciaFIMAListsHoldingsWithTheirFunds()
         {
-            JArray tenencias = (JArray)this.Get("api/Tenencias/ListarTenenciaFIMA?IdPersona=1")["TenenciasFIMA"];
+            JArray tenencias = (JArray)this.programa.GetJson("api/Tenencias/ListarTenenciaFIMA?IdPersona=1")["TenenciasFIMA"];
             Assert.Equal(new[] { 4455, 4456 }, tenencias.Select(t => (int)t["CuentaComitente"]));
             Assert.Equal(25000.75m, (decimal)tenencias[0]["SaldoValorizadoARS"]);
             Assert.Equal(23.7m, (decimal)tenencias[0]["Fondos"][1]["ValorCuotaparte"]);
@@ -101,7 +91,7 @@ namespace Fenberel.Tests.Jobs
         [Fact]
         public void ListarOperacionesFIMAKeepsShareCountAndShareValueApart()
         {
-            JArray operaciones = (JArray)this.Get("api/Tenencias/ListarOperacionesFIMA?IdPersona=1&IdFondo=101")["OperacionFIMA"];
+            JArray operaciones = (JArray)this.programa.GetJson("api/Tenencias/ListarOperacionesFIMA?IdPersona=1&IdFondo=101")["OperacionFIMA"];
             Assert.Equal(new[] { "SUSCRIPCION", "RESCATE" }, operaciones.Select(o => (string)o["TipoOperacion"]));
             Assert.Equal("493.83", (string)operaciones[0]["Cuotapartes"]);
             Assert.Equal("20.25", (string)operaciones[0]["ValorCuotaparte"]);
@@ -111,7 +101,7 @@ namespace Fenberel.Tests.Jobs
         [Fact]
         public void ListarEmpresasClienteGOJoinsEachCuitToItsAccount()
         {
-            JArray cuits = (JArray)this.Get("api/ListarEmpresasClienteGO?TipoDocumento=DU&NroDocumento=20123456")["ListaCuits"];
+            JArray cuits = (JArray)this.programa.GetJson("api/ListarEmpresasClienteGO?TipoDocumento=DU&NroDocumento=20123456")["ListaCuits"];
             Assert.Equal(new[] { "CONSTRUCTORA DEL SUR SA", "LOGISTICA NORTE SRL" }, cuits.Select(c => (string)c["RazonSocial"]));
             Assert.Equal("b1000000-0000-4000-8000-000000000102", (string)cuits[1]["AccountId"]);
             Assert.Equal("S", (string)cuits[1]["MarcaHardToken"]);
@@ -120,7 +110,7 @@ namespace Fenberel.Tests.Jobs
         [Fact]
         public void ObtenerRelacionesClienteKeepsActiveRelationsWithTheirDescription()
         {
-            JToken relaciones = this.Get("api/ObtenerRelacionesCliente?IdHost=1").SelectToken("$..['_0:RelacionPersonaPersona']");
+            JToken relaciones = this.programa.GetJson("api/ObtenerRelacionesCliente?IdHost=1").SelectToken("$..['_0:RelacionPersonaPersona']");
             Assert.Equal(new[] { "APODERADO", "FIRMANTE CONJUNTO" }, relaciones.Select(x => (string)x["_0:CodigoRelacionPersonaPersona"]));
             Assert.DoesNotContain(relaciones, x => (string)x["_0:IdPersona"] == "1000003");
         }
@@ -128,7 +118,7 @@ namespace Fenberel.Tests.Jobs
         [Fact]
         public void ListarDocumentosSolicitudPorOrderIdReturnsTheDocumentsAsJson()
         {
-            JToken documentos = this.Get("api/ListarDocumentosSolicitudPorOrderId?OrderId=ORD-77").SelectToken("$..['_0:Documento']");
+            JToken documentos = this.programa.GetJson("api/ListarDocumentosSolicitudPorOrderId?OrderId=ORD-77").SelectToken("$..['_0:Documento']");
             Assert.Equal(new[] { "dni-frente.pdf", "recibo-sueldo.pdf" }, documentos.Select(d => (string)d["_0:NombreArchivo"]));
         }
 
@@ -138,7 +128,7 @@ namespace Fenberel.Tests.Jobs
         [InlineData("api/GenerarPDFSMSTokenPorSolicitud", "respaldo-sms.pdf")]
         public void GenerarPDFReturnsTheDocumentWithItsPdfContent(string ruta, string archivo)
         {
-            JObject r = this.Post(ruta, "{\"Dni\":\"20123456\",\"NumeroSolicitud\":\"SOL-1\",\"IdSolicitud\":\"SOL-1\",\"Nombre\":\"Juan Perez\"}");
+            JObject r = this.programa.PostJson(ruta, "{\"Dni\":\"20123456\",\"NumeroSolicitud\":\"SOL-1\",\"IdSolicitud\":\"SOL-1\",\"Nombre\":\"Juan Perez\"}");
             Assert.Equal(archivo, (string)r.SelectToken("$..['_0:NombreArchivo']"));
             string contenido = Encoding.ASCII.GetString(Convert.FromBase64String((string)r.SelectToken("$..['_0:Contenido']")));
             Assert.StartsWith("%PDF-", contenido);
@@ -147,7 +137,7 @@ namespace Fenberel.Tests.Jobs
         [Fact]
         public void SolicitudTAMReturnsTheStateOfTheRequest()
         {
-            JObject r = this.Post("api/SolicitudTAM", "{\"idTAM\":\"TAM-5501\",\"idHost\":\"1\",\"estado\":\"APROBADA\",\"motivoRechazo\":\"\"}");
+            JObject r = this.programa.PostJson("api/SolicitudTAM", "{\"idTAM\":\"TAM-5501\",\"idHost\":\"1\",\"estado\":\"APROBADA\",\"motivoRechazo\":\"\"}");
             Assert.Equal("APROBADA", (string)r.SelectToken("$..['_0:Estado']"));
             Assert.Equal("Solicitud actualizada", (string)r.SelectToken("$..['_01:Descripcion']"));
         }
@@ -155,7 +145,7 @@ namespace Fenberel.Tests.Jobs
         [Fact]
         public void TarjetasMovimientosXFechaWithDatesListsTheCreditCardMovements()
         {
-            JObject r = this.Get("api/Tenencias/TarjetasMovimientosXFecha?IdPersona=1&NroCuenta=12345678&NroTarjeta=1&Tipo=2&FechaDesde=2025-05-01&FechaHasta=2025-05-31");
+            JObject r = this.programa.GetJson("api/Tenencias/TarjetasMovimientosXFecha?IdPersona=1&NroCuenta=12345678&NroTarjeta=1&Tipo=2&FechaDesde=2025-05-01&FechaHasta=2025-05-31");
             Assert.Equal("00", (string)r["QUATEVOResultadoOperacion"]["Codigo"]);
             Assert.Equal(new[] { "15250.40", "320.00" }, r["Movimientos"].Select(m => (string)m["Importe"]));
             Assert.Equal("TURISMO", (string)r["Movimientos"][1]["VisaRubro"]);
@@ -164,7 +154,7 @@ namespace Fenberel.Tests.Jobs
         [Fact]
         public void TarjetasMovimientosXFechaWithoutDatesReadsThePomDebitCardProfile()
         {
-            JObject r = this.Get("api/Tenencias/TarjetasMovimientosXFecha?IdPersona=1&NroCuenta=12345678&NroTarjeta=4517000011112222&Tipo=2&FechaDesde=&FechaHasta=");
+            JObject r = this.programa.GetJson("api/Tenencias/TarjetasMovimientosXFecha?IdPersona=1&NroCuenta=12345678&NroTarjeta=4517000011112222&Tipo=2&FechaDesde=&FechaHasta=");
             Assert.Equal(new[] { "4517000011112222", "4517000033334444" }, r["Datum"].Select(d => (string)d["card_number"]));
             Assert.Equal(1820.5m, (decimal)r["Datum"][0]["movements_total"][0]["amount"]);
             Assert.Equal("SUSCRIPCION", (string)r["Datum"][1]["movements"][0]["description"]);
@@ -173,7 +163,7 @@ namespace Fenberel.Tests.Jobs
         [Fact]
         public void GestionDeClienteAltaReturnsTheNewPersonId()
         {
-            JObject r = this.Post("api/GestionDeCliente", "{\"Accion\":\"ALTA\",\"TipoPersona\":\"FISICA\",\"TipodocumentoId\":\"DU\",\"NumeroDocumento\":\"30111222\","
+            JObject r = this.programa.PostJson("api/GestionDeCliente", "{\"Accion\":\"ALTA\",\"TipoPersona\":\"FISICA\",\"TipodocumentoId\":\"DU\",\"NumeroDocumento\":\"30111222\","
                 + "\"Nombre\":\"Ana\",\"Apellido\":\"Gomez\",\"Direccion\":{\"Calle\":\"Mitre\",\"CodigoPostal\":\"C-1425\"},"
                 + "\"Telefonos\":[{\"CodigoUso\":\"P\",\"Basico\":{\"Celular\":true,\"Numero\":\"55550000\"}}]}");
             Assert.Equal("00", (string)r["Codigo"]);
@@ -184,7 +174,7 @@ namespace Fenberel.Tests.Jobs
         [Fact]
         public void GestionDeClienteModificacionReturnsTheNvResult()
         {
-            JObject r = this.Post("api/GestionDeCliente", "{\"Accion\":\"MODIFICACION\",\"Seccion\":\"CORREOELECTRONICO\",\"TipoPersona\":\"FISICA\","
+            JObject r = this.programa.PostJson("api/GestionDeCliente", "{\"Accion\":\"MODIFICACION\",\"Seccion\":\"CORREOELECTRONICO\",\"TipoPersona\":\"FISICA\","
                 + "\"Request\":{\"accountnumber\":\"0012345678\",\"correoElectronico\":\"nuevo@example.com\"}}");
             Assert.Equal("Modificacion registrada en NV", (string)r["Descripcion"]);
             Assert.True((bool)r["Valido"]);
@@ -204,7 +194,7 @@ namespace Fenberel.Tests.Jobs
         public void HarmlessMistakesGiveTheAnswerTheCodeChecksFor()
         {
             Assert.Equal("null", this.programa.Post("api/GestionDeCliente", "{\"Seccion\":\"CORREOELECTRONICO\"}"));
-            JObject sinCuenta = this.Get("api/Tenencias/TarjetasMovimientosXFecha?IdPersona=1&NroCuenta=&NroTarjeta=1&Tipo=2&FechaDesde=2025-05-01&FechaHasta=2025-05-31");
+            JObject sinCuenta = this.programa.GetJson("api/Tenencias/TarjetasMovimientosXFecha?IdPersona=1&NroCuenta=&NroTarjeta=1&Tipo=2&FechaDesde=2025-05-01&FechaHasta=2025-05-31");
             Assert.Equal("System.NullReferenceException", (string)sinCuenta["ClassName"]);
         }
     }

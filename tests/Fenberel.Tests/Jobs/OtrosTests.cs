@@ -37,7 +37,7 @@ namespace Fenberel.Tests.Jobs
         public void AuditoriaCuentaLogWritesTheAccountWithItsServiceUrlAndRejectsAShortServicio()
         {
             string producto = "C1" + Guid.NewGuid().ToString("N");
-            JObject respuesta = JObject.Parse(this.programa.Post("api/Auditoria/AuditoriaCuentaLog", "{\"IdPersona\":\"99\",\"NroProducto\":\"" + producto + "\",\"TipoCuenta\":\"CA\",\"Servicio\":\"TenenciasCuentas\",\"Accion\":\"consulta\"}"));
+            JObject respuesta = this.programa.PostJson("api/Auditoria/AuditoriaCuentaLog", "{\"IdPersona\":\"99\",\"NroProducto\":\"" + producto + "\",\"TipoCuenta\":\"CA\",\"Servicio\":\"TenenciasCuentas\",\"Accion\":\"consulta\"}");
             Assert.True((bool)respuesta["Exitoso"]);
             JObject linea = LineaDeAuditoria(producto);
             Assert.Equal("CONSULTA", (string)linea["Type"]);
@@ -48,7 +48,7 @@ namespace Fenberel.Tests.Jobs
             Assert.Equal(new[] { "Fenberel Operador" }, linea["Header"]["PERMISOSDEVISUALIZACION"].Values<string>());
 
             string corto = "C1" + Guid.NewGuid().ToString("N");
-            JObject error = JObject.Parse(this.programa.Post("api/Auditoria/AuditoriaCuentaLog", "{\"NroProducto\":\"" + corto + "\",\"Servicio\":\"Cuentas\",\"Accion\":\"consulta\"}"));
+            JObject error = this.programa.PostJson("api/Auditoria/AuditoriaCuentaLog", "{\"NroProducto\":\"" + corto + "\",\"Servicio\":\"Cuentas\",\"Accion\":\"consulta\"}");
             Assert.False((bool)error["Exitoso"]);
             Assert.NotEmpty((string)error["Error"]);
             Assert.Null(LineaDeAuditoria(corto, false));
@@ -58,7 +58,7 @@ namespace Fenberel.Tests.Jobs
         public void AuditoriaPersonaLogWritesThePersonWithTheControllersIds()
         {
             string documento = "C1" + Guid.NewGuid().ToString("N");
-            JObject respuesta = JObject.Parse(this.programa.Post("api/Auditoria/AuditoriaPersonaLog", "{\"TIPOPERSONA\":\"FISICA\",\"PERSONA\":{\"NRODOC\":\"" + documento + "\",\"APELLIDONOMBRE\":\"PEREZ JUAN\",\"PEP\":true,\"HOSTID\":\"99\"},\"HEADER\":{\"ACCION\":\"ver\",\"ENTORNO\":\"SUCURSAL\",\"CODLEGAJO\":\"\"}}"));
+            JObject respuesta = this.programa.PostJson("api/Auditoria/AuditoriaPersonaLog", "{\"TIPOPERSONA\":\"FISICA\",\"PERSONA\":{\"NRODOC\":\"" + documento + "\",\"APELLIDONOMBRE\":\"PEREZ JUAN\",\"PEP\":true,\"HOSTID\":\"99\"},\"HEADER\":{\"ACCION\":\"ver\",\"ENTORNO\":\"SUCURSAL\",\"CODLEGAJO\":\"\"}}");
             Assert.True((bool)respuesta["Exitoso"]);
             JObject linea = LineaDeAuditoria(documento);
             Assert.Equal("PersonaFisica", (string)linea["Body"]["_typeTag"]);
@@ -73,21 +73,21 @@ namespace Fenberel.Tests.Jobs
         public void AuditoriaBusquedasLogWritesTheSearchAndNeedsAHeader()
         {
             string consulta = "C1" + Guid.NewGuid().ToString("N");
-            JObject respuesta = JObject.Parse(this.programa.Post("api/Auditoria/AuditoriaBusquedasLog", "{\"HEADER\":{\"ACCION\":\"buscar\",\"ENTORNO\":\"SUCURSAL\",\"CODLEGAJO\":\"\"},\"PERSONAS\":{\"QUERY\":\"" + consulta + "\",\"ID\":[\"10012345\",\"10067890\"]}}"));
+            JObject respuesta = this.programa.PostJson("api/Auditoria/AuditoriaBusquedasLog", "{\"HEADER\":{\"ACCION\":\"buscar\",\"ENTORNO\":\"SUCURSAL\",\"CODLEGAJO\":\"\"},\"PERSONAS\":{\"QUERY\":\"" + consulta + "\",\"ID\":[\"10012345\",\"10067890\"]}}");
             Assert.True((bool)respuesta["Exitoso"]);
             JObject linea = LineaDeAuditoria(consulta);
             Assert.Equal("BUSCAR", (string)linea["Type"]);
             Assert.Equal(new[] { "10012345", "10067890" }, linea["Body"]["ID"].Values<string>());
             Assert.Equal("123", (string)linea["Header"]["IDORGINTE"]);
 
-            JObject sinHeader = JObject.Parse(this.programa.Post("api/Auditoria/AuditoriaBusquedasLog", "{\"PERSONAS\":{\"QUERY\":\"x\"}}"));
+            JObject sinHeader = this.programa.PostJson("api/Auditoria/AuditoriaBusquedasLog", "{\"PERSONAS\":{\"QUERY\":\"x\"}}");
             Assert.False((bool)sinHeader["Exitoso"]);
         }
 
         [Fact]
         public void PadronPersonaFisicaFormatsTheBirthDate()
         {
-            JObject padron = JObject.Parse(this.programa.Get("api/AFIP/ObtenerDatosPadronPersonaFisica?cuit=20201234563"));
+            JObject padron = this.programa.GetJson("api/AFIP/ObtenerDatosPadronPersonaFisica?cuit=20201234563");
             Assert.Equal("03-05-1980", (string)padron["data"]["fecha_nacimiento_formateada"]);
             Assert.Equal("PEREZ", (string)padron["data"]["apellido"]);
             Assert.False(string.IsNullOrEmpty((string)padron["meta"]["messageId"]));
@@ -96,7 +96,7 @@ namespace Fenberel.Tests.Jobs
         [Fact]
         public void PadronPersonaJuridicaReadsTheBusinessName()
         {
-            JObject padron = JObject.Parse(this.programa.Get("api/AFIP/ObtenerDatosPadronPersonaJuridica?cuit=30712345679"));
+            JObject padron = this.programa.GetJson("api/AFIP/ObtenerDatosPadronPersonaJuridica?cuit=30712345679");
             Assert.Equal("PEREZ HERMANOS SA", (string)padron["data"]["datos_generales"]["razon_social"]);
             Assert.False(string.IsNullOrEmpty((string)padron["meta"]["messageId"]));
         }
@@ -106,10 +106,10 @@ namespace Fenberel.Tests.Jobs
         {
             string pedido = "{\"azureLoginUrl\":\"http://127.0.0.1:8090/{0}/oauth2/v2.0/token\",\"tenant\":\"fenberel.example\",\"azureInviteUrl\":\"http://127.0.0.1:8090/v1.0/invitations\","
                 + "\"clientId\":\"fenberel-app\",\"clientSecret\":\"secreto\",\"scope\":\"https://graph.microsoft.com/.default\",\"inviteRedirectUrl\":\"http://localhost/fenberel\",\"email\":\"%\"}";
-            JObject invitado = JObject.Parse(this.programa.Post("api/AzureAd/EnviarInvitacion", pedido.Replace("%", "ana.gomez@example.com")));
+            JObject invitado = this.programa.PostJson("api/AzureAd/EnviarInvitacion", pedido.Replace("%", "ana.gomez@example.com"));
             Assert.Equal("OK", (string)invitado["resultado"]);
 
-            JObject sinCorreo = JObject.Parse(this.programa.Post("api/AzureAd/EnviarInvitacion", pedido.Replace("%", string.Empty)));
+            JObject sinCorreo = this.programa.PostJson("api/AzureAd/EnviarInvitacion", pedido.Replace("%", string.Empty));
             Assert.Equal("ERROR", (string)sinCorreo["resultado"]);
             Assert.Contains("(400) Bad Request", (string)sinCorreo["error"]);
         }
@@ -117,7 +117,7 @@ namespace Fenberel.Tests.Jobs
         [Fact]
         public void ObtenerFlagsMarksThePepAccountAsFamous()
         {
-            JObject flags = JObject.Parse(this.programa.Get("api/CRM/ObtenerFlags?idhost=10012345"));
+            JObject flags = this.programa.GetJson("api/CRM/ObtenerFlags?idhost=10012345");
             Assert.True((bool)flags["Datum"]["EsFamoso"]);
             Assert.Equal(DateTime.Now.Month == 3 && DateTime.Now.Day == 15, (bool)flags["Datum"]["EsCumpleanos"]);
             Assert.Empty(flags["Errors"]);
@@ -127,15 +127,15 @@ namespace Fenberel.Tests.Jobs
         public void AsignarPuestoCreatesThenUpdatesThePuestoPersonaAndNeedsASegment()
         {
             string persona = "{\"persona\":{\"id\":\"" + Guid.NewGuid() + "\",\"segmentoId\":\"c1000000-0000-4000-8000-000000000101\",\"sucursalMadreId\":\"8d3b6f20-7a4c-4b1d-9c32-0000000000b1\"},\"debeEjecutarReglasAsignacion\":";
-            Assert.Equal("Puesto Asignado: INVERSIONES CENTRO 1", (string)JObject.Parse(this.programa.Post("api/ReglasAsignacion/AsignarPuesto", persona + "false}"))["descripcion"]);
+            Assert.Equal("Puesto Asignado: INVERSIONES CENTRO 1", (string)this.programa.PostJson("api/ReglasAsignacion/AsignarPuesto", persona + "false}")["descripcion"]);
 
-            JObject yaAsignado = JObject.Parse(this.programa.Post("api/ReglasAsignacion/AsignarPuesto", persona + "false}"));
+            JObject yaAsignado = this.programa.PostJson("api/ReglasAsignacion/AsignarPuesto", persona + "false}");
             Assert.Equal("ERROR", (string)yaAsignado["resultadoAsignacion"]);
             Assert.Contains("La persona ya tiene asignado un puesto", (string)yaAsignado["error"]);
 
-            Assert.Equal("Puesto Asignado: INVERSIONES CENTRO 2", (string)JObject.Parse(this.programa.Post("api/ReglasAsignacion/AsignarPuesto", persona + "true}"))["descripcion"]);
+            Assert.Equal("Puesto Asignado: INVERSIONES CENTRO 2", (string)this.programa.PostJson("api/ReglasAsignacion/AsignarPuesto", persona + "true}")["descripcion"]);
 
-            JObject sinSegmento = JObject.Parse(this.programa.Post("api/ReglasAsignacion/AsignarPuesto", "{\"persona\":{\"id\":\"" + Guid.NewGuid() + "\",\"sucursalMadreId\":\"8d3b6f20-7a4c-4b1d-9c32-0000000000b1\"}}"));
+            JObject sinSegmento = this.programa.PostJson("api/ReglasAsignacion/AsignarPuesto", "{\"persona\":{\"id\":\"" + Guid.NewGuid() + "\",\"sucursalMadreId\":\"8d3b6f20-7a4c-4b1d-9c32-0000000000b1\"}}");
             Assert.Equal("ERROR", (string)sinSegmento["resultadoAsignacion"]);
             Assert.Contains("La persona no posee segmento", (string)sinSegmento["error"]);
         }
@@ -146,7 +146,7 @@ namespace Fenberel.Tests.Jobs
             string numero = DateTime.Now.Ticks.ToString();
             string documento = "{\"IdMensaje\":\"MSG-" + numero + "\",\"IdHost\":\"99\",\"IdOperacion\":\"OP1\",\"TipoDocumentoCliente\":\"DU\",\"NumeroDocumentoCliente\":\"20123456\",\"NombreCliente\":\"PEREZ JUAN\","
                 + "\"MailNotificacion\":\"juan.perez@example.com\",\"Sucursal\":\"7\",\"Legajo\":\"L0012345\",\"NombreArchivo\":\"dni.pdf\",\"TipoDocumental\":1413,\"Contenido\":\"JVBERi0=\"}";
-            Assert.Equal("OK", (string)JObject.Parse(this.programa.Post("api/SubirDocumentoIngesta", documento))["resultado"]);
+            Assert.Equal("OK", (string)this.programa.PostJson("api/SubirDocumentoIngesta", documento)["resultado"]);
 
             string cola = Path.Combine(this.programa.Raiz, "003_FenberelWrapperAPI", "App_Data", "mq", "CSQD", "VC.QUE010.CD2ID");
             string mensaje = Directory.GetFiles(cola, "*.json").Select(f => (string)JObject.Parse(File.ReadAllText(f))["Body"]).Single(b => b.Contains("<IdMensaje>" + numero + "</IdMensaje>"));
@@ -155,14 +155,14 @@ namespace Fenberel.Tests.Jobs
             Assert.Contains("<Fecha>" + DateTime.Now.ToString("ddMMyy") + "</Fecha>", mensaje);
             Assert.Contains("<TipoDocumental>1413</TipoDocumental><Contenido>JVBERi0=</Contenido>", mensaje);
 
-            JObject sinId = JObject.Parse(this.programa.Post("api/SubirDocumentoIngesta", "{\"IdMensaje\":null,\"Sucursal\":\"7\"}"));
+            JObject sinId = this.programa.PostJson("api/SubirDocumentoIngesta", "{\"IdMensaje\":null,\"Sucursal\":\"7\"}");
             Assert.Equal("ERROR", (string)sinId["resultado"]);
         }
 
         [Fact]
         public void ObtenerReplicaNVPersonaLabelsTheCatalogIdsOfEachPersonType()
         {
-            JObject fisica = JObject.Parse(this.programa.Get("api/ReplicaNV/ObtenerReplicaNVPersona?IdPersona=1&TipoPersona=FISICA"));
+            JObject fisica = this.programa.GetJson("api/ReplicaNV/ObtenerReplicaNVPersona?IdPersona=1&TipoPersona=FISICA");
             Assert.True((bool)fisica["Resultado"]["Valido"]);
             JToken datos = fisica["ModificacionPersona"]["datosPersona"];
             Assert.Equal("Documento Unico", (string)datos["documentoTipo"]["name"]);
@@ -172,7 +172,7 @@ namespace Fenberel.Tests.Jobs
             Assert.Equal("Buenos Aires", (string)fisica["ModificacionPersona"]["domicilio"]["codigoProvincia"]["name"]);
             Assert.Equal(JTokenType.Null, fisica["ModificacionPersona"]["domicilio"]["codigoPostal"].Type);
 
-            JObject juridica = JObject.Parse(this.programa.Get("api/ReplicaNV/ObtenerReplicaNVPersona?IdPersona=1&TipoPersona=JURIDICA"));
+            JObject juridica = this.programa.GetJson("api/ReplicaNV/ObtenerReplicaNVPersona?IdPersona=1&TipoPersona=JURIDICA");
             Assert.Equal("Sociedad Anonima", (string)juridica["ModificacionPersona"]["datosPersona"]["naturalezaJuridica"]["name"]);
             Assert.Equal("803750000", (string)juridica["ModificacionPersona"]["datosPersona"]["marcaPracticaAjuste"]);
             Assert.Equal("Ciudad Autonoma de Buenos Aires", (string)juridica["ModificacionPersona"]["datosOrganizacion"]["jurisdiccion"]["name"]);
@@ -183,7 +183,7 @@ namespace Fenberel.Tests.Jobs
         public void ObtenerNumeroReclamoReturnsTheClaimNumberSibelMadeForTheIncident()
         {
             string incidente = "INC-" + DateTime.Now.Ticks;
-            JObject respuesta = JObject.Parse(this.programa.Get("api/Reclamos/ObtenerNumeroReclamo?incidentid=" + incidente));
+            JObject respuesta = this.programa.GetJson("api/Reclamos/ObtenerNumeroReclamo?incidentid=" + incidente);
             Assert.Equal("RC-" + incidente, (string)respuesta.SelectToken("$..['rpc:NumeroReclamo']"));
             Assert.Equal("00", (string)respuesta.SelectToken("$..['_01:Codigo']"));
         }
@@ -191,7 +191,7 @@ namespace Fenberel.Tests.Jobs
         [Fact]
         public void ObtenerCobrosYPagosMapsEachVariableWithItsTypes()
         {
-            JArray variables = (JArray)JObject.Parse(this.programa.Get("api/WSH/ObtenerCobrosYPagos?IdPersona=1"))["InstanciaVariablePersonas"];
+            JArray variables = (JArray)this.programa.GetJson("api/WSH/ObtenerCobrosYPagos?IdPersona=1")["InstanciaVariablePersonas"];
             Assert.Equal(new[] { "COBRO_HABERES", "PAGO_SERVICIOS" }, variables.Select(v => (string)v["Variable_CD"]));
             Assert.Equal(new[] { 150000.50m, 23450.75m }, variables.Select(v => (decimal)v["INSTANCIA_DECIMAL"]));
             Assert.Equal(new DateTime(2026, 11, 30), (DateTime)variables[0]["FECHA_ULTIMA_ACTUALIZACION"]);
@@ -201,7 +201,7 @@ namespace Fenberel.Tests.Jobs
         [Fact]
         public void ObtenerResultadoNetoReadsTheDecimals()
         {
-            JToken neto = JObject.Parse(this.programa.Get("api/WSH/ObtenerResultadoNeto?IdPersona=1&Anio=2026&Mes=10"))["TvaMedidasSmrt"];
+            JToken neto = this.programa.GetJson("api/WSH/ObtenerResultadoNeto?IdPersona=1&Anio=2026&Mes=10")["TvaMedidasSmrt"];
             Assert.Equal(4299.75m, (decimal)neto["RESULTADO_NETO"]);
             Assert.Equal(1250.75m, (decimal)neto["IOB"]);
             Assert.Equal(10012345L, (long)neto["HOST_ID"]);
@@ -211,7 +211,7 @@ namespace Fenberel.Tests.Jobs
         [Fact]
         public void TokenPorLegajoReturnsTheJourneyToken()
         {
-            JObject respuesta = JObject.Parse(this.programa.Get("api/TokenPorLegajo?idLegajo=L0012345&nroLegajo=12345"));
+            JObject respuesta = this.programa.GetJson("api/TokenPorLegajo?idLegajo=L0012345&nroLegajo=12345");
             Assert.Equal("JRN-5D1C0A77E2", (string)respuesta.SelectToken("$..['_0:Token']"));
         }
 
