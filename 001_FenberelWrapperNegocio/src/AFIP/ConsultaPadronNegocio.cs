@@ -32,19 +32,19 @@ namespace Fenberel.Wrapper.Negocio.AFIP
         {
             DatosPadronPersonaFisicaResponse response = new DatosPadronPersonaFisicaResponse();
 
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Inicio getDatosPadronPersonas Fisicas.", TipoLog.LogServicio));
+            DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Inicio getDatosPadronPersonas Fisicas.", TipoLog.LogServicio));
 
             try
             {
                 var respuesta = Ejecutar(cuit);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Deserealizo la respuesta.", TipoLog.LogServicio));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Deserealizo la respuesta.", TipoLog.LogServicio));
                 // The response object is replaced by the deserialized one. If the JSON is the
                 // literal null, it becomes null and the finally block then throws.
                 response = JsonConvert.DeserializeObject<DatosPadronPersonaFisicaResponse>(respuesta);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Deserealización OK.", TipoLog.LogServicio));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Deserealización OK.", TipoLog.LogServicio));
 
                 //FechaNacimiento Seteo
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Inicio obtención de fecha de nacimiento.", TipoLog.LogServicio));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Inicio obtención de fecha de nacimiento.", TipoLog.LogServicio));
                 // The same text is parsed again as a JObject, because the birth date arrives split
                 // into parts that the typed model does not combine.
                 JObject datosJson = JObject.Parse(respuesta);
@@ -64,20 +64,20 @@ namespace Fenberel.Wrapper.Negocio.AFIP
                         }
                     }
                 }
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin obtención de fecha de nacimiento.", TipoLog.LogServicio));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin getDatosPadronPersonas Fisicas.", TipoLog.LogServicio));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin obtención de fecha de nacimiento.", TipoLog.LogServicio));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin getDatosPadronPersonas Fisicas.", TipoLog.LogServicio));
             }
             catch (Exception ex)
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(string.Format("Error en {0}", typeof(ConsultaPadronNegocio).Name), TipoLog.LogError), Serilog.Events.LogEventLevel.Error, ex);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(string.Format("Error en {0}", typeof(ConsultaPadronNegocio).Name), TipoLog.LogError), Serilog.Events.LogEventLevel.Error, ex);
                 throw new Exception(ex.Message, ex);
             }
             finally
             {
                 // This runs even after an error, and it needs response.meta to be non-null or it
                 // throws a NullReferenceException.
-                response.meta.messageId = DataLogInterno.objLogueo.MessageId;
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.LogServicio));
+                if (DataLogInterno != null) response.meta.messageId = DataLogInterno.objLogueo.MessageId;
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.LogServicio));
             }
 
             return response;
@@ -90,27 +90,27 @@ namespace Fenberel.Wrapper.Negocio.AFIP
             DatosPadronPersonaJuridicaResponse response = new DatosPadronPersonaJuridicaResponse();
             try
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Inicio getDatosPadronPersonas Juridicas.", TipoLog.LogServicio));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Inicio getDatosPadronPersonas Juridicas.", TipoLog.LogServicio));
                 var respuesta = Ejecutar(cuit);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Deserealizo la respuesta.", TipoLog.LogServicio));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Deserealizo la respuesta.", TipoLog.LogServicio));
                 response = JsonConvert.DeserializeObject<DatosPadronPersonaJuridicaResponse>(respuesta);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Deserealización OK.", TipoLog.LogServicio));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Deserealización OK.", TipoLog.LogServicio));
 
                 // The parsed JObject is not used afterward, but Parse still throws on text that is
                 // not valid JSON.
                 JObject datosJson = JObject.Parse(respuesta);
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin getDatosPadronPersonas Juridicas.", TipoLog.LogServicio));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin getDatosPadronPersonas Juridicas.", TipoLog.LogServicio));
             }
             catch (Exception ex)
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(string.Format("Error en {0}", typeof(ConsultaPadronNegocio).Name), TipoLog.LogError), Serilog.Events.LogEventLevel.Error, ex);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(string.Format("Error en {0}", typeof(ConsultaPadronNegocio).Name), TipoLog.LogError), Serilog.Events.LogEventLevel.Error, ex);
                 throw new Exception(ex.Message, ex);
             }
             finally
             {
-                response.meta.messageId = DataLogInterno.objLogueo.MessageId;
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.LogServicio));
+                if (DataLogInterno != null) response.meta.messageId = DataLogInterno.objLogueo.MessageId;
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.LogServicio));
             }
 
             return response;
