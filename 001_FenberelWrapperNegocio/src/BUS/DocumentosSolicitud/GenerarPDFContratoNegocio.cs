@@ -23,8 +23,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.DocumentosSolicitud
         DocumentoIngesta documentoIngesta;
 
         /// <summary>
-        /// With this constructor DataLogInterno stays null, and every method logs through it before
-        /// its try block.
+        /// With this constructor DataLogInterno stays null, and the methods skip logging.
         /// </summary>
         public GenerarPDFContratoNegocio(ConfiguracionAmbiente configuracion)
         {
@@ -46,10 +45,10 @@ namespace Fenberel.Wrapper.Negocio.BUS.DocumentosSolicitud
             XmlDocument xml = new XmlDocument();
 
             string Request = Ambiente.URL;
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(Request, TipoLog.Servicio));
+            DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(Request, TipoLog.Servicio));
             try
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Armado de Header"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Armado de Header"));
 
                 var Datosdeconfiguracion = Ambiente.Datosdeconfiguracion;
                 Datosdeconfiguracion = Datosdeconfiguracion.Replace("{0}", Misc.Serializar(header));
@@ -75,24 +74,24 @@ namespace Fenberel.Wrapper.Negocio.BUS.DocumentosSolicitud
                 Datosdeconfiguracion = Datosdeconfiguracion.Replace("{17}", SecurityElement.Escape(pdfContrato.FechaHora));
                 Datosdeconfiguracion = Datosdeconfiguracion.Replace("{18}", SecurityElement.Escape(pdfContrato.IdHost));
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(Datosdeconfiguracion, TipoLog.Request));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(Datosdeconfiguracion, TipoLog.Request));
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin Armado de Header"));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin Armado de Header"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"));
 
                 xml = Ejecutar(Datosdeconfiguracion);
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(xml.InnerXml, TipoLog.Response));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(xml.InnerXml, TipoLog.Response));
 
                 // A flagged bus reply is only logged at Error level; the XML is returned either
                 // way.
                 if (Funciones.VerificarRespuestaBUS(xml))
-                    DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(xml.InnerXml, TipoLog.Response), Serilog.Events.LogEventLevel.Error);
+                    DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(xml.InnerXml, TipoLog.Response), Serilog.Events.LogEventLevel.Error);
             }
             catch (Exception ex)
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(string.Format("Error en {0}", typeof(GenerarPDFContratoNegocio).Name), TipoLog.Excepcion), Serilog.Events.LogEventLevel.Error, ex);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(string.Format("Error en {0}", typeof(GenerarPDFContratoNegocio).Name), TipoLog.Excepcion), Serilog.Events.LogEventLevel.Error, ex);
                 throw new Exception(ex.Message, ex);
             }
             return xml;
