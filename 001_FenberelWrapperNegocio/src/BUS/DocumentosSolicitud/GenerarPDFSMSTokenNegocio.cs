@@ -23,8 +23,8 @@ namespace Fenberel.Wrapper.Negocio.BUS.DocumentosSolicitud
         DocumentoIngesta documentoIngesta;
 
         /// <summary>
-        /// DataLogInterno is not set here, and the generation method logs through it
-        /// unconditionally.
+        /// DataLogInterno is not set here, and the generation method then skips its
+        /// logging.
         /// </summary>
         public GenerarPDFSMSTokenNegocio(ConfiguracionAmbiente configuracion)
         {
@@ -43,10 +43,10 @@ namespace Fenberel.Wrapper.Negocio.BUS.DocumentosSolicitud
             XmlDocument xml = new XmlDocument();
 
             string Request = Ambiente.URL;
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(Request, TipoLog.Servicio));
+            DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(Request, TipoLog.Servicio));
             try
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Armado de Header"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Armado de Header"));
 
                 var Datosdeconfiguracion = Ambiente.Datosdeconfiguracion;
                 Datosdeconfiguracion = Datosdeconfiguracion.Replace("{0}", Misc.Serializar(header));
@@ -61,24 +61,24 @@ namespace Fenberel.Wrapper.Negocio.BUS.DocumentosSolicitud
                 Datosdeconfiguracion = Datosdeconfiguracion.Replace("{7}", SecurityElement.Escape(pdfSmsToken.IdSolicitud));
                 Datosdeconfiguracion = Datosdeconfiguracion.Replace("{8}", SecurityElement.Escape(pdfSmsToken.IdHost));
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(Datosdeconfiguracion, TipoLog.Request));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(Datosdeconfiguracion, TipoLog.Request));
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin Armado de Header"));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin Armado de Header"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"));
 
                 xml = Ejecutar(Datosdeconfiguracion);
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(xml.InnerXml, TipoLog.Response));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(xml.InnerXml, TipoLog.Response));
 
                 // Error replies flagged by VerificarRespuestaBUS are logged but not thrown; the
                 // caller receives the XML regardless.
                 if (Funciones.VerificarRespuestaBUS(xml))
-                    DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(xml.InnerXml, TipoLog.Response), Serilog.Events.LogEventLevel.Error);
+                    DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(xml.InnerXml, TipoLog.Response), Serilog.Events.LogEventLevel.Error);
             }
             catch (Exception ex)
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(string.Format("Error en {0}", typeof(GenerarPDFSMSTokenNegocio).Name), TipoLog.Excepcion), Serilog.Events.LogEventLevel.Error, ex);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(string.Format("Error en {0}", typeof(GenerarPDFSMSTokenNegocio).Name), TipoLog.Excepcion), Serilog.Events.LogEventLevel.Error, ex);
                 throw new Exception(ex.Message, ex);
             }
             return xml;
