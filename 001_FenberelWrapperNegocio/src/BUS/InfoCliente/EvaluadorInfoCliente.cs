@@ -78,7 +78,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.InfoCliente
                 }
             }
 
-            if (reintentos)
+            if (reintentos && _infoClienteResponse != null)
             {
                 AgregarDatosRellamada();
             }
@@ -105,11 +105,11 @@ namespace Fenberel.Wrapper.Negocio.BUS.InfoCliente
             {
                 if (_infoClienteResponse != null)
                 {
-                    // This uses its own manager, so _0 always resolves to the 1_0_0 namespace
-                    // whatever version was passed to the constructor.
+                    // This uses its own manager, so _0 resolves to the namespace of the version
+                    // passed to the constructor.
                     var namespaces = new XmlNamespaceManager(_infoClienteResponse.NameTable);
                     namespaces.AddNamespace("soapenv", "http://schemas.xmlsoap.org/soap/envelope");
-                    namespaces.AddNamespace("_0", "http://ws.bancofenberel.com.ar/webservices/accionesevaluacioncliente/evaluarclienteresponse/1_0_0");
+                    namespaces.AddNamespace("_0", _version == 1 ? "http://ws.bancofenberel.com.ar/webservices/accionesevaluacioncliente/evaluarclienteresponse/1_0_0" : "http://ws.bancofenberel.com.ar/webservices/accionesevaluacioncliente/evaluarclienteresponse/2_0_0");
                     namespaces.AddNamespace("_01", "http://ws.bancofenberel.com.ar/webservices/globales/bgbaresultadooperacion/2_0_0");
                     var node = _infoClienteResponse.SelectNodes("//_0:IdEvaluacion", namespaces)[0];
                     return node.InnerText;
@@ -349,8 +349,8 @@ namespace Fenberel.Wrapper.Negocio.BUS.InfoCliente
                 #endregion MargenesGlobales
 
                 // Lineas is read only when it is the second child. With a single child under
-                // Margenes, index 1 throws.
-                if (nodeMargenes.ChildNodes[1].Name == "_0:Lineas")
+                // Margenes, this block is skipped.
+                if (nodeMargenes.ChildNodes.Count > 1 && nodeMargenes.ChildNodes[1].Name == "_0:Lineas")
                 {
                     // One entry is created per child of Lineas, so the array length equals the
                     // number of line elements, including any non-element nodes.
