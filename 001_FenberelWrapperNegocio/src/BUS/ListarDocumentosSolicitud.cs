@@ -18,7 +18,7 @@ namespace Fenberel.Wrapper.Negocio.BUS
     {
         /// <summary>
         /// Set only by the two-argument constructor; with the one-argument constructor it stays
-        /// null and ListarDocumentosSolicitudPorOrderId fails on its first logging call.
+        /// null and ListarDocumentosSolicitudPorOrderId runs without writing log entries.
         /// </summary>
         private DataLogInterno DataLogInterno;
 
@@ -51,10 +51,10 @@ namespace Fenberel.Wrapper.Negocio.BUS
         {
             var xmlDocument = new XmlDocument();
             var url = Ambiente.URL;
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.LogNegocioNegocio));
+            DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.LogNegocioNegocio));
             try
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Armado de Header"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Armado de Header"));
                 var xmlRequest = Ambiente.Datosdeconfiguracion;
                 // The request is a template from configuration: {0} takes the serialized header,
                 // {1} the order id. Replace is plain text, so each placeholder has to appear
@@ -63,22 +63,22 @@ namespace Fenberel.Wrapper.Negocio.BUS
                 // Escapes XML special characters so an order id holding "<" or "&" cannot break
                 // the request body.
                 xmlRequest = xmlRequest.Replace("{1}", SecurityElement.Escape(OrderId));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(xmlRequest, TipoLog.RequestNegocio));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin Armado de Header"));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(xmlRequest, TipoLog.RequestNegocio));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin Armado de Header"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"));
                 xmlDocument = Ejecutar(xmlRequest);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(xmlDocument.InnerXml, TipoLog.ResponseNegocio));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(xmlDocument.InnerXml, TipoLog.ResponseNegocio));
                 // A true result marks a failed bus reply. That reply is only logged again at Error
                 // level, and the document is still returned to the caller unchanged.
                 if (Funciones.VerificarRespuestaBUS(xmlDocument))
                 {
-                    DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(xmlDocument.InnerXml, TipoLog.ResponseNegocio), LogEventLevel.Error);
+                    DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(xmlDocument.InnerXml, TipoLog.ResponseNegocio), LogEventLevel.Error);
                 }
             }
             catch (Exception ex)
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(ListarDocumentosSolicitud).Name}", TipoLog.ExceptionNegocio), LogEventLevel.Error, ex);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(ListarDocumentosSolicitud).Name}", TipoLog.ExceptionNegocio), LogEventLevel.Error, ex);
                 // Wraps and rethrows with the same message, so callers still get the failure after
                 // it has been logged.
                 throw new Exception(ex.Message, ex);
