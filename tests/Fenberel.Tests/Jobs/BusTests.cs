@@ -59,6 +59,7 @@ namespace Fenberel.Tests.Jobs
             Assert.Equal(400, (int)movimientos[1]["Puntos"]["Debito"]);
             Assert.Equal("Cines del Centro", (string)movimientos[1]["Beneficio"]["Costos"]["Costo"]["Proveedor"]["Nombre"]);
             Assert.Equal(5, (int)movimientos[0]["ProductoOrigen"]["IdProductoNV"]["CodigoSubsistema"]);
+            Assert.Equal(1500.5m, (decimal)movimientos[0]["Monto"]["Value"]);
         }
 
         [Fact]

@@ -6,6 +6,7 @@ using System.Xml;
 using Fenberel.Core.Services;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Security;
 using Fenberel.Core.Helpers;
 using Serilog.Events;
@@ -257,10 +258,10 @@ namespace Fenberel.Wrapper.Negocio.BUS.ListarMovimientosPuntos
 
             if (nodo["_0:Value"] != null)
             {
-                // An empty amount maps to 0. decimal.Parse uses the current culture, so the
-                // decimal separator in the reply must match it. For example, "12.50" means twelve
-                // and a half only in a culture whose decimal separator is a dot.
-                datosMovimientoMonto.Value = string.IsNullOrEmpty(nodo["_0:Value"].InnerText) ? 0.0m : decimal.Parse(nodo["_0:Value"].InnerText);
+                // An empty amount maps to 0. decimal.Parse uses the invariant culture, so the
+                // decimal separator in the reply is always a dot, whatever the server culture.
+                // For example, "12.50" means twelve and a half.
+                datosMovimientoMonto.Value = string.IsNullOrEmpty(nodo["_0:Value"].InnerText) ? 0.0m : decimal.Parse(nodo["_0:Value"].InnerText, CultureInfo.InvariantCulture);
             }
 
             return datosMovimientoMonto;
