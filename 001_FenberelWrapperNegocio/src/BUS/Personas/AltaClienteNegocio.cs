@@ -39,11 +39,11 @@ namespace Fenberel.Wrapper.Negocio.BUS.Personas
             XmlDocument xmlDocumentResponse = new XmlDocument();
 
             string Url = Ambiente.URL;
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(Url, TipoLog.Informacion));
+            DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(Url, TipoLog.Informacion));
 
             try
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Armado de Header"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Armado de Header"));
 
                 string stringXml = this.Ambiente.Datosdeconfiguracion;
                 stringXml = stringXml.Replace("{0}", Misc.Serializar(header, "http://ws.ixdebex.com.ar/webservices/globales/bgbaheader/2_0_0", "_01"));
@@ -52,19 +52,19 @@ namespace Fenberel.Wrapper.Negocio.BUS.Personas
                 string body = SerializarRequest(request);
                 stringXml = stringXml.Replace("{1}", body);
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(stringXml, TipoLog.IN));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(stringXml, TipoLog.IN));
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin Armado de Header")); ;
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin Armado de Header")); ;
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"));
                 xmlDocumentResponse = base.Ejecutar(stringXml);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"));
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(xmlDocumentResponse.InnerXml, TipoLog.OUT));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(xmlDocumentResponse.InnerXml, TipoLog.OUT));
 
                 // Defino si hubo errores técnicos para registrar en telemetría
                 if (Entidades.Funciones.VerificarRespuestaBUS(xmlDocumentResponse))
                 {
-                    DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(xmlDocumentResponse.InnerXml, TipoLog.OUT), Serilog.Events.LogEventLevel.Error);
+                    DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(xmlDocumentResponse.InnerXml, TipoLog.OUT), Serilog.Events.LogEventLevel.Error);
                 }
 
                 AltaPersonasMapeo Mapeador = new AltaPersonasMapeo(xmlDocumentResponse);
@@ -82,7 +82,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.Personas
             }
             catch (Exception ex)
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(AltaClienteNegocio).Name}", TipoLog.Mensaje), Serilog.Events.LogEventLevel.Error, ex);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(AltaClienteNegocio).Name}", TipoLog.Mensaje), Serilog.Events.LogEventLevel.Error, ex);
                 throw new Exception(ex.Message, ex);
             }
         }
