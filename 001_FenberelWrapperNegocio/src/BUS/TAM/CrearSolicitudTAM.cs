@@ -19,8 +19,8 @@ namespace Fenberel.Wrapper.Negocio.BUS.TAM
         DataLogInterno DataLogInterno;
 
         /// <summary>
-        /// This constructor leaves DataLogInterno null, and every method logs through it before its
-        /// try block.
+        /// This constructor leaves DataLogInterno null, so no internal log is written for its
+        /// requests.
         /// </summary>
         public CrearSolicitudTAM(ConfiguracionAmbiente configuracion)
         {
@@ -43,10 +43,10 @@ namespace Fenberel.Wrapper.Negocio.BUS.TAM
             XmlDocument xml = new XmlDocument();
 
             string Request = Ambiente.URL;
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(Request, TipoLog.Servicio));
+            DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(Request, TipoLog.Servicio));
             try
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Armado de Header"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Armado de Header"));
 
                 var Datosdeconfiguracion = Ambiente.Datosdeconfiguracion;
                 Datosdeconfiguracion = Datosdeconfiguracion.Replace("{0}", Core.Helpers.Misc.Serializar(header));
@@ -55,24 +55,24 @@ namespace Fenberel.Wrapper.Negocio.BUS.TAM
                 Datosdeconfiguracion = Datosdeconfiguracion.Replace("{3}", SecurityElement.Escape(tam.estado));
                 Datosdeconfiguracion = Datosdeconfiguracion.Replace("{4}", SecurityElement.Escape(tam.motivoRechazo));
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(Datosdeconfiguracion, TipoLog.Request));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(Datosdeconfiguracion, TipoLog.Request));
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin Armado de Header"));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin Armado de Header"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"));
 
                 xml = Ejecutar(Datosdeconfiguracion);
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(xml.InnerXml, TipoLog.Response));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(xml.InnerXml, TipoLog.Response));
 
                 // A reply that VerificarRespuestaBUS flags is logged again at Error level but
                 // still returned, so callers must inspect the XML themselves.
                 if (Funciones.VerificarRespuestaBUS(xml))
-                    DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(xml.InnerXml, TipoLog.Response), Serilog.Events.LogEventLevel.Error);
+                    DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(xml.InnerXml, TipoLog.Response), Serilog.Events.LogEventLevel.Error);
             }
             catch (Exception ex)
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(string.Format("Error en {0}", typeof(CrearSolicitudTAM).Name), TipoLog.Excepcion), Serilog.Events.LogEventLevel.Error, ex);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(string.Format("Error en {0}", typeof(CrearSolicitudTAM).Name), TipoLog.Excepcion), Serilog.Events.LogEventLevel.Error, ex);
                 // Rethrowing wraps the error in a plain Exception, so callers cannot catch the
                 // original type directly; it stays reachable through InnerException.
                 throw new Exception(ex.Message, ex);
