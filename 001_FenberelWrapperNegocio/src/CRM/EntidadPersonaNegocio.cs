@@ -55,6 +55,7 @@ namespace Fenberel.Wrapper.Negocio.CRM
                 Microsoft.Xrm.Sdk.Query.LinkEntity linkUnidadOrganizativa = linkPuesto.AddLink("mcs_unidadorganizativa"
                                              , "mcs_unidadorganizativaid", "mcs_unidadorganizativaid"
                                              , Microsoft.Xrm.Sdk.Query.JoinOperator.LeftOuter);
+                linkUnidadOrganizativa.EntityAlias = "uo";
                 linkUnidadOrganizativa.Columns.AddColumns("mcs_nrounidadorganizativa");
 
                 // Only the first row is used even if the user has several operative posts, so
@@ -62,9 +63,10 @@ namespace Fenberel.Wrapper.Negocio.CRM
                 var lstEntidades = ObtenerFiltrado(qe) as Microsoft.Xrm.Sdk.EntityCollection;
                 if (lstEntidades.Entities.Count > 0)
                 {
-                    // Unit number read from the linked entity without an alias. The query adds no
-                    // alias to this link, so this depends on how the SDK names the attribute.
-                    var organizacion = lstEntidades[0].GetAttributeValue<string>("mcs_nrounidadorganizativa");
+                    // Unit number read from the linked entity through its alias, as an AliasedValue
+                    // under "uo.mcs_nrounidadorganizativa".
+                    var aliasOrganizacion = lstEntidades[0].GetAttributeValue<Microsoft.Xrm.Sdk.AliasedValue>("uo.mcs_nrounidadorganizativa");
+                    var organizacion = aliasOrganizacion != null ? aliasOrganizacion.Value as string : null;
                     var centroCosto = lstEntidades[0].GetAttributeValue<string>("mcs_centrocostos");
                     if (!string.IsNullOrEmpty(organizacion))
                     {
@@ -189,10 +191,9 @@ namespace Fenberel.Wrapper.Negocio.CRM
                     foreach (var item in lstEntidades.Entities)
                     {
                         cuits = new ListaCuits();
-                        // ToString on a null attribute throws, so an account lacking a CUIT or
-                        // business name aborts the whole call.
-                        cuits.NumeroCuit = item.GetAttributeValue<string>("mcs_numeroidentificaciontributaria").ToString();
-                        cuits.RazonSocial = item.GetAttributeValue<string>("mcs_razonsocial").ToString();
+                        // A missing CUIT or business name is copied as null.
+                        cuits.NumeroCuit = item.GetAttributeValue<string>("mcs_numeroidentificaciontributaria");
+                        cuits.RazonSocial = item.GetAttributeValue<string>("mcs_razonsocial");
                         cuits.AccountId = item.GetAttributeValue<Guid>("accountid");
                         CargarEntidadCuits(cuits, listaPersonas);
                     }
@@ -367,10 +368,9 @@ namespace Fenberel.Wrapper.Negocio.CRM
                     }
                     else
                     {
-                        // Unlike the match branch, this tests isPackage without isProduct. With
-                        // both flags set, a miss writes to package.product_name, which needs
-                        // package to be non-null.
-                        if (isPackage)
+                        // Same test as the match branch: package mode only when isProduct is not
+                        // set.
+                        if (isPackage && !isProduct)
                             tenencias.package.product_name = "S/D";
                         else
                         {
