@@ -61,10 +61,9 @@ namespace Fenberel.Wrapper.Negocio.CRM
 
                 if (temp.Entities.Count > 0)
                 {
-                    // Only the plain attribute names are checked here. A row whose unit number
-                    // exists only under the aliased key still passes when the cost center exists,
-                    // and is rejected when neither plain name is present.
-                    if (!temp[0].Attributes.Contains("mcs_centrocostos") && !temp[0].Attributes.Contains("mcs_nrounidadorganizativa"))
+                    // Both the plain attribute names and the alias-qualified unit number key are
+                    // checked here. A row is rejected only when none of them is present.
+                    if (!temp[0].Attributes.Contains("mcs_centrocostos") && !temp[0].Attributes.Contains("mcs_nrounidadorganizativa") && !temp[0].Attributes.Contains("mcs_unidadorganizativa3.mcs_nrounidadorganizativa"))
                         throw new Exception(string.Format("No hay información para el usuario {0}.", domainname));
 
                     if (temp[0].Attributes.Contains("mcs_centrocostos"))
@@ -171,7 +170,7 @@ namespace Fenberel.Wrapper.Negocio.CRM
 
                 if (temp.Entities.Count > 0)
                 {
-                    if (!temp[0].Attributes.Contains("mcs_centrocostos") && !temp[0].Attributes.Contains("mcs_nrounidadorganizativa"))
+                    if (!temp[0].Attributes.Contains("mcs_centrocostos") && !temp[0].Attributes.Contains("mcs_nrounidadorganizativa") && !temp[0].Attributes.Contains("mcs_unidadorganizativa3.mcs_nrounidadorganizativa"))
                         throw new Exception(string.Format("No hay información para el usuario {0}.", domainname));
 
                     if (temp[0].Attributes.Contains("mcs_centrocostos"))
