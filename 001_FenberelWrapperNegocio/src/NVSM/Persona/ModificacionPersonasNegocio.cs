@@ -172,9 +172,12 @@ namespace Fenberel.Wrapper.Negocio.NVSM.Persona
 
             // The date is reformatted to yyyy-MM-dd so the request template receives a fixed
             // format. DateTime.Parse uses the current culture, so an ambiguous input such as
-            // 03/04/1990 is read according to the server's settings, and an empty or null date
-            // throws.
-            modificacionPersonaFisica.datosPersona.fechaNacimiento = DateTime.Parse(modificacionPersonaFisica.datosPersona.fechaNacimiento).ToString("yyyy-MM-dd");
+            // 03/04/1990 is read according to the server's settings. An empty or null date is
+            // left as received.
+            if (modificacionPersonaFisica.datosPersona != null && !string.IsNullOrEmpty(modificacionPersonaFisica.datosPersona.fechaNacimiento))
+            {
+                modificacionPersonaFisica.datosPersona.fechaNacimiento = DateTime.Parse(modificacionPersonaFisica.datosPersona.fechaNacimiento).ToString("yyyy-MM-dd");
+            }
 
             if (modificacionPersonaFisica.datosPersona != null)
             {
