@@ -30,31 +30,31 @@ namespace Fenberel.Wrapper.Negocio.POM
             // Unlike the statement service, the URL is used with no placeholder substitution.
             var urlConPeriodo = Ambiente.URL;
 
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(urlConPeriodo, TipoLog.Herramienta));
+            DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(urlConPeriodo, TipoLog.Herramienta));
             try
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"));
                 // The call is made with an empty token, so this endpoint must not require the
                 // caller's token.
                 var response = base.Ejecutar(Ambiente.URL, string.Empty);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(response, TipoLog.Respuesta));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a deserializar el response"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(response, TipoLog.Respuesta));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Voy a deserializar el response"));
 
                 var result = JsonConvert.DeserializeObject(response);
                 eb = new Entidades.InfoRelevante.Genericas.InfoRelevante(result.ToString());
             }
             catch (Exception ex)
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Error en GetInvestmentsSummary", TipoLog.Error), Serilog.Events.LogEventLevel.Error, ex);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Error en GetInvestmentsSummary", TipoLog.Error), Serilog.Events.LogEventLevel.Error, ex);
                 throw new Exception(ex.Message, ex);
             }
             finally
             {
                 // Runs on the exception path too, relying on a default InfoRelevante having a
                 // non-null Meta; otherwise a NullReferenceException replaces the logged error.
-                eb.Meta.messageId = DataLogInterno.objLogueo.MessageId;
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.Herramienta));
+                if (DataLogInterno != null) eb.Meta.messageId = DataLogInterno.objLogueo.MessageId;
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.Herramienta));
             }
             return eb;
         }
