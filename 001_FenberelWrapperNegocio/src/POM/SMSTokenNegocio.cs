@@ -56,8 +56,7 @@ namespace Fenberel.Wrapper.Negocio.POM
             {
                 this.DataLogInterno.SetDataLog(objLogueo.Get("Voy a ejecutar la invocación al servicio")); 
 
-                // Only GetSMSToken sets these headers before calling; ValidarSMSToken sends
-                // whatever _headers already holds on this instance.
+                // Both methods set these headers before calling.
                 this._headers = ObtenerHeadersParaRequest();
 
                 var respuesta = base.EjecutarSolicitud(url, body, token);
@@ -109,8 +108,9 @@ namespace Fenberel.Wrapper.Negocio.POM
             try
             {
                 this.DataLogInterno.SetDataLog(objLogueo.Get("Voy a ejecutar la invocación al servicio")); 
-                // No header setup here, unlike GetSMSToken; a call on a fresh instance relies on
-                // the base class default for _headers.
+                // Headers are set here as in GetSMSToken.
+                this._headers = ObtenerHeadersParaRequest();
+
                 var respuesta = base.EjecutarSolicitud(url, body, token);
                 this.DataLogInterno.SetDataLog(objLogueo.Get("Finalicé la invocación al servicio")); 
 
