@@ -1,5 +1,6 @@
 using Fenberel.Wrapper.Entidades.WSH.ResultadoNeto;
 using System;
+using System.Globalization;
 using System.Xml;
 
 namespace Fenberel.Wrapper.Negocio.WSH.ResultadoNeto
@@ -140,30 +141,29 @@ namespace Fenberel.Wrapper.Negocio.WSH.ResultadoNeto
                                 break;
 
                             case "n:IOB":
-                                // "." is turned into "," before decimal.Parse, so "12.5" reads as
-                                // 12.5 only in a culture whose decimal separator is ","; under a
-                                // "." culture it parses as 125.
-                                listado.IOB = string.IsNullOrEmpty(enveloper.ChildNodes[i].InnerText) ? 0 : decimal.Parse(enveloper.ChildNodes[i].InnerText.Replace(".",","));
+                                // decimal.Parse uses the invariant culture, so "12.5" reads as
+                                // 12.5 whatever the server culture is.
+                                listado.IOB = string.IsNullOrEmpty(enveloper.ChildNodes[i].InnerText) ? 0 : decimal.Parse(enveloper.ChildNodes[i].InnerText, CultureInfo.InvariantCulture);
                                 break;
 
                             case "n:INGRESO_FINANCIERO":
-                                listado.INGRESO_FINANCIERO = string.IsNullOrEmpty(enveloper.ChildNodes[i].InnerText) ? 0 : decimal.Parse(enveloper.ChildNodes[i].InnerText.Replace(".", ","));
+                                listado.INGRESO_FINANCIERO = string.IsNullOrEmpty(enveloper.ChildNodes[i].InnerText) ? 0 : decimal.Parse(enveloper.ChildNodes[i].InnerText, CultureInfo.InvariantCulture);
                                 break;
 
                             case "n:INGRESO_NO_FINANCIERO":
-                                listado.INGRESO_NO_FINANCIERO = string.IsNullOrEmpty(enveloper.ChildNodes[i].InnerText) ? 0 : decimal.Parse(enveloper.ChildNodes[i].InnerText.Replace(".", ","));
+                                listado.INGRESO_NO_FINANCIERO = string.IsNullOrEmpty(enveloper.ChildNodes[i].InnerText) ? 0 : decimal.Parse(enveloper.ChildNodes[i].InnerText, CultureInfo.InvariantCulture);
                                 break;
 
                             case "n:EGRESO_FINANCIERO":
-                                listado.EGRESO_FINANCIERO = string.IsNullOrEmpty(enveloper.ChildNodes[i].InnerText) ? 0 : decimal.Parse(enveloper.ChildNodes[i].InnerText.Replace(".", ","));
+                                listado.EGRESO_FINANCIERO = string.IsNullOrEmpty(enveloper.ChildNodes[i].InnerText) ? 0 : decimal.Parse(enveloper.ChildNodes[i].InnerText, CultureInfo.InvariantCulture);
                                 break;
 
                             case "n:EGRESO_NO_FINANCIERO":
-                                listado.EGRESO_NO_FINANCIERO = string.IsNullOrEmpty(enveloper.ChildNodes[i].InnerText) ? 0 : decimal.Parse(enveloper.ChildNodes[i].InnerText.Replace(".", ","));
+                                listado.EGRESO_NO_FINANCIERO = string.IsNullOrEmpty(enveloper.ChildNodes[i].InnerText) ? 0 : decimal.Parse(enveloper.ChildNodes[i].InnerText, CultureInfo.InvariantCulture);
                                 break;
 
                             case "n:RESULTADO_NETO":
-                                listado.RESULTADO_NETO = string.IsNullOrEmpty(enveloper.ChildNodes[i].InnerText) ? 0 : decimal.Parse(enveloper.ChildNodes[i].InnerText.Replace(".", ","));
+                                listado.RESULTADO_NETO = string.IsNullOrEmpty(enveloper.ChildNodes[i].InnerText) ? 0 : decimal.Parse(enveloper.ChildNodes[i].InnerText, CultureInfo.InvariantCulture);
                                 break;
                             
                         }
