@@ -4,6 +4,7 @@ using Fenberel.Core.Services.WSH;
 using Fenberel.Wrapper.Entidades.Log;
 using Serilog.Events;
 using System;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using System.Xml;
 
@@ -27,7 +28,7 @@ namespace Fenberel.Wrapper.Negocio.WSH
         #region Constructor
 
         /// <summary>
-        /// The parameterless constructor leaves DataLogInterno null, and Ejecutar logs through it.
+        /// The parameterless constructor leaves DataLogInterno null, and Ejecutar then skips logging.
         /// </summary>
         public WSHNegocio()
         {
@@ -71,10 +72,10 @@ namespace Fenberel.Wrapper.Negocio.WSH
             this._xmlDocumentResponse = new XmlDocument();
             try
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"), LogEventLevel.Information);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"), LogEventLevel.Information);
                 this._xmlDocumentResponse = base.Ejecutar(body);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"), LogEventLevel.Information);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(this._xmlDocumentResponse.InnerXml, TipoLog.Response), LogEventLevel.Information);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"), LogEventLevel.Information);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(this._xmlDocumentResponse.InnerXml, TipoLog.Response), LogEventLevel.Information);
             }
             catch (Exception ex)
             {
@@ -134,7 +135,7 @@ namespace Fenberel.Wrapper.Negocio.WSH
 
                 case "Double":
                     // The result is boxed as a decimal, not a double.
-                    return string.IsNullOrEmpty(value.ToString()) ? 0 : decimal.Parse(value.ToString());
+                    return string.IsNullOrEmpty(value.ToString()) ? 0 : decimal.Parse(value.ToString(), NumberStyles.Float);
 
                 default:
                     return null;
