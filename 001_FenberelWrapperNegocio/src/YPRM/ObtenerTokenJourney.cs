@@ -52,10 +52,10 @@ namespace Fenberel.Wrapper.Negocio.YPRM
            
             XmlDocument result = new XmlDocument();
             var url = this.Ambiente.URL;
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.Info), LogEventLevel.Information);
+            DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.Info), LogEventLevel.Information);
             try
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Armado de Header"), LogEventLevel.Information);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Armado de Header"), LogEventLevel.Information);
                 string datosConfiguracion = this.Ambiente.Datosdeconfiguracion;
                 // The template uses {0} for the branch and {1} for the legajo; for example
                 // "<suc>{0}</suc><leg>{1}</leg>" with 12 and A45 becomes
@@ -63,26 +63,26 @@ namespace Fenberel.Wrapper.Negocio.YPRM
                 datosConfiguracion = datosConfiguracion.Replace("{0}", nroSucursal);
                 datosConfiguracion = datosConfiguracion.Replace("{1}", IdLegajo);
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(datosConfiguracion, TipoLog.Request),LogEventLevel.Information);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin Armado de Header"), LogEventLevel.Information);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"), LogEventLevel.Information);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(datosConfiguracion, TipoLog.Request),LogEventLevel.Information);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin Armado de Header"), LogEventLevel.Information);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"), LogEventLevel.Information);
 
                 result = base.Ejecutar(datosConfiguracion);
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"), LogEventLevel.Information);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(result.InnerXml, TipoLog.Response), LogEventLevel.Information);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"), LogEventLevel.Information);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(result.InnerXml, TipoLog.Response), LogEventLevel.Information);
 
                 // A response that VerificarRespuestaBUS flags is logged a second time at Error
                 // level, but it is still returned to the caller.
                 if (Funciones.VerificarRespuestaBUS(result))
                 {
-                    DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(result.InnerXml, TipoLog.Response), Serilog.Events.LogEventLevel.Error);
+                    DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(result.InnerXml, TipoLog.Response), Serilog.Events.LogEventLevel.Error);
                 }
                 return result;
             }
             catch (Exception ex)
             {
-                DataLogInterno.SetDataLog(this.DataLogInterno.objLogueo.Get($"Error en {typeof(ObtenerTokenJourney).Name}", TipoLog.Error),
+                DataLogInterno?.SetDataLog(this.DataLogInterno.objLogueo.Get($"Error en {typeof(ObtenerTokenJourney).Name}", TipoLog.Error),
                     LogEventLevel.Error, ex);
 
                 // Rethrows wrapped so the caller gets the original as InnerException after it has
