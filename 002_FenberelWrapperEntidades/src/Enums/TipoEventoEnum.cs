@@ -10,7 +10,7 @@ namespace Fenberel.Wrapper.Entidades.Enums
         /// <summary>
         /// La consulta procesó con éxito la respuesta y ésta posee información.
         /// </summary>
-        [Description("El servicio no está diponible.")]
+        [Description("La consulta se procesó con éxito.")]
         ExitosoConDatos,
         /// <summary>
         /// La consulta procesó con éxito la respuesta y ésta no posee información.
