@@ -37,7 +37,7 @@ namespace Fenberel.Wrapper.API
             if (TokenExiste(id_host))
             {
                 tokenPOM = Caching.Obtener<TokenPOM>(AccesToken.Replace("{0}", id_host));
-                _loggerServices.SetDataLog(((Logueo)_loggerServices.objLogueo).Get(string.Format("AccesToken {0} existente en Cache: {1}.", AccesToken.Replace("{0}", id_host), tokenPOM.access_token)), LogEventLevel.Information);
+                _loggerServices.SetDataLog(((Logueo)_loggerServices.objLogueo).Get(string.Format("AccesToken {0} existente en Cache.", AccesToken.Replace("{0}", id_host))), LogEventLevel.Information);
             }
             else
             {
