@@ -196,7 +196,8 @@ namespace Fenberel.Tests.Jobs
         {
             Assert.Equal("null", this.programa.Post("api/GestionDeCliente", "{\"Seccion\":\"CORREOELECTRONICO\"}"));
             JObject sinCuenta = this.programa.GetJson("api/Tenencias/TarjetasMovimientosXFecha?IdPersona=1&NroCuenta=&NroTarjeta=1&Tipo=2&FechaDesde=2025-05-01&FechaHasta=2025-05-31");
-            Assert.Equal("System.NullReferenceException", (string)sinCuenta["ClassName"]);
+            Assert.Equal("WrapperCommunicationFailed", (string)sinCuenta["Errors"][0]["source"]["pointer"]);
+            Assert.Null(sinCuenta["StackTraceString"]);
         }
     }
 }

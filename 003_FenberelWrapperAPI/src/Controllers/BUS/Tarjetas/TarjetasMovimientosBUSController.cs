@@ -66,7 +66,7 @@ namespace Fenberel.Wrapper.API.Controllers.BUS.Tarjetas
             catch (Exception ex)
             {
                 _loggerServices.SetDataLog(_logueo.Get("Error en " + ServiceName + ". Excepción: " + ex, TipoLog.Error), Serilog.Events.LogEventLevel.Error);
-                rta = JObject.Parse(JsonConvert.SerializeObject(ex));
+                rta = JObject.Parse(JsonConvert.SerializeObject(new MovimientosTarjeta(new Evento(TipoEventoEnum.WrapperCommunicationFailed), new Guid(_loggerServices.objLogueo.MessageId))));
             }
             finally
             {
