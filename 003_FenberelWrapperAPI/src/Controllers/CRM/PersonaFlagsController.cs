@@ -55,8 +55,8 @@ namespace Fenberel.Wrapper.API.Controllers.CRM
             catch (Exception e)
             {
                 _loggerServices.SetDataLog(((Logueo)_loggerServices.objLogueo).Get($"Error en {ServiceName}. Excepción: {e?.ToString()}", TipoLog.errorInterno), LogEventLevel.Error);
-                // On failure the serialized exception is returned instead of a typed error event.
-                retorno = Newtonsoft.Json.Linq.JObject.Parse(Newtonsoft.Json.JsonConvert.SerializeObject(e));
+                // On failure a generic error object is returned instead of a typed error event.
+                retorno = new JObject { ["Message"] = $"Error en {ServiceName}" };
             }
             finally
             {
