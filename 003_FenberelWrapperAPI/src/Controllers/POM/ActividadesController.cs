@@ -40,7 +40,8 @@ namespace Fenberel.Wrapper.API.Controllers.POM
                 // Looks up configuration by ServiceName. Renaming the field requires a matching
                 // configuration entry.
                 var activitiesNegocio = new ActividadesNegocio(ConfiguracionAmbiente.Find(a => a.Nombre == ServiceName), _loggerServices);
-                var resultado = JsonConvert.SerializeObject(activitiesNegocio.GetActivities(ObtenerToken(IdPersona, null)));
+                var actividades = activitiesNegocio.GetActivities(ObtenerToken(IdPersona, null));
+                var resultado = actividades == null ? null : JsonConvert.SerializeObject(actividades);
                 // Both response shapes carry the logger's MessageId, which must be in Guid format.
                 return resultado == null ? (object)JObject.Parse(JsonConvert.SerializeObject(new Entidades.Actividades.Actividades(new Evento(TipoEventoEnum.InformativoNoHayResultados), new Guid(this._logueo.MessageId)))) : JObject.Parse(resultado.ToString());
 
