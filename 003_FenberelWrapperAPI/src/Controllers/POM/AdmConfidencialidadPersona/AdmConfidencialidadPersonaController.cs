@@ -99,9 +99,9 @@ namespace Fenberel.Wrapper.API.Controllers.POM.AdmConfidencialidadPersona
                 int legajoInt = string.IsNullOrEmpty(Legajo) ? 0 : Int32.Parse(Legajo.Replace("BGCMZ", "").Replace("\\", "").Replace("L0", ""));
 
                 string jsonResult = JsonConvert.SerializeObject(admConfidencialidadPersonaNegocio.GetAdmConfidencialidadPersona(IdPersona, legajoInt, ip, tipoUsuario, idsucuromedio));
-                // Serializing a null result gives the string "null", not a null reference, so an
-                // empty result reaches the else branch rather than this one.
-                if (jsonResult == null)
+                // Serializing a null result gives the string "null", not a null reference, so that
+                // string is also treated as an empty result here.
+                if (jsonResult == null || jsonResult == "null")
                 {
                     retorno = JObject.Parse(JsonConvert.SerializeObject(new Entidades.AdmConfidencialidadPersona.AdmConfidencialidadPersonaResponse(new Entidades.Evento(Entidades.Enums.TipoEventoEnum.Error_NoEncontrado), new Guid(((Logueo)_loggerServices.objLogueo).MessageId))));
                 }
