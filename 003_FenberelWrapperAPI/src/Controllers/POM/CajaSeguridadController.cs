@@ -41,7 +41,8 @@ namespace Fenberel.Wrapper.API.Controllers.POM
                 // ServiceName "CajaSeguridad" must match a Nombre in ConfiguracionAmbiente. Find
                 // returns null otherwise.
                 var cajaSeguridadNegocio = new CajaSeguridadNegocio(ConfiguracionAmbiente.Find(a => a.Nombre == ServiceName), _loggerServices);
-                var resultado = JsonConvert.SerializeObject(cajaSeguridadNegocio.GetSecurityCashbox(ObtenerToken(IdPersona, null)));
+                var cajaSeguridad = cajaSeguridadNegocio.GetSecurityCashbox(ObtenerToken(IdPersona, null));
+                var resultado = cajaSeguridad == null ? null : JsonConvert.SerializeObject(cajaSeguridad);
                 // JObject.Parse needs a JSON object. Other output throws and falls to the error
                 // event. Both events carry MessageId as a Guid.
                 return resultado == null ? (object)JObject.Parse(JsonConvert.SerializeObject(new Entidades.CajaSeguridad.CajaSeguridad(new Evento(TipoEventoEnum.InformativoNoHayResultados), new Guid(this._logueo.MessageId)))) : JObject.Parse(resultado.ToString());
