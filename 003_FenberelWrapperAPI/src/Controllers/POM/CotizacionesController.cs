@@ -41,7 +41,8 @@ namespace Fenberel.Wrapper.API.Controllers.POM
                 // ServiceName "Cotizaciones" selects the configuration entry. A missing entry
                 // gives null from Find.
                 var cotizacionesNegocio = new CotizacionesNegocio(ConfiguracionAmbiente.Find(a => a.Nombre == ServiceName), _loggerServices);
-                var resultado = JsonConvert.SerializeObject(cotizacionesNegocio.GetInvestmentsSummary(ObtenerToken(IdPersona, null)));
+                var resumen = cotizacionesNegocio.GetInvestmentsSummary(ObtenerToken(IdPersona, null));
+                var resultado = resumen == null ? null : JsonConvert.SerializeObject(resumen);
                 // A non-object JSON result makes JObject.Parse throw, which yields the error
                 // event. Both events carry MessageId, which must parse as a Guid.
                 return resultado == null ? (object)JObject.Parse(JsonConvert.SerializeObject(new Entidades.Cotizaciones.Cotizaciones(new Evento(TipoEventoEnum.InformativoNoHayResultados), new Guid(this._logueo.MessageId)))) : JObject.Parse(resultado.ToString());
