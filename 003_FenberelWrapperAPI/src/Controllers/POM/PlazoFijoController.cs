@@ -41,7 +41,8 @@ namespace Fenberel.Wrapper.API.Controllers.POM
                 // ServiceName "PlazoFijo" must match a Nombre in ConfiguracionAmbiente. Find
                 // returns null if absent.
                 var plazoFijoNegocio = new PlazoFijoNegocio(ConfiguracionAmbiente.Find(a => a.Nombre == ServiceName), _loggerServices);
-                var resultado = JsonConvert.SerializeObject(plazoFijoNegocio.GetPlazoFijo(ObtenerToken(IdPersona, null)));
+                var plazoFijo = plazoFijoNegocio.GetPlazoFijo(ObtenerToken(IdPersona, null));
+                var resultado = plazoFijo == null ? null : JsonConvert.SerializeObject(plazoFijo);
                 // JObject.Parse throws on anything but a JSON object, routing to the error event.
                 // Both events need MessageId in Guid format.
                 return resultado == null ? (object)JObject.Parse(JsonConvert.SerializeObject(new Entidades.PlazoFijo.PlazoFijo(new Evento(TipoEventoEnum.InformativoNoHayResultados), new Guid(this._logueo.MessageId)))) : JObject.Parse(resultado.ToString());
