@@ -183,9 +183,9 @@ namespace Fenberel.Wrapper.API.Controllers.POM
                             DatosPersona datospersona = new DatosPersona();
                             datospersona.dni = EntitypersonaCRM.Attributes["mcs_numerodocumento"].ToString();
                             datospersona.idHost = IdPersona;
-                            datospersona.mail = EntitypersonaCRM.Attributes["emailaddress1"].ToString();
+                            datospersona.mail = EntitypersonaCRM.Attributes.Contains("emailaddress1") ? EntitypersonaCRM.Attributes["emailaddress1"].ToString() : "";
                             datospersona.nombre = EntitypersonaCRM.Attributes["mcs_nombre"].ToString();
-                            datospersona.numeroTelefono = EntitypersonaCRM.Attributes["telephone1"].ToString();
+                            datospersona.numeroTelefono = EntitypersonaCRM.Attributes.Contains("telephone1") ? EntitypersonaCRM.Attributes["telephone1"].ToString() : "";
                             datospersona.firma = string.Empty;
                             Request.datosPersona = datospersona;
 
@@ -212,7 +212,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM
                             {
                                 IdMensaje = EntitypersonaCRM.Attributes["mcs_numerodocumento"].ToString(),
                                 Legajo = usuarioCRM.legajo,
-                                MailNotificacion = EntitypersonaCRM.Attributes["emailaddress1"].ToString(),
+                                MailNotificacion = EntitypersonaCRM.Attributes.Contains("emailaddress1") ? EntitypersonaCRM.Attributes["emailaddress1"].ToString() : "",
                                 NombreCliente = EntitypersonaCRM.Attributes["mcs_nombre"].ToString(),
                                 Sucursal = EntitypersonaCRM.Attributes.Contains("mcs_unidadorganizativa1.mcs_nombreunidadorganizativa") ? EntitypersonaCRM.GetAttributeValue<AliasedValue>("mcs_unidadorganizativa1.mcs_nombreunidadorganizativa").Value.ToString() : "",
                                 NumeroDocumentoCliente = EntitypersonaCRM.Attributes["mcs_numerodocumento"].ToString(),
