@@ -45,7 +45,8 @@ namespace Fenberel.Wrapper.API.Controllers.POM
                 // Find returns null when no configuration entry is named
                 // "ObtenerSeguimientoDeEntrega".
                 var seguimientoDeEntregaNegocio = new SeguimientoDeEntregaNegocio(ConfiguracionAmbiente.Find(a => a.Nombre == ServiceName), _loggerServices);
-                var resultado = JsonConvert.SerializeObject(seguimientoDeEntregaNegocio.GetPendingRequesty(ObtenerToken(IdPersona, null)));
+                var respuesta = seguimientoDeEntregaNegocio.GetPendingRequesty(ObtenerToken(IdPersona, null));
+                var resultado = respuesta == null ? null : JsonConvert.SerializeObject(respuesta);
                 // A non-object JSON result makes JObject.Parse throw, which yields the error
                 // event. Both events carry MessageId, which must parse as a Guid.
                 return resultado == null ? (object)JObject.Parse(JsonConvert.SerializeObject(new Entidades.SeguimientoDeEntrega.SeguimientoDeEntrega(new Evento(TipoEventoEnum.InformativoNoHayResultados), new Guid(this._logueo.MessageId)))) : JObject.Parse(resultado.ToString());
