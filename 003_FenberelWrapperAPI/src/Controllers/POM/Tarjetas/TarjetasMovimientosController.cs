@@ -46,7 +46,8 @@ namespace Fenberel.Wrapper.API.Controllers.POM.Tarjetas
                 // Tipo must be integer text: null converts to 0, and non-numeric text throws
                 // FormatException, which is answered as a service event. Enum.ToObject accepts
                 // numbers with no defined member, so for example "7" still passes.
-                var response = JsonConvert.SerializeObject(tenenciasNegocio.GetCardsProfile(ObtenerToken(IdPersona), NroTarjeta, (TiposTarjetaEnum)Enum.ToObject(typeof(TiposTarjetaEnum), Convert.ToInt32(Tipo))));
+                var perfil = tenenciasNegocio.GetCardsProfile(ObtenerToken(IdPersona), NroTarjeta, (TiposTarjetaEnum)Enum.ToObject(typeof(TiposTarjetaEnum), Convert.ToInt32(Tipo)));
+                var response = perfil == null ? null : JsonConvert.SerializeObject(perfil);
                 if (response == null)
                     result = JObject.Parse(JsonConvert.SerializeObject(new Entidades.Tenencias.MovimientosTarjeta.MovimientosTarjeta(new Entidades.Evento(TipoEventoEnum.NoEncontrado), new Guid(_logueo.MessageId))));
                 else
