@@ -45,7 +45,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.Tarjetas
 
                 // The summary is serialized and reparsed so the action returns a JObject.
                 var response = JsonConvert.SerializeObject(tenenciasNegocio.GetCardsSummary(ObtenerToken(IdPersona)));
-                if (response == null)
+                if (response == null || response == "null")
                     result = JObject.Parse(JsonConvert.SerializeObject(new Entidades.Tenencias.Tarjetas.TenenciaTarjeta(new Entidades.Evento(TipoEventoEnum.NoEncontrado), new Guid(_logueo.MessageId))));
                 else
                     result = JObject.Parse(response.ToString());
