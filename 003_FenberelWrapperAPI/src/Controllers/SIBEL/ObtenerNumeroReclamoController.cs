@@ -73,9 +73,9 @@ namespace Fenberel.Wrapper.API.Controllers.SIBEL
             {
                 _loggerServices.SetDataLog(((Logueo)_loggerServices.objLogueo).Get($"Error en {ServiceName}. Excepción: {e?.ToString()}", TipoLog.errorInterno), LogEventLevel.Error);
 
-                // After the retries are used up, the exception object itself is serialized back to
+                // After the retries are used up, a generic error object is returned to
                 // the caller.
-                retorno = Newtonsoft.Json.Linq.JObject.Parse(Newtonsoft.Json.JsonConvert.SerializeObject(e));
+                retorno = new JObject { ["Message"] = $"Error en {ServiceName}." };
             }
 
             finally
