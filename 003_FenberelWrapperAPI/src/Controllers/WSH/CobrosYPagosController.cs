@@ -39,7 +39,7 @@ namespace Fenberel.Wrapper.API.Controllers.WSH
             {
                 CobrosYPagosNegocio _negocio = new CobrosYPagosNegocio(ConfiguracionAmbiente.Find(a => a.Nombre == ServiceName), _loggerServices);
                 string _result = JsonConvert.SerializeObject(_negocio.ObtenerCobrosYPagos(IdPersona));
-                if (_result == null)
+                if (_result == null || _result == "null")
                 {
                     json = Newtonsoft.Json.Linq.JObject.Parse(JsonConvert.SerializeObject(new CobrosYPagosResponse(new Entidades.Evento(TipoEventoEnum.ResultadoOKNoInformado))));
                 }
