@@ -46,7 +46,8 @@ namespace Fenberel.Wrapper.API.Controllers.WSH
                 // when no entry has that name.
                 var resultadoNegocio = new ResultadoNetoNegocio(ConfiguracionAmbiente.Find(a => a.Nombre == ServiceName), _loggerServices);
 
-                var resultado = JsonConvert.SerializeObject(resultadoNegocio.ObtenerResultadoNeto(IdPersona, Anio, Mes));
+                var respuestaNegocio = resultadoNegocio.ObtenerResultadoNeto(IdPersona, Anio, Mes);
+                var resultado = respuestaNegocio == null ? null : JsonConvert.SerializeObject(respuestaNegocio);
                 // JObject.Parse accepts only a JSON object. Any other serialized shape throws and
                 // ends in the error event below.
                 return resultado == null ? (object)JObject.Parse(JsonConvert.SerializeObject(new ResultadoNetoResponse(new Evento(TipoEventoEnum.InformativoNoHayResultados)))) : JObject.Parse(resultado.ToString());
