@@ -45,7 +45,7 @@ namespace Fenberel.Wrapper.API.Controllers.YPRM
             catch (Exception ex)
             {
                 _loggerServices.SetDataLog(((Logueo)_loggerServices.objLogueo).Get("Error en " + ServiceName+". Excepción: " + ex, TipoLog.Error), LogEventLevel.Error);
-                json = JObject.Parse(JsonConvert.SerializeObject(ex));
+                json = new JObject(new JProperty("Message", "Error en " + ServiceName));
             }
             finally
             {
