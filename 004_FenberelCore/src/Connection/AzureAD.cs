@@ -37,7 +37,7 @@ namespace Fenberel.Core.Connection
         public string EnviarMensaje(string body, string token)
         {
             string respuesta = string.Empty;
-            byte[] data = Encoding.ASCII.GetBytes(body);
+            byte[] data = Encoding.UTF8.GetBytes(body);
 
             HttpWebRequest httpRequest = (HttpWebRequest)WebRequest.Create(_url);
             httpRequest.Method = _metodo.Method;
@@ -63,7 +63,7 @@ namespace Fenberel.Core.Connection
 
             // GetResponse throws WebException on non-success status codes, so error bodies are not
             // returned.
-            using (StreamReader reader = new StreamReader(httpRequest.GetResponse().GetResponseStream(), Encoding.ASCII))
+            using (StreamReader reader = new StreamReader(httpRequest.GetResponse().GetResponseStream(), Encoding.UTF8))
             {
                 respuesta = reader.ReadToEnd();
             }
