@@ -85,8 +85,7 @@ namespace Fenberel.Core.Connection
         }
 
         /// <summary>
-        /// If the second attempt is not ready, the recursive call's result is discarded and null is
-        /// returned. The recursion continues until a connection succeeds or the stack is exhausted.
+        /// If the second attempt is not ready, an exception is thrown to the caller.
         /// </summary>
         public static IOrganizationService CrearServiciodeOrganizacion(string connectionString, Guid callerId)
         {
@@ -109,7 +108,8 @@ namespace Fenberel.Core.Connection
                 CrmServiceClient crmSvc = new CrmServiceClient(connectionString);
                 if (!crmSvc.IsReady)
                 {
-                    CrearServiciodeOrganizacion(connectionString, callerId);
+                    Trace.TraceError("Conexión a CRM no disponible" + crmSvc.LastCrmError);
+                    throw new Exception("_Conexión a CRM no disponible" + crmSvc.LastCrmError);
                 }
                 else
                 {
@@ -153,8 +153,7 @@ namespace Fenberel.Core.Connection
         }
 
         /// <summary>
-        /// Same as the overload above, but CallerId is never set here, so the callerId argument has
-        /// no effect.
+        /// Same as the overload above, and CallerId is set on the client once it is ready.
         /// </summary>
         public IOrganizationService CrearServiciodeOrganizacionWithResiliencyPolicy(string connectionString, Guid callerId)
         {
@@ -172,6 +171,8 @@ namespace Fenberel.Core.Connection
                         Trace.TraceError("Conexión a CRM no disponible" + crmSvc.LastCrmError);
                         throw new Exception("Conexión a CRM no disponible" + crmSvc.LastCrmError);
                     }
+
+                    crmSvc.CallerId = callerId;
                 });
             }
             catch (Exception e)
