@@ -112,16 +112,15 @@ namespace Fenberel.Core.Connection
                     switch (ex.ReasonCode)
                     {
                         // On reason codes 2009 and 2018 the connection is opened again and the
-                        // lambda returns without throwing, so this attempt's message is not put
-                        // and no retry follows.
+                        // exception is thrown again, so the retry policy puts the message again.
                         case 2009:
                             Trace.TraceInformation("Restableciendo conexión de las colas");
                             InicializarCola();
-                            break;
+                            throw;
                         case 2018:
                             Trace.TraceInformation("Restableciendo conexión de las colas");
                             InicializarCola();
-                            break;
+                            throw;
                         default:
                             throw;
                     }
@@ -183,9 +182,9 @@ namespace Fenberel.Core.Connection
                         default:
                             break;
                     }
-                    // Any MQ failure returns the property of the message object as it stands, with
-                    // no retry, after opening the connection again on 2009 or 2018.
-                    return mensajeAObtener.GetStringProperty(CAMPO_MENSAJE) ?? String.Empty;
+                    // Any MQ failure is thrown again so the retry policy handles it, after opening
+                    // the connection again on 2009 or 2018.
+                    throw;
                 }
                 catch (Exception ex)
                 {
