@@ -109,25 +109,6 @@ namespace Fenberel.Core.Connection
             try
             {
                 byte[] byteArray = Encoding.UTF8.GetBytes(mensaje);
-                HttpWebRequest request = (HttpWebRequest)WebRequest.Create(_url);
-                request.ContentType = "text/xml;charset=UTF-8";
-                request.Method = "POST";
-                request.ContentLength = byteArray.Length;
-                request.Headers.Add("SOAPAction", action);
-                request.ContentType = "text/xml;charset=UTF-8";
-                request.Method = "POST";
-                using (Stream stream = request.GetRequestStream())
-                {
-                    stream.Write(byteArray, 0, byteArray.Length);
-                }
-
-                using (WebResponse response = request.GetResponse())
-                {
-                    using (StreamReader reader = new StreamReader(response.GetResponseStream()))
-                    {
-                        doc.LoadXml(reader.ReadToEnd());
-                    }
-                }
 
                 // The policy is looked up by key in the registry given to the constructor, so this
                 // method needs one of the constructors that take a registry; the others leave it
@@ -135,6 +116,18 @@ namespace Fenberel.Core.Connection
                 var RetryAndNestedCircuitBreaker = _registry.Get<ISyncPolicy>(ResiliencyPolicy.WaitAndRetryNestingCircuitBreakerPolicy);
                 RetryAndNestedCircuitBreaker.Execute(() =>
                 {
+                    HttpWebRequest request = (HttpWebRequest)WebRequest.Create(_url);
+                    request.ContentType = "text/xml;charset=UTF-8";
+                    request.Method = "POST";
+                    request.ContentLength = byteArray.Length;
+                    request.Headers.Add("SOAPAction", action);
+                    request.ContentType = "text/xml;charset=UTF-8";
+                    request.Method = "POST";
+                    using (Stream stream = request.GetRequestStream())
+                    {
+                        stream.Write(byteArray, 0, byteArray.Length);
+                    }
+
                     using (WebResponse response = request.GetResponse())
                     {
                         using (StreamReader reader = new StreamReader(response.GetResponseStream()))
