@@ -680,8 +680,8 @@ namespace Fenberel.Core.Connection
                 SQLConn.Open();
                 return SQLConn;
             }
-            // Returns null when this instance's own connection is already open.
-            return null;
+            // Returns this instance's own connection when it is already open.
+            return SQLConn;
         }
 
         /// <summary>
@@ -703,12 +703,12 @@ namespace Fenberel.Core.Connection
             if (Comando != string.Empty)
             {
                 cmd = new SqlCommand(Comando, sql) { CommandType = this.CommandType, CommandTimeout = this.CommandTimeOut };
-                // The pooled transaction is attached only to stored-procedure commands.
+                // The pooled transaction is attached to every command.
+                if (SqlPoolADT.Instancia.Conexion(idSQLConn, false) != null)
+                    cmd.Transaction = SqlPoolADT.Instancia.Transaccion(idSQLConn, false);
+
                 if (cmd.CommandType == CommandType.StoredProcedure)
                 {
-                    if (SqlPoolADT.Instancia.Conexion(idSQLConn, false) != null)
-                        cmd.Transaction = SqlPoolADT.Instancia.Transaccion(idSQLConn, false);
-
                     cmd.CommandType = CommandType.StoredProcedure;
                     // DeriveParameters costs one round trip and fills Parametros, which
                     // AgregarParametro and Limpiar depend on.
@@ -988,9 +988,9 @@ namespace Fenberel.Core.Connection
         {
             try
             {
-                // Closing the reader closes the connection the command used, including a pooled
-                // one.
-                SqlDataReader DataReader = cmd.ExecuteReader(CommandBehavior.CloseConnection);
+                // Closing the reader closes the connection the command used, except when the
+                // command runs in a pooled transaction.
+                SqlDataReader DataReader = cmd.ExecuteReader(cmd.Transaction != null ? CommandBehavior.Default : CommandBehavior.CloseConnection);
                 return DataReader;
             }
             catch (SqlException SQLException)
