@@ -44,7 +44,8 @@ namespace Fenberel.Core.Connection
             }
             // A new connection is opened only for an unknown id or a closed one; an id that is
             // already open gets the empty Guid back rather than its own id.
-            if ( !SQLConn.ContainsKey(id) || (SQLConn[id].State == ConnectionState.Closed && ConnectionString != string.Empty))
+            lock (SQLConn)
+            if ( !SQLConn.ContainsKey(id) || (SQLConn[id] != null && SQLConn[id].State == ConnectionState.Closed && ConnectionString != string.Empty))
             {
                 lock (SQLConn)
                 {
@@ -78,19 +79,19 @@ namespace Fenberel.Core.Connection
         {
             // Closing only takes the entry out of the map; the connection is not closed or
             // disposed here.
-            if(cerrar && SQLConn.ContainsKey(id))
+            lock (SQLConn)
             {
-                lock (SQLConn)
+                if(cerrar && SQLConn.ContainsKey(id))
                 {
                     SQLConn.Remove(id);
+                    return null;
                 }
-                return null;
+                if (!SQLConn.ContainsKey(id))
+                {
+                    return null;
+                }
+                return SQLConn[id];
             }
-            if (!SQLConn.ContainsKey(id))
-            {
-                return null;
-            }
-            return SQLConn[id];
         }
 
         public SqlTransaction Transaccion(Guid id, bool cerrar = false)
