@@ -68,11 +68,11 @@ namespace Fenberel.Core.Domain.Logueo
         public Guid SessionId { get; set; }
 
         /// <summary>
-        /// The argument is ignored, and each call assigns a fresh random Guid.
+        /// Stores the supplied session id.
         /// </summary>
         public void SetSessionID(Guid sessionId)
         {
-            this.SessionId = Guid.NewGuid();
+            this.SessionId = sessionId;
         }
 
         public void SetData(ConfiguracionAmbiente _configuracionAmbiente, string _idHost, string _cabecera)
@@ -92,12 +92,14 @@ namespace Fenberel.Core.Domain.Logueo
                         break;
                     case LogEventLevel.Information:
                         // Only Information entries are prefixed with the session id and the date.
-                        // Debug is dropped on purpose, and Fatal matches no case, so it is dropped
-                        // too.
+                        // Debug is dropped on purpose.
                         this.Logueo.Information(" ID: " + this.SessionId + "_" + DateTime.Now.ToShortDateString() + ": " + informacion);
                         break;
                     case LogEventLevel.Error:
                         this.Logueo.Error(exception, informacion);
+                        break;
+                    case LogEventLevel.Fatal:
+                        this.Logueo.Fatal(exception, informacion);
                         break;
                     case LogEventLevel.Warning:
                         this.Logueo.Warning(exception, DateTime.Now.ToShortDateString() + ": " + informacion);
@@ -238,15 +240,14 @@ namespace Fenberel.Core.Domain.Logueo
         }
 
         /// <summary>
-        /// Flushes and closes the logger through the global Log, so the logger cannot be used after
+        /// Flushes and closes the logger, so the logger cannot be used after
         /// this call.
         /// </summary>
         public void Imprimir()
         {
             if (this.ActiveLog)
             {
-                Log.Logger = this.Logueo;
-                Log.CloseAndFlush();
+                (this.Logueo as IDisposable)?.Dispose();
             }
         }
 
@@ -356,8 +357,7 @@ namespace Fenberel.Core.Domain.Logueo
                     this.Logueo.Information("Fin");
                 }
 
-                Log.Logger = this.Logueo;
-                Log.CloseAndFlush();
+                (this.Logueo as IDisposable)?.Dispose();
             }
         }
     }
