@@ -9,6 +9,11 @@ namespace Fenberel.Core.Helpers
         private static KeyValuePair<string, object> NormalizarAtributo(KeyValuePair<string, object> atributo)
         {
 
+            if (atributo.Value == null)
+            {
+                return atributo;
+            }
+
             var tipoAtributo = atributo.Value.GetType().Name;
             var esTipoPeudoPrimitivo = tipoAtributo == "Double" ||
                         tipoAtributo == "Boolean" ||
@@ -46,6 +51,8 @@ namespace Fenberel.Core.Helpers
                     nuevoAtributo =
                         new KeyValuePair<string, object>(atributo.Key, ((EntityReference)atributo.Value).Id);
                     break;
+                default:
+                    return atributo;
             }
 
             if (!esTipoPeudoPrimitivo)
