@@ -15,14 +15,16 @@ namespace Fenberel.Core.Services
         where R : class
     {
         /// <summary>
-        /// For a single Entity the result is the Guid returned by Create cast to R. A Guid is a
-        /// value type, so this is always null.
+        /// For a single Entity the Guid returned by Create is stored in its Id, and the result is
+        /// that Guid cast to R, or the entity itself when R cannot hold the Guid.
         /// </summary>
         public virtual R Crear(T EntidadoEntidades)
         {
             if (EntidadoEntidades is Entity)
             {                
-                return CRMAD.Instancia.Servicio.Create(EntidadoEntidades as Entity) as R;
+                Entity entidad = EntidadoEntidades as Entity;
+                entidad.Id = CRMAD.Instancia.Servicio.Create(entidad);
+                return (entidad.Id as R) ?? (EntidadoEntidades as R);
             }
             
             return CRMAD.Instancia.CRMLayer.CrearEntidadades(EntidadoEntidades as EntityCollection) as R;
@@ -38,14 +40,14 @@ namespace Fenberel.Core.Services
             return CRMAD.Instancia.CRMLayer.ActualizarEntidades(EntidadoEntidades as EntityCollection) as R;
         }
         /// <summary>
-        /// A single Entity is sent to Update, not deleted. Only a collection goes through
+        /// A single Entity is deleted directly. Only a collection goes through
         /// BorrarEntidades.
         /// </summary>
         public virtual R Borrar(T EntidadoEntidades)
         {
             if (EntidadoEntidades is Entity)
             {
-                CRMAD.Instancia.Servicio.Update(EntidadoEntidades as Entity);
+                CRMAD.Instancia.Servicio.Delete((EntidadoEntidades as Entity).LogicalName, (EntidadoEntidades as Entity).Id);
                 return EntidadoEntidades as R;
             }
             
