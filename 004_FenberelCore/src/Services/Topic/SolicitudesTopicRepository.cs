@@ -36,9 +36,9 @@ namespace Fenberel.Core.Services.Topic
                 if(_ex is MQException)
                 {
                     MQException mqe = _ex as MQException;
-                    // Reason code 2471 is treated as "no more messages" so that a drain loop ends
-                    // normally.
-                    if (mqe.ReasonCode.Equals(2471))
+                    // Reason code 2471 and the no-message reason code are treated as "no more messages"
+                    // so that a drain loop ends normally.
+                    if (mqe.ReasonCode.Equals(2471) || mqe.ReasonCode == MQC.MQRC_NO_MSG_AVAILABLE)
                     {
                         return null;
                     }
