@@ -50,7 +50,7 @@ namespace Fenberel.Wrapper.API.Controllers.AFIP
             catch (Exception ex)
             {
                 this._loggerServices.SetDataLog(this._logueo.Get("Error en " + this.ServiceName + ". Excepción: " + ex, TipoLog.Error), TipoErrorLog.ERROR);
-                return JObject.Parse(JsonConvert.SerializeObject(ex));
+                return JObject.Parse(JsonConvert.SerializeObject(new { Message = "Error en " + ServiceName }));
             }
             finally
             {
@@ -81,7 +81,7 @@ namespace Fenberel.Wrapper.API.Controllers.AFIP
             catch (Exception ex)
             {
                 this._loggerServices.SetDataLog(this._logueo.Get("Error en " + this.ServiceName + ". Excepción: " + ex, TipoLog.Error), TipoErrorLog.ERROR);
-                return JObject.Parse(JsonConvert.SerializeObject(ex));
+                return JObject.Parse(JsonConvert.SerializeObject(new { Message = "Error en " + ServiceName }));
             }
             finally
             {

@@ -32,7 +32,7 @@ namespace Fenberel.Wrapper.API.Controllers.Admin
             }
             catch (Exception ex)
             {
-                return JsonConvert.SerializeObject(ex);
+                return JsonConvert.SerializeObject(new { Message = "Error en ObtenerConfiguracionDeAmbiente" });
             }
 
         }

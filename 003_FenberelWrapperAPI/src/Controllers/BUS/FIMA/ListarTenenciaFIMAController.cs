@@ -48,7 +48,7 @@ namespace Fenberel.Wrapper.API.Controllers.BUS.FIMA
             catch (Exception ex)
             {
                 _loggerServices.SetDataLog(_logueo.Get("Error en " + ServiceName + ". Excepción: " + ex, TipoLog.Error), Serilog.Events.LogEventLevel.Error);
-                rta = JObject.Parse(JsonConvert.SerializeObject(ex));
+                rta = JObject.Parse(JsonConvert.SerializeObject(new { Message = "Error en " + ServiceName }));
             }
             finally
             {
