@@ -68,10 +68,9 @@ namespace Fenberel.Wrapper.API.Controllers.NVSM
                 ModificacionPersonasNegocio modificacionPersonasNegocio = new ModificacionPersonasNegocio(ConfiguracionAmbiente.Find(a => a.Nombre == ServiceName), _loggerServices);
 
                 string jsonResult = JsonConvert.SerializeObject(modificacionPersonasNegocio.ObtenerEntidadDesdeReplica(IdPersona, TipoPersona, usuarioCRM));
-                // As in the other controllers, SerializeObject never returns null here. A null
-                // entity is serialized as "null", and JObject.Parse then throws, which lands in
-                // the catch.
-                if (jsonResult == null)
+                // SerializeObject never returns null here. A null entity is serialized as
+                // "null", so that string is also treated as an empty result.
+                if (jsonResult == null || jsonResult == "null")
                 {
                     retorno = JObject.Parse(JsonConvert.SerializeObject(new Fenberel.Wrapper.Entidades.NVSM.Personas.Modificacion.ModificacionPersonaResponse(new Entidades.Evento(Entidades.Enums.TipoEventoEnum.Error_NoEncontrado))));
                 }

@@ -55,7 +55,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM
                 SMSTokenNegocio lNegocio = new SMSTokenNegocio(ConfiguracionAmbiente.Find(a => a.Nombre == ServiceName), this._loggerServices);
                 string responseJson = JsonConvert.SerializeObject(lNegocio.GetSMSToken(ObtenerToken(SMSToken.personaId,"UrlObtenerTokenParaSmsToken"), JsonConvert.SerializeObject(SMSToken.NumeroCelular)));
 
-                if (responseJson == null)
+                if (responseJson == null || responseJson == "null")
                     return JObject.Parse(JsonConvert.SerializeObject(new SMSToken(new Fenberel.Wrapper.Entidades.Evento(TipoEventoEnum.OCURRIO_UN_ERROR_INTERNO), new Guid(_loggerServices.objLogueo.MessageId))));
                 else
                     return JObject.Parse(responseJson.ToString());
@@ -91,7 +91,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM
                     return JObject.Parse(JsonConvert.SerializeObject(new Fenberel.Wrapper.Entidades.Prestamos.SimulaOfertaResponse(new Fenberel.Wrapper.Entidades.Evento(TipoEventoEnum.USUARIO_SOLO_TIENE_ROL_LECTURA), new Guid(_loggerServices.objLogueo.MessageId))));
                 }
                 string responseJson = JsonConvert.SerializeObject(lNegocio.ValidarSMSToken(ObtenerToken(SMSTokenValidate.datosPersona.idHost, "UrlObtenerTokenParaSmsToken"),JsonConvert.SerializeObject(SMSTokenValidate.Token)));
-                if (responseJson == null)
+                if (responseJson == null || responseJson == "null")
                     return JObject.Parse(JsonConvert.SerializeObject(new SMSTokenValidator(new Fenberel.Wrapper.Entidades.Evento(TipoEventoEnum.OCURRIO_UN_ERROR_INTERNO))));
                 else
                 {
@@ -148,7 +148,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM
                 SMSTokenValidateByCodeRequest lSmsTokenValidate = new SMSTokenValidateByCodeRequest(IdPersona, Token);
                 string responseJson = JsonConvert.SerializeObject(lNegocio.ValidarSMSToken(ObtenerToken(lSmsTokenValidate.IdPersona), JsonConvert.SerializeObject(lSmsTokenValidate.Token)));
 
-                if (responseJson == null)
+                if (responseJson == null || responseJson == "null")
                 {
                     _op.Descripcion = Funciones.GetDescription(TipoEventoEnum.OCURRIO_UN_ERROR_INTERNO);
                     return JObject.Parse(JsonConvert.SerializeObject(new BlanquearPINResponse(new Evento(TipoEventoEnum.OCURRIO_UN_ERROR_INTERNO), _op)));
@@ -479,7 +479,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM
 
                 string responseJson = JsonConvert.SerializeObject(PrestamosNegocio.GetCambiarEstado(ObtenerToken(request.idPersona, "ObtenerToken Pom"), request));
 
-                if (responseJson == null)
+                if (responseJson == null || responseJson == "null")
                     return JObject.Parse(JsonConvert.SerializeObject(new CambiarEstadoResponse(new Fenberel.Wrapper.Entidades.Evento(TipoEventoEnum.OCURRIO_UN_ERROR_INTERNO))));
                 else
                 {

@@ -53,7 +53,7 @@ namespace Fenberel.Wrapper.API.Controllers.BUS.Tarjetas
                     string POMresponse;
                     POMresponse = JsonConvert.SerializeObject(POMBusiness.GetCardsProfile(ObtenerToken(IdPersona, null), NroTarjeta, (TiposTarjetaEnum)(Enum.ToObject(typeof(TiposTarjetaEnum), Convert.ToInt32(Tipo)))));
 
-                    if (POMresponse == null)
+                    if (POMresponse == null || POMresponse == "null")
                         rta = JObject.Parse(JsonConvert.SerializeObject(new MovimientosTarjeta(new Evento(TipoEventoEnum.WrapperCommunicationFailed), new Guid(_loggerServices.objLogueo.MessageId))));
                     else
                     {

@@ -70,7 +70,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.Cuentas
                 var jsonBuro = JsonConvert.SerializeObject(cliente.GetAccountDetail(ObtenerToken(IdPersona), NroCuenta));
 
 
-                if (jsonBuro == null)
+                if (jsonBuro == null || jsonBuro == "null")
                     ret = Newtonsoft.Json.Linq.JObject.Parse(JsonConvert.SerializeObject(
                             new TenenciaCuentaDetalle(new Entidades.Evento(TipoEventoEnum.ERROR_PARAMETROS_INVALIDOS), new Guid(_logueo.MessageId))
                         ));

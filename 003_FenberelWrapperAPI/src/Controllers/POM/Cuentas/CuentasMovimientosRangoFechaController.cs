@@ -92,7 +92,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.Cuentas
                     FechaHasta
                 ));
 
-                if (jsonBuro == null)
+                if (jsonBuro == null || jsonBuro == "null")
                     ret = Newtonsoft.Json.Linq.JObject.Parse(JsonConvert.SerializeObject(
                             new MovimientosCuenta(new Entidades.Evento(TipoEventoEnum.ERROR_PARAMETROS_INVALIDOS), new Guid(_logueo.MessageId))
                         ));

@@ -68,7 +68,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.Cuentas
                 var jsonBuro = JsonConvert.SerializeObject(cliente.GetAccountsSummary(ObtenerToken(IdPersona)));
 
 
-                if (jsonBuro == null)
+                if (jsonBuro == null || jsonBuro == "null")
                     ret = Newtonsoft.Json.Linq.JObject.Parse(JsonConvert.SerializeObject(
                             new TenenciaCuenta(new Entidades.Evento(TipoEventoEnum.ERROR_PARAMETROS_INVALIDOS), new Guid(_logueo.MessageId))
                         ));

@@ -68,7 +68,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.ExtractosBancarios
                 // This returns an already serialized string, which is why it is parsed directly
                 // below.
                 var jsonBuro = ObtenerExtractosPorTipo(IdPersona, Tipo, Filtros,cliente);
-                if (jsonBuro == null)
+                if (jsonBuro == null || jsonBuro == "null")
                     ret = Newtonsoft.Json.Linq.JObject.Parse(JsonConvert.SerializeObject(
                             new ExtractosBancario(new Entidades.Evento(TipoEventoEnum.ERROR_PARAMETROS_INVALIDOS), new Guid(_logueo.MessageId))
                         ));

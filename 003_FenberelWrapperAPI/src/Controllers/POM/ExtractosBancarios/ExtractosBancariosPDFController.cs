@@ -59,7 +59,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.ExtractosBancarios
                 // JObject. Parse requires the serialized value to be a JSON object.
                 var jsonBuro = JsonConvert.SerializeObject(cliente.GetExtractosPDF(this.ObtenerToken(IdPersona), Code, Folder));
 
-                if (jsonBuro == null)
+                if (jsonBuro == null || jsonBuro == "null")
                     ret = Newtonsoft.Json.Linq.JObject.Parse(JsonConvert.SerializeObject(
                             new ExtractosBancario(new Entidades.Evento(TipoEventoEnum.ERROR_PARAMETROS_INVALIDOS), new Guid(_logueo.MessageId))
                         ));

@@ -45,7 +45,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.InfoRelevante
                 // No token is requested here. The summary is fetched without any per-person
                 // credential.
                 var response = JsonConvert.SerializeObject(InformacionRelevanteNegocio.GetInvestmentsSummary());
-                if (response == null)
+                if (response == null || response == "null")
                 {
                     return Newtonsoft.Json.Linq.JObject.Parse(JsonConvert.SerializeObject(new Fenberel.Wrapper.Entidades.InfoRelevante.Genericas.InfoRelevante(
                              new Fenberel.Wrapper.Entidades.Evento(Fenberel.Wrapper.Entidades.Enums.TipoEventoEnum.NoResponde), new Guid(_loggerServices.objLogueo.MessageId))));

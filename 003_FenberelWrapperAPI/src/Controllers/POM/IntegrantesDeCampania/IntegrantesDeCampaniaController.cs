@@ -47,7 +47,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.IntegrantesDeCampania
                 // The filter goes as its JSON text, so a null filtro is sent as the literal
                 // "null".
                 var response = JsonConvert.SerializeObject(CampaniasxClienteNeg.GetCustomerCampaigns(ObtenerToken(idPersona), idPersona, JsonConvert.SerializeObject(request.filtro)));
-                if (response == null)
+                if (response == null || response == "null")
                 {
                     return Newtonsoft.Json.Linq.JObject.Parse(JsonConvert.SerializeObject(new Fenberel.Wrapper.Entidades.IntegrantesDeCampania.Campanias(
                              new Fenberel.Wrapper.Entidades.Evento(Fenberel.Wrapper.Entidades.Enums.TipoEventoEnum.NoResponde), new Guid(_loggerServices.objLogueo.MessageId))));
@@ -121,7 +121,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.IntegrantesDeCampania
                 // The serialized request must be built after id_host is assigned. Reordering would
                 // forward the caller's value.
                 var response = JsonConvert.SerializeObject(RespuestaCampaniaNeg.CampaignAnswer(ObtenerToken(request.arrangement.id_host), JsonConvert.SerializeObject(request)));
-                if (response == null)
+                if (response == null || response == "null")
                 {
                     return Newtonsoft.Json.Linq.JObject.Parse(JsonConvert.SerializeObject(new Fenberel.Wrapper.Entidades.IntegrantesDeCampania.RespuestaCampania(
                              new Fenberel.Wrapper.Entidades.Evento(Fenberel.Wrapper.Entidades.Enums.TipoEventoEnum.NoResponde), new Guid(_loggerServices.objLogueo.MessageId))));
@@ -168,7 +168,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.IntegrantesDeCampania
                 // whose campaigns are returned. The two may differ.
                 var response = JsonConvert.SerializeObject(CampaniasPorOficialNeg.GetOfficerCampaigns(ObtenerToken(request.person_id), request.officer_id, JsonConvert.SerializeObject(request.filtro)));
 
-                if (response == null)
+                if (response == null || response == "null")
                 {
                     return Newtonsoft.Json.Linq.JObject.Parse(JsonConvert.SerializeObject(new Fenberel.Wrapper.Entidades.IntegrantesDeCampania.CampaniasPorOficial(
                              new Fenberel.Wrapper.Entidades.Evento(Fenberel.Wrapper.Entidades.Enums.TipoEventoEnum.NoResponde), new Guid(_loggerServices.objLogueo.MessageId))));

@@ -44,7 +44,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.Prestamos
                 // method returns a JSON object. A result that serializes to a non-object, such as
                 // an array, makes Parse throw and the caller gets the Error event instead.
                 var response = JsonConvert.SerializeObject(objConsultaTenenciaPrestamos.GetLoansInstallments(ObtenerToken(IdPersona), NroPrestamo));
-                if (response == null)
+                if (response == null || response == "null")
                 {
                     return Newtonsoft.Json.Linq.JObject.Parse(JsonConvert.SerializeObject(new Fenberel.Wrapper.Entidades.Tenencias.MovimientosPrestamos.MovimientosPrestamos(
                              new Fenberel.Wrapper.Entidades.Evento(Fenberel.Wrapper.Entidades.Enums.TipoEventoEnum.NoResponde), new Guid(_loggerServices.objLogueo.MessageId))));

@@ -38,7 +38,7 @@ namespace Fenberel.Wrapper.API.Controllers.POM.Prestamos
                 // The token is obtained for this person before the business call. A failure to
                 // obtain it lands in the catch below as an Error event.
                 var response = JsonConvert.SerializeObject(objConsultaTenenciaPrestamos.GetLoansSummaryHolding(ObtenerToken(IdPersona)));
-                if (response == null)
+                if (response == null || response == "null")
                 {
                     return Newtonsoft.Json.Linq.JObject.Parse(JsonConvert.SerializeObject(new Fenberel.Wrapper.Entidades.Tenencias.Prestamos.TenenciaPrestamo(
                              new Fenberel.Wrapper.Entidades.Evento(Fenberel.Wrapper.Entidades.Enums.TipoEventoEnum.NoResponde), new Guid(_loggerServices.objLogueo.MessageId))));
