@@ -158,17 +158,17 @@ namespace Fenberel.Wrapper.Negocio.WSH
                     return int.Parse(value.ToString());
                 else if (long.TryParse(value.ToString(), out long valLong))
                     return long.Parse(value.ToString());
-                else if (decimal.TryParse(value.ToString().Replace(".", ","), out decimal valDecimal))
-                    return decimal.Parse(value.ToString().Replace(".", ","));
+                else if (decimal.TryParse(value.ToString(), NumberStyles.Number, CultureInfo.InvariantCulture, out decimal valDecimal))
+                    return decimal.Parse(value.ToString(), CultureInfo.InvariantCulture);
                 else
                     return (string)value;
             }
-            // "." is swapped for "," before parsing, which suits a culture that uses a decimal
-            // comma; a string starting with "." is left as it is.
+            // A decimal with "." is parsed with the invariant culture; a string starting with "."
+            // is left as it is.
             if (value.ToString().IndexOf(".") > 0)
             {
-                if (decimal.TryParse(value.ToString().Replace(".", ","), out decimal valDecimal))
-                    return decimal.Parse(value.ToString().Replace(".", ","));
+                if (decimal.TryParse(value.ToString(), NumberStyles.Number, CultureInfo.InvariantCulture, out decimal valDecimal))
+                    return decimal.Parse(value.ToString(), CultureInfo.InvariantCulture);
                 else
                     return (string)value;
             }

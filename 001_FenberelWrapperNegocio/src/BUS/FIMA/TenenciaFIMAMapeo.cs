@@ -1,5 +1,6 @@
 using Fenberel.Wrapper.Entidades.BUS.FIMA;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Xml;
 
 namespace Fenberel.Wrapper.Negocio.BUS.FIMA
@@ -131,16 +132,14 @@ namespace Fenberel.Wrapper.Negocio.BUS.FIMA
 
             if (tenencia["_0:SaldoValorizadoARS"] != null)
             {
-                // Dots are turned into commas before parsing with the current culture, so this
-                // needs a culture with a comma decimal separator: under it "1234.56" parses as
-                // 1234.56, but under a dot-separator culture the comma is read as a group
-                // separator and the result is 123456.
-                tenenciaFIMA.SaldoValorizadoARS = string.IsNullOrEmpty(tenencia["_0:SaldoValorizadoARS"].InnerText) ? decimal.Zero : decimal.Parse(tenencia["_0:SaldoValorizadoARS"].InnerText.Replace('.', ','));
+                // Amounts are parsed with the invariant culture, so "1234.56" reads as 1234.56
+                // whatever the server culture is.
+                tenenciaFIMA.SaldoValorizadoARS = string.IsNullOrEmpty(tenencia["_0:SaldoValorizadoARS"].InnerText) ? decimal.Zero : decimal.Parse(tenencia["_0:SaldoValorizadoARS"].InnerText, CultureInfo.InvariantCulture);
             }
 
             if (tenencia["_0:SaldoValorizadoUSD"] != null)
             {
-                tenenciaFIMA.SaldoValorizadoUSD = string.IsNullOrEmpty(tenencia["_0:SaldoValorizadoUSD"].InnerText) ? decimal.Zero : decimal.Parse(tenencia["_0:SaldoValorizadoUSD"].InnerText.Replace('.', ','));
+                tenenciaFIMA.SaldoValorizadoUSD = string.IsNullOrEmpty(tenencia["_0:SaldoValorizadoUSD"].InnerText) ? decimal.Zero : decimal.Parse(tenencia["_0:SaldoValorizadoUSD"].InnerText, CultureInfo.InvariantCulture);
             }
 
             if (tenencia["_0:Fondos"] != null)
@@ -212,27 +211,27 @@ namespace Fenberel.Wrapper.Negocio.BUS.FIMA
 
                 if (fondo["_0:ValorCuotaparte"] != null)
                 {
-                    tenenciaFondo.ValorCuotaparte = string.IsNullOrEmpty(fondo["_0:ValorCuotaparte"].InnerText) ? decimal.Zero : decimal.Parse(fondo["_0:ValorCuotaparte"].InnerText.Replace(".", ","));
+                    tenenciaFondo.ValorCuotaparte = string.IsNullOrEmpty(fondo["_0:ValorCuotaparte"].InnerText) ? decimal.Zero : decimal.Parse(fondo["_0:ValorCuotaparte"].InnerText, CultureInfo.InvariantCulture);
                 }
 
                 if (fondo["_0:SaldoCuotapartes"] != null)
                 {
-                    tenenciaFondo.SaldoCuotapartes = string.IsNullOrEmpty(fondo["_0:SaldoCuotapartes"].InnerText) ? decimal.Zero : decimal.Parse(fondo["_0:SaldoCuotapartes"].InnerText.Replace(".", ","));
+                    tenenciaFondo.SaldoCuotapartes = string.IsNullOrEmpty(fondo["_0:SaldoCuotapartes"].InnerText) ? decimal.Zero : decimal.Parse(fondo["_0:SaldoCuotapartes"].InnerText, CultureInfo.InvariantCulture);
                 }
 
                 if (fondo["_0:SaldoValorizado"] != null)
                 {
-                    tenenciaFondo.SaldoValorizado = string.IsNullOrEmpty(fondo["_0:SaldoValorizado"].InnerText) ? decimal.Zero : decimal.Parse(fondo["_0:SaldoValorizado"].InnerText.Replace(".", ","));
+                    tenenciaFondo.SaldoValorizado = string.IsNullOrEmpty(fondo["_0:SaldoValorizado"].InnerText) ? decimal.Zero : decimal.Parse(fondo["_0:SaldoValorizado"].InnerText, CultureInfo.InvariantCulture);
                 }
 
                 if (fondo["_0:SaldoDisponibleCuotapartes"] != null)
                 {
-                    tenenciaFondo.SaldoDisponibleCuotapartes = string.IsNullOrEmpty(fondo["_0:SaldoDisponibleCuotapartes"].InnerText) ? decimal.Zero : decimal.Parse(fondo["_0:SaldoDisponibleCuotapartes"].InnerText.Replace(".", ","));
+                    tenenciaFondo.SaldoDisponibleCuotapartes = string.IsNullOrEmpty(fondo["_0:SaldoDisponibleCuotapartes"].InnerText) ? decimal.Zero : decimal.Parse(fondo["_0:SaldoDisponibleCuotapartes"].InnerText, CultureInfo.InvariantCulture);
                 }
 
                 if (fondo["_0:SaldoDisponibleValorizado"] != null)
                 {
-                    tenenciaFondo.SaldoDisponibleValorizado = string.IsNullOrEmpty(fondo["_0:SaldoDisponibleValorizado"].InnerText) ? decimal.Zero : decimal.Parse(fondo["_0:SaldoDisponibleValorizado"].InnerText.Replace(".", ","));
+                    tenenciaFondo.SaldoDisponibleValorizado = string.IsNullOrEmpty(fondo["_0:SaldoDisponibleValorizado"].InnerText) ? decimal.Zero : decimal.Parse(fondo["_0:SaldoDisponibleValorizado"].InnerText, CultureInfo.InvariantCulture);
                 }
 
                 tenenciaFIMA.Fondos[i] = tenenciaFondo;

@@ -3,6 +3,7 @@ using Fenberel.Wrapper.Entidades.BUS.MoraYLegales;
 using Fenberel.Wrapper.Entidades.Enums;
 using Serilog;
 using System;
+using System.Globalization;
 using System.Xml;
 
 namespace Fenberel.Wrapper.Negocio.BUS.MorayLegales
@@ -154,17 +155,16 @@ namespace Fenberel.Wrapper.Negocio.BUS.MorayLegales
 
             if (nodo["_0:DeudaVencida"] != null)
             {
-                // The dot is swapped for a comma before parsing with the current culture. This
-                // assumes a comma-decimal culture: "1234.56" becomes "1234,56", which parses as
-                // 1234.56 there, but under a dot-decimal culture it would parse as 123456.
+                // Amounts are parsed with the invariant culture, so "1234.56" reads as 1234.56
+                // whatever the server culture is.
                 datosMoraInformacion.DeudaVencida =
-                    string.IsNullOrEmpty(nodo["_0:DeudaVencida"].InnerText) ? 0M : decimal.Parse(nodo["_0:DeudaVencida"].InnerText.Replace('.', ','));
+                    string.IsNullOrEmpty(nodo["_0:DeudaVencida"].InnerText) ? 0M : decimal.Parse(nodo["_0:DeudaVencida"].InnerText, CultureInfo.InvariantCulture);
             }
 
             if (nodo["_0:DeudaAVencer"] != null)
             {
                 datosMoraInformacion.DeudaAVencer =
-                    string.IsNullOrEmpty(nodo["_0:DeudaAVencer"].InnerText) ? 0M : decimal.Parse(nodo["_0:DeudaAVencer"].InnerText.Replace('.', ','));
+                    string.IsNullOrEmpty(nodo["_0:DeudaAVencer"].InnerText) ? 0M : decimal.Parse(nodo["_0:DeudaAVencer"].InnerText, CultureInfo.InvariantCulture);
             }
 
             return datosMoraInformacion;
@@ -202,7 +202,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.MorayLegales
             if (nodo["_0:MontoDeuda"] != null)
             {
                 datosLegalesInformacion.MontoDeuda =
-                    string.IsNullOrEmpty(nodo["_0:MontoDeuda"].InnerText) ? 0M : decimal.Parse(nodo["_0:MontoDeuda"].InnerText.Replace('.', ','));
+                    string.IsNullOrEmpty(nodo["_0:MontoDeuda"].InnerText) ? 0M : decimal.Parse(nodo["_0:MontoDeuda"].InnerText, CultureInfo.InvariantCulture);
             }
 
             if (nodo["_0:CanceloDeuda"] != null)
@@ -243,7 +243,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.MorayLegales
 
             if (nodo["_0:MontoTransferido"] != null)
             {
-                datosLegalesInformacion.MontoTransferido = string.IsNullOrEmpty(nodo["_0:MontoTransferido"].InnerText) ? 0M : decimal.Parse(nodo["_0:MontoTransferido"].InnerText.Replace('.', ','));
+                datosLegalesInformacion.MontoTransferido = string.IsNullOrEmpty(nodo["_0:MontoTransferido"].InnerText) ? 0M : decimal.Parse(nodo["_0:MontoTransferido"].InnerText, CultureInfo.InvariantCulture);
             }
 
             if (nodo["_0:EstadoGestion"] != null)
@@ -253,17 +253,17 @@ namespace Fenberel.Wrapper.Negocio.BUS.MorayLegales
 
             if (nodo["_0:MontoAcuerdo"] != null)
             {
-                datosLegalesInformacion.MontoAcuerdo = string.IsNullOrEmpty(nodo["_0:MontoAcuerdo"].InnerText) ? 0M : decimal.Parse(nodo["_0:MontoAcuerdo"].InnerText.Replace('.', ','));
+                datosLegalesInformacion.MontoAcuerdo = string.IsNullOrEmpty(nodo["_0:MontoAcuerdo"].InnerText) ? 0M : decimal.Parse(nodo["_0:MontoAcuerdo"].InnerText, CultureInfo.InvariantCulture);
             }
 
             if (nodo["_0:MontoAcuerdoAVencer"] != null)
             {
-                datosLegalesInformacion.MontoAcuerdoAVencer = string.IsNullOrEmpty(nodo["_0:MontoAcuerdoAVencer"].InnerText) ? 0M : decimal.Parse(nodo["_0:MontoAcuerdoAVencer"].InnerText.Replace('.', ','));
+                datosLegalesInformacion.MontoAcuerdoAVencer = string.IsNullOrEmpty(nodo["_0:MontoAcuerdoAVencer"].InnerText) ? 0M : decimal.Parse(nodo["_0:MontoAcuerdoAVencer"].InnerText, CultureInfo.InvariantCulture);
             }
 
             if (nodo["_0:MontoQuita"] != null)
             {
-                datosLegalesInformacion.MontoQuita = string.IsNullOrEmpty(nodo["_0:MontoQuita"].InnerText) ? 0M : decimal.Parse(nodo["_0:MontoQuita"].InnerText.Replace('.', ','));
+                datosLegalesInformacion.MontoQuita = string.IsNullOrEmpty(nodo["_0:MontoQuita"].InnerText) ? 0M : decimal.Parse(nodo["_0:MontoQuita"].InnerText, CultureInfo.InvariantCulture);
             }
 
             if (nodo["_0:EstadoAcuerdo"] != null)
