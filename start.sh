@@ -6,11 +6,11 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 root="$PWD"
-dotnet build 003_FenberelWrapperAPI/Fenberel.Wrapper.API.csproj --nologo -v q
+dotnet build Fenberel.Wrapper.API/Fenberel.Wrapper.API.csproj --nologo -v q
 dotnet build stubs/ServiciosExternos/ServiciosExternos.csproj --nologo -v q
 mkdir -p .run
 
-fastcgi-mono-server4 /applications=/:"$root/003_FenberelWrapperAPI" /socket=tcp:127.0.0.1:9000 /printlog=false &
+fastcgi-mono-server4 /applications=/:"$root/Fenberel.Wrapper.API" /socket=tcp:127.0.0.1:9000 /printlog=false &
 fastcgi=$!
 nginx -p "$root/" -c nginx.conf -e .run/nginx-error.log &
 web=$!

@@ -148,7 +148,7 @@ namespace Fenberel.Tests.Jobs
                 + "\"MailNotificacion\":\"juan.perez@example.com\",\"Sucursal\":\"7\",\"Legajo\":\"L0012345\",\"NombreArchivo\":\"dni.pdf\",\"TipoDocumental\":1413,\"Contenido\":\"JVBERi0=\"}";
             Assert.Equal("OK", (string)this.programa.PostJson("api/SubirDocumentoIngesta", documento)["resultado"]);
 
-            string cola = Path.Combine(this.programa.Raiz, "003_FenberelWrapperAPI", "App_Data", "mq", "CSQD", "VC.QUE010.CD2ID");
+            string cola = Path.Combine(this.programa.Raiz, "Fenberel.Wrapper.API", "App_Data", "mq", "CSQD", "VC.QUE010.CD2ID");
             string mensaje = Directory.GetFiles(cola, "*.json").Select(f => (string)JObject.Parse(File.ReadAllText(f))["Body"]).Single(b => b.Contains("<IdMensaje>" + numero + "</IdMensaje>"));
             Assert.Contains("<IdHost></IdHost>", mensaje);
             Assert.Contains("<Sucursal>1007</Sucursal>", mensaje);
@@ -220,7 +220,7 @@ namespace Fenberel.Tests.Jobs
         /// </summary>
         private JObject LineaDeAuditoria(string marca, bool debeExistir = true)
         {
-            string carpeta = Path.Combine(this.programa.Raiz, "003_FenberelWrapperAPI", "Logs");
+            string carpeta = Path.Combine(this.programa.Raiz, "Fenberel.Wrapper.API", "Logs");
             string linea = Directory.GetFiles(carpeta, "Auditoria*.log")
                 .SelectMany(f => Leer(f).Split('\n'))
                 .SingleOrDefault(l => l.Contains(marca));

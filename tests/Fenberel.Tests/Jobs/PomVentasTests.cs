@@ -83,7 +83,7 @@ namespace Fenberel.Tests.Jobs
         [Fact]
         public void ValidarSMSTokenPorGetResetsThePinAndQueuesTheDocumentForIngesta()
         {
-            string cola = Path.Combine(this.programa.Raiz, "003_FenberelWrapperAPI", "App_Data", "mq", "CSQD", "VC.QUE010.CD2ID");
+            string cola = Path.Combine(this.programa.Raiz, "Fenberel.Wrapper.API", "App_Data", "mq", "CSQD", "VC.QUE010.CD2ID");
             string[] antes = Directory.Exists(cola) ? Directory.GetFiles(cola) : new string[0];
 
             JObject r = this.programa.GetJson("api/ValidarSMSToken?IdPersona=1&Token=123456&NroTarjeta=4517000011112222&Tipo=D");
