@@ -162,7 +162,7 @@ namespace Fenberel.Core.Connection
                     MQGetMessageOptions queueOptions = new MQGetMessageOptions();
                     // A wait interval of -1 blocks until a message arrives.
                     queueOptions.WaitInterval = -1;
-                    queueOptions.Options = 1;
+                    queueOptions.Options = MQC.MQGMO_WAIT;
                     _internalQueue.Get(mensajeAObtener, queueOptions);
                     return mensajeAObtener.GetStringProperty(CAMPO_MENSAJE) ?? String.Empty;
                 }
