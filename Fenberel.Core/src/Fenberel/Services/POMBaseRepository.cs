@@ -64,10 +64,10 @@ namespace Fenberel.Services
         }
 
         /// <summary>
-        /// Uses Ambiente.Verbo. The body is passed as both the first and second argument of
-        /// EnviarMensaje, and Ambiente.URL is not passed to that call.
+        /// Uses Ambiente.Verbo. Callers pass the service URL, which goes as both the first and
+        /// second argument of EnviarMensaje; Ambiente.URL is not passed to that call.
         /// </summary>
-        public virtual string Ejecutar(string body, string token)
+        public virtual string Ejecutar(string url, string token)
         {
             return new RestAD(Ambiente.URL, Ambiente.esMock, Ambiente.Respuesta, Ambiente.Verbo)
             {
@@ -76,12 +76,12 @@ namespace Fenberel.Services
                 {
                     { "id_channel", Configuracion.Obtener("id_channel", "sucursal")}
                 }
-            }.EnviarMensaje(body, body, Ambiente.Verbo, token);
+            }.EnviarMensaje(url, url, Ambiente.Verbo, token);
         }
 
         /// <summary>
-        /// Unlike the plain overload, this sends to Ambiente.URL rather than passing the body
-        /// twice.
+        /// Unlike the plain overload, this sends to Ambiente.URL rather than passing its first
+        /// argument twice.
         /// </summary>
         public virtual string EjecutarWithResiliencyPolicy(string body, string token)
         {
