@@ -117,8 +117,6 @@ namespace Fenberel.Core.Connection
                     return crmSvc;
                 }
             }
-
-            return null;
         }
 
         /// <summary>

@@ -50,21 +50,13 @@ namespace Fenberel.Core.Connection
         }
 
         /// <summary>
-        /// Obtiene el siguiente mensaje suscripto, o null si no hay ninguno; otros errores de MQ
-        /// se propagan.
+        /// Obtiene el siguiente mensaje suscripto. Sin mensajes, MQ lanza MQRC_NO_MSG_AVAILABLE,
+        /// que SolicitudesTopicRepository toma como fin de los mensajes.
         /// </summary>
         public string Obtener()
         {
             MQMessage mensaje = new MQMessage();
-            try
-            {
-                _suscripcion.Get(mensaje, new MQGetMessageOptions());
-            }
-            catch (MQException ex) when (ex.ReasonCode == MQC.MQRC_NO_MSG_AVAILABLE)
-            {
-                return null;
-            }
-
+            _suscripcion.Get(mensaje, new MQGetMessageOptions());
             return mensaje.GetStringProperty(CAMPO_MENSAJE);
         }
     }
