@@ -208,7 +208,7 @@ namespace Fenberel.Wrapper.Entidades
                     }
                     else
                     {
-                        serializarElemento = o[clave].ToString();
+                        serializarElemento = o[clave]?.ToString();
                     }
 
                     if (!string.IsNullOrEmpty(serializarElemento))
@@ -294,7 +294,7 @@ namespace Fenberel.Wrapper.Entidades
                 {
                     if (xmlDocument.LastChild.LastChild.ChildNodes[0].FirstChild.ChildNodes[i].Name.IndexOf("QUATEVOResultadoOperacion") > 0)
                     {
-                        serializarResponse = xmlDocument.LastChild.LastChild.ChildNodes[0].FirstChild.ChildNodes[0].OuterXml.Replace("_0:", "").Replace("_01:", "");
+                        serializarResponse = xmlDocument.LastChild.LastChild.ChildNodes[0].FirstChild.ChildNodes[i].OuterXml.Replace("_0:", "").Replace("_01:", "");
                         break;
                     }
                 }

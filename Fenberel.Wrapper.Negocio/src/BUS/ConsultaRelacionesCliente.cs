@@ -146,11 +146,10 @@ namespace Fenberel.Wrapper.Negocio.BUS
                 {
                     if (xmlDocument.LastChild.LastChild.ChildNodes[0].FirstChild.ChildNodes[body].Name.IndexOf("QUATEVOResultadoOperacion") > 0)
                     {
-                        // Takes ChildNodes[0], not the matched index, so it assumes the result
-                        // block is the first child. It also strips the "_0:" and "_01:" prefixes
+                        // Takes the matched result block and strips the "_0:" and "_01:" prefixes
                         // so the block can be reparsed without namespace declarations for those
                         // prefixes.
-                        xml = xmlDocument.LastChild.LastChild.ChildNodes[0].FirstChild.ChildNodes[0].OuterXml.Replace("_0:", "").Replace("_01:", "");
+                        xml = xmlDocument.LastChild.LastChild.ChildNodes[0].FirstChild.ChildNodes[body].OuterXml.Replace("_0:", "").Replace("_01:", "");
                         break;
                     }
                 }
