@@ -20,7 +20,8 @@ namespace Fenberel.Wrapper.Negocio.BUS
     public class ListarEmpresasClienteGONegocio : BUSBaseRepository
     {
         /// <summary>
-        /// Null unless the two-argument constructor was used; ListarEmpresasClienteGO needs it.
+        /// Null unless the two-argument constructor was used; ListarEmpresasClienteGO then logs
+        /// nothing.
         /// </summary>
         private DataLogInterno DataLogInterno;
 
@@ -54,28 +55,28 @@ namespace Fenberel.Wrapper.Negocio.BUS
             var listarEmpresasClienteGOResponse = new ListarEmpresasClienteGOResponse();
             var xmlDocument = new XmlDocument();
             var url = Ambiente.URL;
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.LogNegocioNegocio));
+            DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.LogNegocioNegocio));
             try
             {
                 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Armado de Header"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Armado de Header"));
                 var xmlRequest = Ambiente.Datosdeconfiguracion;
                 xmlRequest = xmlRequest.Replace("{0}", Misc.Serializar(header, "http://ws.bus.example/webservices/globales/encabezado/2_0_0", "_01"));
                 // Template placeholders: {1} takes the document type and {2} the document number,
                 // both XML-escaped.
                 xmlRequest = xmlRequest.Replace("{1}", SecurityElement.Escape(TipoDocumento));
                 xmlRequest = xmlRequest.Replace("{2}", SecurityElement.Escape(NroDocumento));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(xmlRequest, TipoLog.RequestNegocio));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin Armado de Header"));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(xmlRequest, TipoLog.RequestNegocio));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin Armado de Header"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"));
                 xmlDocument = Ejecutar(xmlRequest);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(xmlDocument.InnerXml, TipoLog.ResponseNegocio));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(xmlDocument.InnerXml, TipoLog.ResponseNegocio));
                 // On a failed bus reply the result becomes an empty response that carries a
                 // MaquinaResponsable event, and the CRM lookup is skipped.
                 if (Funciones.VerificarRespuestaBUS(xmlDocument))
                 {
-                    DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(xmlDocument.InnerXml, TipoLog.ResponseNegocio), LogEventLevel.Error);
+                    DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(xmlDocument.InnerXml, TipoLog.ResponseNegocio), LogEventLevel.Error);
                     listarEmpresasClienteGOResponse = new ListarEmpresasClienteGOResponse(new Evento(Wrapper.Entidades.Enums.TipoEventoEnum.MaquinaResponsable)); ;
                 }
                 else
@@ -90,15 +91,15 @@ namespace Fenberel.Wrapper.Negocio.BUS
             }
             catch (Exception ex)
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(ListarEmpresasClienteGONegocio).Name}", TipoLog.ExceptionNegocio), LogEventLevel.Error, ex);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(ListarEmpresasClienteGONegocio).Name}", TipoLog.ExceptionNegocio), LogEventLevel.Error, ex);
                 throw new Exception(ex.Message, ex);
             }
             finally
             {
                 // Runs on success, on a failed reply and on an exception alike, so each response
                 // carries the MessageId of this log session.
-                listarEmpresasClienteGOResponse.QUATEVOResultadoOperacion.MessageId = DataLogInterno.objLogueo.MessageId;
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.LogNegocioNegocio));
+                if (DataLogInterno != null) listarEmpresasClienteGOResponse.QUATEVOResultadoOperacion.MessageId = DataLogInterno.objLogueo.MessageId;
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.LogNegocioNegocio));
             }
 
             return listarEmpresasClienteGOResponse;

@@ -45,15 +45,15 @@ namespace Fenberel.Wrapper.Negocio.POM
            
             Actividades response = new Actividades();
             string URLServer = this.Ambiente.URL;
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(URLServer, TipoLog.Request));
+            DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(URLServer, TipoLog.Request));
             try
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"), Serilog.Events.LogEventLevel.Information);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"), Serilog.Events.LogEventLevel.Information);
                 // This service is called with POST, unlike the other token-based calls.
                 string str = this.Ejecutar(URLServer, token, "POST");
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"), Serilog.Events.LogEventLevel.Information);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(str, TipoLog.ResponseMensaje), Serilog.Events.LogEventLevel.Information);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a deserializar el response"), Serilog.Events.LogEventLevel.Information);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"), Serilog.Events.LogEventLevel.Information);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(str, TipoLog.ResponseMensaje), Serilog.Events.LogEventLevel.Information);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Voy a deserializar el response"), Serilog.Events.LogEventLevel.Information);
                 object response_obj = JsonConvert.DeserializeObject(str);
                 Actividades temporal_activities = new Actividades(response_obj.ToString());
                 List<DatumActividades> tmpActividadesLst = new List<DatumActividades>();
@@ -72,13 +72,13 @@ namespace Fenberel.Wrapper.Negocio.POM
             }
             catch (Exception ex)
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(String.Format("Error en {0}", typeof(ActividadesNegocio).Name), TipoLog.ErrorGenerico), Serilog.Events.LogEventLevel.Error, ex);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(String.Format("Error en {0}", typeof(ActividadesNegocio).Name), TipoLog.ErrorGenerico), Serilog.Events.LogEventLevel.Error, ex);
                 throw new Exception(ex.Message, ex);
             }
             finally
             {
-                response.Meta.messageId = DataLogInterno.objLogueo.MessageId;
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.Request));
+                if (DataLogInterno != null) response.Meta.messageId = DataLogInterno.objLogueo.MessageId;
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.Request));
             }
             return response;
             }

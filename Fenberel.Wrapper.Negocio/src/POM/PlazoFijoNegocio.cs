@@ -34,20 +34,20 @@ namespace Fenberel.Wrapper.Negocio.POM
             PlazoFijo objPlazoFijo = new PlazoFijo();
 
             string url = Ambiente.URL;
-            var data = DataLogInterno.objLogueo.Get(url, TipoLog.ParametrosEntrada);
-            DataLogInterno.SetDataLog(data);
+            var data = DataLogInterno?.objLogueo.Get(url, TipoLog.ParametrosEntrada);
+            DataLogInterno?.SetDataLog(data);
 
             try
             {
-                data = DataLogInterno.objLogueo.Get($"Voy a ejecutar la invocación al servicio");
-                DataLogInterno.SetDataLog(data);
+                data = DataLogInterno?.objLogueo.Get($"Voy a ejecutar la invocación al servicio");
+                DataLogInterno?.SetDataLog(data);
                 var response = base.Ejecutar(url, token);
-                data = DataLogInterno.objLogueo.Get($"Finalicé la invocación al servicio");
-                DataLogInterno.SetDataLog(data);
-                data = DataLogInterno.objLogueo.Get(response, TipoLog.ResponseJson);
-                DataLogInterno.SetDataLog(data);
-                data = DataLogInterno.objLogueo.Get($"Voy a deserializar el response");
-                DataLogInterno.SetDataLog(data);
+                data = DataLogInterno?.objLogueo.Get($"Finalicé la invocación al servicio");
+                DataLogInterno?.SetDataLog(data);
+                data = DataLogInterno?.objLogueo.Get(response, TipoLog.ResponseJson);
+                DataLogInterno?.SetDataLog(data);
+                data = DataLogInterno?.objLogueo.Get($"Voy a deserializar el response");
+                DataLogInterno?.SetDataLog(data);
                 // The response is parsed and serialized again so that the constructor receives a
                 // JSON string. Invalid JSON throws into the catch.
                 dynamic jsonResponse = JsonConvert.DeserializeObject(response);
@@ -58,17 +58,17 @@ namespace Fenberel.Wrapper.Negocio.POM
             catch (Exception ex)
             {
                 // The message names the class rather than the method, unlike the campaign methods.
-                data = DataLogInterno.objLogueo.Get($"Error en {nameof(PlazoFijoNegocio)}", TipoLog.ErrorFuncionalidad);
-                DataLogInterno.SetDataLog(data, LogEventLevel.Error, ex);
+                data = DataLogInterno?.objLogueo.Get($"Error en {nameof(PlazoFijoNegocio)}", TipoLog.ErrorFuncionalidad);
+                DataLogInterno?.SetDataLog(data, LogEventLevel.Error, ex);
                 throw new Exception(ex.Message, ex);
             }
             finally
             {
                 // This runs even when the call failed, so the default PlazoFijo must expose a
                 // non-null Meta, or this line replaces the original exception.
-                objPlazoFijo.Meta.messageId = DataLogInterno.objLogueo.MessageId;
-                data = DataLogInterno.objLogueo.Get($"Fin reglas de Negocio del servicio.", TipoLog.ParametrosEntrada);
-                DataLogInterno.SetDataLog(data);
+                if (DataLogInterno != null) objPlazoFijo.Meta.messageId = DataLogInterno.objLogueo.MessageId;
+                data = DataLogInterno?.objLogueo.Get($"Fin reglas de Negocio del servicio.", TipoLog.ParametrosEntrada);
+                DataLogInterno?.SetDataLog(data);
             }
 
             return objPlazoFijo;

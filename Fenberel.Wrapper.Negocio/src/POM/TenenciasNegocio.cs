@@ -27,9 +27,8 @@ namespace Fenberel.Wrapper.Negocio.POM
         private DataLogInterno DataLogInterno;
 
         /// <summary>
-        /// This constructor leaves DataLogInterno null, and every public method here logs through
-        /// it before doing anything else, so calls made after using it fail with a
-        /// NullReferenceException.
+        /// This constructor leaves DataLogInterno null, so the public methods here write no
+        /// internal log.
         /// </summary>
         public TenenciasNegocio(ConfiguracionAmbiente configuracion)
         {
@@ -46,11 +45,11 @@ namespace Fenberel.Wrapper.Negocio.POM
         {
             var response = new TenenciasRes();
 
-            DataLogInterno.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Inicio de GetPackages"));
+            DataLogInterno?.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Inicio de GetPackages"));
             // Runs outside the try block, so a malformed configuration or unknown state throws
             // without the error log entry and without messageId being set.
             var urlServicio = ObtenerURLServicio(estado);
-            DataLogInterno.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get(urlServicio, TipoLog.Motriz));
+            DataLogInterno?.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get(urlServicio, TipoLog.Motriz));
 
             try
             {
@@ -62,7 +61,7 @@ namespace Fenberel.Wrapper.Negocio.POM
             }
             catch (Exception ex)
             {
-                DataLogInterno.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get(String.Format("Error en {0}", typeof(TenenciasNegocio).Name), TipoLog.msjError), LogEventLevel.Error, ex);
+                DataLogInterno?.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get(String.Format("Error en {0}", typeof(TenenciasNegocio).Name), TipoLog.msjError), LogEventLevel.Error, ex);
 
                 // Rewrapping keeps the original as InnerException but loses the original exception
                 // type for callers.
@@ -72,8 +71,8 @@ namespace Fenberel.Wrapper.Negocio.POM
             {
                 // Runs even when an exception is thrown, so response must never be null here;
                 // response starts as a new instance for that reason.
-                response.Meta.messageId = ((Logueo)DataLogInterno.objLogueo).MessageId;
-                DataLogInterno.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Fin reglas de Negocio del servicio.", TipoLog.Motriz));
+                if (DataLogInterno != null) response.Meta.messageId = ((Logueo)DataLogInterno.objLogueo).MessageId;
+                DataLogInterno?.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Fin reglas de Negocio del servicio.", TipoLog.Motriz));
             }
 
             return response;
@@ -121,7 +120,7 @@ namespace Fenberel.Wrapper.Negocio.POM
         {
             var response = new TenenciasRes();
 
-            DataLogInterno.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Inicio de ObtenerInformacionRepToSis"));
+            DataLogInterno?.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Inicio de ObtenerInformacionRepToSis"));
 
             try
             {
@@ -131,7 +130,7 @@ namespace Fenberel.Wrapper.Negocio.POM
                 if (tenencia.Datum != null && tenencia.Datum.Count > 0)
                 {
                     //Filtro la información recibida en paquetizados y no paquetizados
-                    DataLogInterno.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Inicio de Filtro de Productos Paquetizados Activos: " + activos.ToString()));
+                    DataLogInterno?.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Inicio de Filtro de Productos Paquetizados Activos: " + activos.ToString()));
 
                     List<DatumTenencias> productosPaquetizados;
                     // Active holdings match on either state or state_crm, but closed holdings
@@ -161,8 +160,8 @@ namespace Fenberel.Wrapper.Negocio.POM
                             s.package.nv_product_class.subproductCode != null);
                     }
                     
-                    DataLogInterno.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Fin de Filtro de Productos Paquetizados Activos " + activos + ": " + productosPaquetizados.Count.ToString()));
-                    DataLogInterno.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Inicio de Filtro de Productos No Paquetizados Activos" + activos.ToString()));
+                    DataLogInterno?.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Fin de Filtro de Productos Paquetizados Activos " + activos + ": " + productosPaquetizados.Count.ToString()));
+                    DataLogInterno?.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Inicio de Filtro de Productos No Paquetizados Activos" + activos.ToString()));
                     List<DatumTenencias> productosNoPaquetizados;
                     if (activos)
                     {
@@ -180,46 +179,46 @@ namespace Fenberel.Wrapper.Negocio.POM
                     }
 
                    
-                    DataLogInterno.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Inicio de Filtro de Productos No Paquetizados: " + productosNoPaquetizados.Count.ToString()));
+                    DataLogInterno?.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Inicio de Filtro de Productos No Paquetizados: " + productosNoPaquetizados.Count.ToString()));
 
                     //Llamo al servicio del CRM para obtener los datos de la tabla sis_paquete
                     var persona = new EntidadPersonaNegocio<QueryExpression, EntityCollection>();
 
-                    DataLogInterno.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Inicio de Busqueda de Descripcion de Paquetes en ObtenerPaquetesInfoRepToSisDe"));
+                    DataLogInterno?.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Inicio de Busqueda de Descripcion de Paquetes en ObtenerPaquetesInfoRepToSisDe"));
                     // The first call fills package descriptions and always passes true as the last
                     // argument, while the product description calls below pass activos.
                     persona.ObtenerPaquetesInfoRepToSisDe(productosPaquetizados, true, false, true);
-                    DataLogInterno.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Fin de Busqueda de Descripcion de Pequetes en ObtenerPaquetesInfoRepToSisDe"));
+                    DataLogInterno?.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Fin de Busqueda de Descripcion de Pequetes en ObtenerPaquetesInfoRepToSisDe"));
 
-                    DataLogInterno.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Inicio de Busqueda de Descripcion de Productos Paquetizados en ObtenerPaquetesInfoRepToSisDe"));
+                    DataLogInterno?.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Inicio de Busqueda de Descripcion de Productos Paquetizados en ObtenerPaquetesInfoRepToSisDe"));
                     // Packaged products are passed a second time so their product descriptions are
                     // filled after the package descriptions; keep this order.
                     persona.ObtenerPaquetesInfoRepToSisDe(productosPaquetizados, false, true, activos);
-                    DataLogInterno.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Fin de Busqueda de Descripcion de Productos Paquetizados en ObtenerPaquetesInfoRepToSisDe"));
+                    DataLogInterno?.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Fin de Busqueda de Descripcion de Productos Paquetizados en ObtenerPaquetesInfoRepToSisDe"));
 
-                    DataLogInterno.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Inicio de Busqueda de Descripcion de Productos No Paquetizados en ObtenerPaquetesInfoRepToSisDe"));
+                    DataLogInterno?.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Inicio de Busqueda de Descripcion de Productos No Paquetizados en ObtenerPaquetesInfoRepToSisDe"));
                     persona.ObtenerPaquetesInfoRepToSisDe(productosNoPaquetizados, false, true, activos);
-                    DataLogInterno.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Fin de Busqueda de Descripcion de Productos No Paquetizados en ObtenerPaquetesInfoRepToSisDe"));
+                    DataLogInterno?.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Fin de Busqueda de Descripcion de Productos No Paquetizados en ObtenerPaquetesInfoRepToSisDe"));
 
 
-                    DataLogInterno.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Inicio de Merge de Productos Pequetizados y No Paquetizados"));
+                    DataLogInterno?.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Inicio de Merge de Productos Pequetizados y No Paquetizados"));
                     // The merge works on the lists updated in place by the CRM calls above, so it
                     // must run after them.
                     var productosMerge = new DatumTenenciasPaquetizados(productosPaquetizados, productosNoPaquetizados);
                     response.Datum = new TenenciasResDatum(productosMerge.ObtenerPaquetes(), productosMerge.ObtenerProductos());
-                    DataLogInterno.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Fin de Merge de Productos Pequetizados y No Paquetizados"));
+                    DataLogInterno?.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Fin de Merge de Productos Pequetizados y No Paquetizados"));
 
                 }
             }
             catch (Exception ex)
             {
-                DataLogInterno.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get(String.Format("Error en {0}", typeof(TenenciasNegocio).Name), TipoLog.msjError), LogEventLevel.Error, ex);
+                DataLogInterno?.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get(String.Format("Error en {0}", typeof(TenenciasNegocio).Name), TipoLog.msjError), LogEventLevel.Error, ex);
 
                 throw new Exception(ex.Message, ex);
             }
             finally
             {
-                DataLogInterno.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Fin de ObtenerInformacionRepToSis"));
+                DataLogInterno?.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Fin de ObtenerInformacionRepToSis"));
             }
 
             return response;
@@ -232,19 +231,19 @@ namespace Fenberel.Wrapper.Negocio.POM
         {
             var response = new Entidades.Tenencias.Productos.Tenencias();
 
-            DataLogInterno.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Inicio de GetProductsSummary"));
-            DataLogInterno.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get(urlServicio, TipoLog.Motriz));
+            DataLogInterno?.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Inicio de GetProductsSummary"));
+            DataLogInterno?.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get(urlServicio, TipoLog.Motriz));
 
             try
             {
-                DataLogInterno.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Voy a ejecutar la invocación al servicio"));
+                DataLogInterno?.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Voy a ejecutar la invocación al servicio"));
                 var outPut = Ejecutar(urlServicio, token);
-                DataLogInterno.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Finalicé la invocación al servicio"));
+                DataLogInterno?.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Finalicé la invocación al servicio"));
 
-                DataLogInterno.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get(outPut, TipoLog.MotrizResult));
+                DataLogInterno?.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get(outPut, TipoLog.MotrizResult));
 
                 //Convierto el response en parte de la respuesta
-                DataLogInterno.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Voy a deserializar el response"));
+                DataLogInterno?.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Voy a deserializar el response"));
                 object jsonObject = JsonConvert.DeserializeObject(outPut);
                 // The output is parsed and serialized again so the entity constructor receives
                 // normalized JSON text; a null or empty service output makes jsonObject null and
@@ -253,13 +252,13 @@ namespace Fenberel.Wrapper.Negocio.POM
             }
             catch (Exception ex)
             {
-                DataLogInterno.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get(String.Format("Error en {0}", typeof(TenenciasNegocio).Name), TipoLog.msjError), LogEventLevel.Error, ex);
+                DataLogInterno?.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get(String.Format("Error en {0}", typeof(TenenciasNegocio).Name), TipoLog.msjError), LogEventLevel.Error, ex);
 
                 throw new Exception(ex.Message, ex);
             }
             finally
             {
-                DataLogInterno.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Fin de GetProductsSummary"));
+                DataLogInterno?.SetDataLog(((Logueo)DataLogInterno.objLogueo).Get("Fin de GetProductsSummary"));
             }
 
             return response;

@@ -32,8 +32,7 @@ namespace Fenberel.Wrapper.Negocio.POM
         /// <param name="configuracion"></param>
         public TokenNegocio(ConfiguracionAmbiente configuracion)
         {
-            // This constructor leaves DataLogInterno null, and every method logs through it, so
-            // ObtenerToken fails with a NullReferenceException when built this way.
+            // This constructor leaves DataLogInterno null, so ObtenerToken writes no internal log.
             base.Ambiente = configuracion;
         }
 
@@ -94,7 +93,7 @@ namespace Fenberel.Wrapper.Negocio.POM
             /* Deserializacion*/
             try
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a deserializar el response Token POM"), LogEventLevel.Information, null);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Voy a deserializar el response Token POM"), LogEventLevel.Information, null);
 
                 // IndexOf returns -1 when the text is absent, so "> 0" only skips a match at
                 // position 0; the TokenError result is never used, so this branch has no effect on
@@ -122,7 +121,7 @@ namespace Fenberel.Wrapper.Negocio.POM
             {
                 // Runs whether or not deserialization succeeded, so the log always shows the end
                 // of this step.
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la deserializar el response Token POM"), LogEventLevel.Information, null);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la deserializar el response Token POM"), LogEventLevel.Information, null);
             }
 
             return tokenResponse;
@@ -146,7 +145,7 @@ namespace Fenberel.Wrapper.Negocio.POM
             try
             {
                 /* Seteo Request */
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Inicio de armado de request de Token POM"), LogEventLevel.Information, null);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Inicio de armado de request de Token POM"), LogEventLevel.Information, null);
                 tokenBody.grant_type = "password";
                 // client_id falls back to an empty string when the setting is missing, and the
                 // request is still sent.
@@ -157,8 +156,8 @@ namespace Fenberel.Wrapper.Negocio.POM
                 // here and is rethrown wrapped.
                 tokenBody.legajo = legajo.IndexOf("\\") > 0 ? legajo.Split('\\')[1] : legajo;
                 requestToken = JsonConvert.SerializeObject(tokenBody);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin de armado de request de Token POM"), LogEventLevel.Information, null);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(requestToken, TipoLog.RequestSistema),
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin de armado de request de Token POM"), LogEventLevel.Information, null);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(requestToken, TipoLog.RequestSistema),
                     LogEventLevel.Information, null);
             }
             catch (Exception ex)
@@ -184,15 +183,15 @@ namespace Fenberel.Wrapper.Negocio.POM
             try
             {
                 /* Seteo Request */
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Inicio de armado de request de Refresh Token POM"), LogEventLevel.Information, null);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Inicio de armado de request de Refresh Token POM"), LogEventLevel.Information, null);
                 tokenBody.client_id = Configuracion.Obtener("client_id", string.Empty);
                 tokenBody.refresh_token = refreshToken;
                 requestToken = JsonConvert.SerializeObject(tokenBody);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin de armado de request de Refresh Token POM"), LogEventLevel.Information, null);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin de armado de request de Refresh Token POM"), LogEventLevel.Information, null);
                 // The log copy masks the refresh token as "****" while the real body sent keeps
                 // it; the access request logs the whole body because it carries no secret.
                 string requestTokenLog = JsonConvert.SerializeObject(new TokenRefreshBody { client_id = tokenBody.client_id, refresh_token = "****" });
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(requestTokenLog, TipoLog.RequestSistema),
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(requestTokenLog, TipoLog.RequestSistema),
                     LogEventLevel.Information, null);
             }
             catch (Exception ex)
@@ -215,15 +214,15 @@ namespace Fenberel.Wrapper.Negocio.POM
             /* Invocacion del Servicio */
             try
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio CreateToken POM"), LogEventLevel.Information, null);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(base.Ambiente.URL, TipoLog.RequestWrapper),
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio CreateToken POM"), LogEventLevel.Information, null);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(base.Ambiente.URL, TipoLog.RequestWrapper),
                     LogEventLevel.Information, null);
                 // base.Ejecutar posts to base.Ambiente.URL, the same value logged above and stored
                 // as the log's service name.
                 responseCreateToken = base.Ejecutar(requestToken);
                 // Only a fixed text is logged for the reply, so the token contents never reach the
                 // log.
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Response de CreateToken POM recibido (contenido omitido)", TipoLog.ResponseSistema),
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Response de CreateToken POM recibido (contenido omitido)", TipoLog.ResponseSistema),
                     LogEventLevel.Information, null);
             }
             catch (Exception ex)
@@ -234,7 +233,7 @@ namespace Fenberel.Wrapper.Negocio.POM
             }
             finally
             {
-                DataLogInterno.SetDataLog(
+                DataLogInterno?.SetDataLog(
                     DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio CreateToken POM"),
                     LogEventLevel.Information, null);
             }
@@ -254,12 +253,12 @@ namespace Fenberel.Wrapper.Negocio.POM
             /* Invocacion del Servicio */
             try
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio RefreshToken POM"), LogEventLevel.Information, null);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(base.Ambiente.URL, TipoLog.RequestWrapper),
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio RefreshToken POM"), LogEventLevel.Information, null);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(base.Ambiente.URL, TipoLog.RequestWrapper),
                     LogEventLevel.Information, null);
                 responseTokenRefresh = base.Ejecutar(requestToken);
                 // Same as in CreateToken: the reply body is kept out of the log.
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Response de RefreshToken POM recibido (contenido omitido)", TipoLog.ResponseSistema),
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Response de RefreshToken POM recibido (contenido omitido)", TipoLog.ResponseSistema),
                     LogEventLevel.Information, null);
             }
             catch (Exception ex)
@@ -268,7 +267,7 @@ namespace Fenberel.Wrapper.Negocio.POM
             }
             finally
             {
-                DataLogInterno.SetDataLog(
+                DataLogInterno?.SetDataLog(
                     DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio RefreshToken POM"),
                     LogEventLevel.Information, null);
             }

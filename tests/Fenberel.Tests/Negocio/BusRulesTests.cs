@@ -61,6 +61,16 @@ namespace Fenberel.Tests.Negocio
             Assert.Equal(error, Funciones.VerificarRespuestaBUS(xml));
         }
 
+        [Fact]
+        public void VerificarRespuestaBUSReadsTheResultBlockAfterTheData()
+        {
+            XmlDocument xml = Respuesta("http://ws.bus.example/r", "http://ws.bus.example/resultado", "OK", "00", "<_0:Datos><_0:Id>1</_0:Id></_0:Datos>");
+            XmlNode respuesta = xml.LastChild.LastChild.ChildNodes[0].FirstChild;
+            respuesta.AppendChild(respuesta.FirstChild);
+            Assert.False(Funciones.VerificarRespuestaBUS(xml));
+            Assert.False(new ConsultaRelacionesCliente(new ConfiguracionAmbiente(), new DataLogInterno(null, string.Empty, false)).VerificarRespuestaBUS(xml));
+        }
+
         /// <summary>
         /// A new answer object filled by the mapper that the function builds on the XML.
         /// </summary>
@@ -140,6 +150,7 @@ namespace Fenberel.Tests.Negocio
             var respuesta = new ListarEmpresasClienteGONegocio(ambiente, log).ListarEmpresasClienteGO(new EncabezadoBusRequest(), "DU", "1");
             Assert.Equal("MaquinaResponsable", Assert.Single(respuesta.Errors).source.pointer);
             Assert.Equal(logueo.MessageId, respuesta.QUATEVOResultadoOperacion.MessageId);
+            Assert.Equal("MaquinaResponsable", Assert.Single(new ListarEmpresasClienteGONegocio(ambiente).ListarEmpresasClienteGO(new EncabezadoBusRequest(), "DU", "1").Errors).source.pointer);
         }
     }
 }

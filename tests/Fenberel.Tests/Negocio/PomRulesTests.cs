@@ -45,6 +45,10 @@ namespace Fenberel.Tests.Negocio
             Assert.False(Funciones.VerificarErrores(otroError.Errors));
             Assert.Equal("Falla", otroError.Errors[0].detail);
             Assert.Equal(2, otroError.Datum.Count);
+
+            SeguimientoDeEntrega sinMeta = new SeguimientoDeEntrega("{\"errors\":[{\"code\":\"500\",\"detail\":\"Falla\"}]}");
+            Assert.Null(sinMeta.Meta);
+            Assert.Equal("Falla", sinMeta.Errors[0].detail);
         }
 
         [Fact]
@@ -89,6 +93,20 @@ namespace Fenberel.Tests.Negocio
             Assert.Equal("ErrorTecnico", Assert.Single(pdf.Errors).source.pointer);
             Assert.Empty(pdf.Datum);
             Assert.Equal(((Logueo)log.objLogueo).MessageId, pdf.Meta.messageId);
+        }
+
+        [Fact]
+        public void PlazoFijoAnswersWhenBuiltWithoutAnInternalLog()
+        {
+            ConfiguracionAmbiente ambiente = new ConfiguracionAmbiente
+            {
+                URL = "http://localhost/pom/v1/investments",
+                Respuesta = "{\"meta\":{\"method\":\"GET\"},\"errors\":[],\"data\":[{\"fixed_term_deposits\":[]}]}"
+            };
+
+            var plazoFijo = new PlazoFijoNegocio(ambiente).GetPlazoFijo(string.Empty);
+            Assert.Equal("GET", plazoFijo.Meta.method);
+            Assert.Single(plazoFijo.Datum);
         }
 
         private static AdmConfidencialidadPersonaResponse Respuesta(List<DatumAdmConfidencialidadPersona> datos, string codigo)

@@ -22,8 +22,8 @@ namespace Fenberel.Wrapper.Negocio.BUS.BlanqueoDePIN
             this.Ambiente = configuracion;
         }
         /// <summary>
-        /// This constructor is the only one that sets DataLogInterno, and BlanquearPIN logs through
-        /// it right away.
+        /// This constructor is the only one that sets DataLogInterno; without it BlanquearPIN
+        /// writes no internal log.
         /// </summary>
         public BlanqueoDePINNegocio(ConfiguracionAmbiente configuracion, DataLogInterno _DataLogInterno)
         {
@@ -38,11 +38,11 @@ namespace Fenberel.Wrapper.Negocio.BUS.BlanqueoDePIN
             XmlDocument respuesta = new XmlDocument();
             string url = Ambiente.URL;
 
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.LogServicio));
+            DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.LogServicio));
 
             try
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Armado de Header"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Armado de Header"));
                 string datosDeConfiguracion = this.Ambiente.Datosdeconfiguracion;
                 // The configured template is expected to hold {0} for the serialized header and
                 // {1} for the request body.
@@ -51,21 +51,21 @@ namespace Fenberel.Wrapper.Negocio.BUS.BlanqueoDePIN
                 // Every "_01" in the finished envelope, header included, is renamed to "_0", so
                 // both parts share one prefix.
                 datosDeConfiguracion = datosDeConfiguracion.Replace("{1}", Misc.Serializar<BlanquearPINRequest>(request, "http://ws.bank.example/webservices/globales/bgbaheader/2_0_0", "_01")).Replace("_01", "_0");
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(datosDeConfiguracion, TipoLog.LogResSoapComplet));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(datosDeConfiguracion, TipoLog.LogResSoapComplet));
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin Armado de Header"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin Armado de Header"));
 
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"));
                 respuesta = Ejecutar(datosDeConfiguracion);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"));
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(respuesta.InnerXml, TipoLog.LogResSoapOrigen));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(respuesta.InnerXml, TipoLog.LogResSoapOrigen));
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Mapeo de respuesta del Servicio."));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Mapeo de respuesta del Servicio."));
                 BlanqueoDePINMapeo mapeo = new BlanqueoDePINMapeo(respuesta);
                 mapeo.EvaluarRespuesta(response);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin Mapeo de respuesta del Servicio."));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin Mapeo de respuesta del Servicio."));
 
                 if (mapeo.Exitoso)
                 {
@@ -80,7 +80,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.BlanqueoDePIN
             }
             catch (Exception ex)
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(string.Format("Error en {0}", typeof(BlanqueoDePINNegocio).Name), TipoLog.LogError), Serilog.Events.LogEventLevel.Error, ex);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(string.Format("Error en {0}", typeof(BlanqueoDePINNegocio).Name), TipoLog.LogError), Serilog.Events.LogEventLevel.Error, ex);
                 // The exception is wrapped with the same message, and the original is kept as the
                 // inner exception.
                 throw new Exception(ex.Message, ex);
@@ -89,8 +89,8 @@ namespace Fenberel.Wrapper.Negocio.BUS.BlanqueoDePIN
             {
                 // This runs even when an exception was thrown, so the log MessageId is stamped on
                 // every response that gets returned.
-                response.QUATEVOResultadoOperacion.MessageId = DataLogInterno.objLogueo.MessageId;
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.LogServicio));
+                if (DataLogInterno != null) response.QUATEVOResultadoOperacion.MessageId = DataLogInterno.objLogueo.MessageId;
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.LogServicio));
             }
 
             return response;

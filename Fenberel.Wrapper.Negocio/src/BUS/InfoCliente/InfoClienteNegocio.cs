@@ -30,7 +30,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.InfoCliente
         }
         public InfoClienteResponse ObtenerSitucionActual(EncabezadoBusRequest header, string IdPersona)
         {
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Inicio reglas de Negocio del servicio."), LogEventLevel.Information);
+            DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Inicio reglas de Negocio del servicio."), LogEventLevel.Information);
 
             InfoClienteResponse infoClienteResponse = new InfoClienteResponse();
             System.Xml.XmlDocument resultadoWS = new System.Xml.XmlDocument();
@@ -49,7 +49,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.InfoCliente
             } else
                 endPoint = Ambiente.URL;
 
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(endPoint, TipoLog.URL), LogEventLevel.Information);
+            DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(endPoint, TipoLog.URL), LogEventLevel.Information);
 
             try
             {
@@ -68,16 +68,16 @@ namespace Fenberel.Wrapper.Negocio.BUS.InfoCliente
             }
             catch (Exception ex)
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(InfoClienteNegocio).Name}", TipoLog.Error), LogEventLevel.Error, ex);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(InfoClienteNegocio).Name}", TipoLog.Error), LogEventLevel.Error, ex);
                 throw new Exception(ex.Message, ex);
             }
             finally
             {
                 // Runs on both success and failure so the response always carries the log message
                 // id; it assumes QUATEVOResultadoOperacion is not null.
-                infoClienteResponse.QUATEVOResultadoOperacion.MessageId = DataLogInterno.objLogueo.MessageId;
+                if (DataLogInterno != null) infoClienteResponse.QUATEVOResultadoOperacion.MessageId = DataLogInterno.objLogueo.MessageId;
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Fin reglas de Negocio del servicio."), LogEventLevel.Information);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Fin reglas de Negocio del servicio."), LogEventLevel.Information);
             }
 
             return infoClienteResponse;
@@ -90,7 +90,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.InfoCliente
         /// </summary>
         private MargenesLinea[] FiltrarMargenesLineas(InfoClienteResponse infoClienteResponse)
         {
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Inicio FiltrarMargenesLineas para JURIDICA."), LogEventLevel.Information);
+            DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Inicio FiltrarMargenesLineas para JURIDICA."), LogEventLevel.Information);
 
             MargenesLinea[] margenesLinea = new MargenesLinea[0];
 
@@ -135,11 +135,11 @@ namespace Fenberel.Wrapper.Negocio.BUS.InfoCliente
             }
             catch (Exception ex)
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(InfoClienteNegocio).Name}", TipoLog.Error), LogEventLevel.Error, ex);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(InfoClienteNegocio).Name}", TipoLog.Error), LogEventLevel.Error, ex);
             }
             finally
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Fin FiltrarMargenesLineas para JURIDICA."), LogEventLevel.Information);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Fin FiltrarMargenesLineas para JURIDICA."), LogEventLevel.Information);
             }
 
             return margenesLinea;
@@ -221,7 +221,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.InfoCliente
             }
             catch (Exception ex)
             {
-                DataLogInterno.Error = ex.ToString();
+                if (DataLogInterno != null) DataLogInterno.Error = ex.ToString();
                 throw new Exception(ex.Message, ex);
             }
 
@@ -262,7 +262,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.InfoCliente
 
         private DatosClienteResponse GestionarLlamadas(string body, int version)
         {
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Inicio de GestionarLlamadas del servicio."), LogEventLevel.Information);
+            DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Inicio de GestionarLlamadas del servicio."), LogEventLevel.Information);
 
             DatosClienteResponse datosClienteResponse = new DatosClienteResponse();
 
@@ -279,7 +279,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.InfoCliente
                 {
                     System.Xml.XmlDocument LlamadaXML = LlamadaAlServicio(body2, intento);
 
-                    DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Analiza la respuesta del servicio, intento: {intento.ToString()}"), LogEventLevel.Information);
+                    DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Analiza la respuesta del servicio, intento: {intento.ToString()}"), LogEventLevel.Information);
 
                     EvaluadorInfoCliente Info = new EvaluadorInfoCliente(LlamadaXML, version);
                     datosClienteResponse = new DatosClienteResponse();
@@ -293,13 +293,13 @@ namespace Fenberel.Wrapper.Negocio.BUS.InfoCliente
                         && datosClienteResponse.ResultadoEvaluacion != null && datosClienteResponse.ResultadoEvaluacion.Dictamen != null
                         && datosClienteResponse.ResultadoEvaluacion.Dictamen.Codigo != "BUREAU")
                     {
-                        DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Respuesta del servicio exitoso en Reintento: {intento.ToString()}"), LogEventLevel.Information);
+                        DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Respuesta del servicio exitoso en Reintento: {intento.ToString()}"), LogEventLevel.Information);
 
                         break;
                     }
                     else
                     {
-                        DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Inicio Mapeo de Datos de Rellamada para Reintento: {intento.ToString()}"), LogEventLevel.Information);
+                        DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Inicio Mapeo de Datos de Rellamada para Reintento: {intento.ToString()}"), LogEventLevel.Information);
 
                         System.Xml.XmlDocument output = new System.Xml.XmlDocument();
                         output.LoadXml(LlamadaXML.InnerXml);
@@ -325,19 +325,19 @@ namespace Fenberel.Wrapper.Negocio.BUS.InfoCliente
                             body2 = body.Replace("</_0:ProductosSolicitados>", $"</_0:ProductosSolicitados>{Environment.NewLine}{serializedInfoBureaus}");
 
 
-                            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(body2, TipoLog.BODY), LogEventLevel.Information);
+                            DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(body2, TipoLog.BODY), LogEventLevel.Information);
 
-                            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Fin Mapeo de Datos de Rellamada para Reintento: {intento.ToString()}"), LogEventLevel.Information);
+                            DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Fin Mapeo de Datos de Rellamada para Reintento: {intento.ToString()}"), LogEventLevel.Information);
                         }
                         else
                         {
-                            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"No hay más Datos de Rellamada para Reintentar"), LogEventLevel.Information);
+                            DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"No hay más Datos de Rellamada para Reintentar"), LogEventLevel.Information);
 
                             break;
                         }
                     }
 
-                    DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Fin la respuesta del servicio, intento: {intento.ToString()}"), LogEventLevel.Information);
+                    DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Fin la respuesta del servicio, intento: {intento.ToString()}"), LogEventLevel.Information);
                     // Reached only when retry data was mapped; both break paths skip the wait.
                     System.Threading.Thread.Sleep(esperaSegundos);
                 }
@@ -346,11 +346,11 @@ namespace Fenberel.Wrapper.Negocio.BUS.InfoCliente
             {
                 // Errors are logged and swallowed; the caller gets whatever response the last
                 // completed iteration built, possibly an empty one.
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(InfoClienteNegocio).Name}", TipoLog.Error), LogEventLevel.Error, ex);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(InfoClienteNegocio).Name}", TipoLog.Error), LogEventLevel.Error, ex);
             }
             finally
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin de GestionarLlamadas del servicio."), LogEventLevel.Information);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin de GestionarLlamadas del servicio."), LogEventLevel.Information);
             }
 
             // After all 10 tries without a final verdict, this is the last response received,
@@ -364,19 +364,19 @@ namespace Fenberel.Wrapper.Negocio.BUS.InfoCliente
 
             try
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Voy a ejecutar la invocación al servicio, intento: {intento.ToString()}"), LogEventLevel.Information);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Voy a ejecutar la invocación al servicio, intento: {intento.ToString()}"), LogEventLevel.Information);
 
                 resultadoWS = base.Ejecutar(body);
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Finalicé la invocación al servicio, intento: {intento.ToString()}"), LogEventLevel.Information);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(resultadoWS.InnerXml, TipoLog.ResponseServicio), LogEventLevel.Information);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Finalicé la invocación al servicio, intento: {intento.ToString()}"), LogEventLevel.Information);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(resultadoWS.InnerXml, TipoLog.ResponseServicio), LogEventLevel.Information);
 
             }
             catch (Exception ex)
             {
                 // A failed call is logged and yields an empty XmlDocument instead of an exception,
                 // so the evaluator in the caller sees an empty response.
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(InfoClienteNegocio).Name}", TipoLog.Error), LogEventLevel.Error, ex);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(InfoClienteNegocio).Name}", TipoLog.Error), LogEventLevel.Error, ex);
             }
 
             return resultadoWS;

@@ -26,9 +26,8 @@ namespace Fenberel.Wrapper.Negocio.BUS.ListarProximosVencimientoPuntos
         }
 
         /// <summary>
-        /// Only this constructor sets DataLogInterno; ObtenerListaProximosVencimientosPuntosQuiero
-        /// uses it before its try block, so the other constructor leads to a NullReferenceException
-        /// there.
+        /// Only this constructor sets DataLogInterno; with the other one
+        /// ObtenerListaProximosVencimientosPuntosQuiero writes no internal log.
         /// </summary>
         public ListarProximosVencimientoPuntosNegocio(ConfiguracionAmbiente configuracion, DataLogInterno _DataLogInterno)
         {
@@ -43,11 +42,11 @@ namespace Fenberel.Wrapper.Negocio.BUS.ListarProximosVencimientoPuntos
             XmlDocument respuestaSTR = new XmlDocument();
             var url = Ambiente.URL;
 
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.Traza));
+            DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.Traza));
 
             try
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Armado de Header"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Armado de Header"));
                 string st = Ambiente.Datosdeconfiguracion;
                 // The template must contain "{0}" for the header and "{1}" for the contract id;
                 // Replace leaves missing placeholders unchanged.
@@ -60,18 +59,18 @@ namespace Fenberel.Wrapper.Negocio.BUS.ListarProximosVencimientoPuntos
 
                 #endregion
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(st, TipoLog.Peticion));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin Armado de Header"));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(st, TipoLog.Peticion));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin Armado de Header"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"));
                 respuestaSTR = base.Ejecutar(st);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(respuestaSTR.InnerXml, TipoLog.Respuesta));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(respuestaSTR.InnerXml, TipoLog.Respuesta));
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Mapeo de respuesta del Servicio."));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Mapeo de respuesta del Servicio."));
                 var respuesta = new ListarProximosVencimientoPuntosMapeo(respuestaSTR);
                 respuesta.EvaluarRespuesta(response);
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin Mapeo de respuesta del Servicio."));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin Mapeo de respuesta del Servicio."));
                 // A non-OK result yields a connection-service event response that keeps only the
                 // bus operation result.
                 if (!respuesta.Exitoso)
@@ -79,15 +78,15 @@ namespace Fenberel.Wrapper.Negocio.BUS.ListarProximosVencimientoPuntos
             }
             catch (Exception ex)
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(ListarProximosVencimientoPuntosNegocio).Name}",TipoLog.ReglaNegocio), Serilog.Events.LogEventLevel.Error, ex);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(ListarProximosVencimientoPuntosNegocio).Name}",TipoLog.ReglaNegocio), Serilog.Events.LogEventLevel.Error, ex);
                 throw new Exception(ex.Message, ex);
             }
             finally
             {
                 // Executes on success and on failure alike; if the response constructor ran, the
                 // message id is always attached.
-                response.QUATEVOResultadoOperacion.MessageId = DataLogInterno.objLogueo.MessageId;
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.Traza));
+                if (DataLogInterno != null) response.QUATEVOResultadoOperacion.MessageId = DataLogInterno.objLogueo.MessageId;
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.Traza));
             }
             return response;
         }

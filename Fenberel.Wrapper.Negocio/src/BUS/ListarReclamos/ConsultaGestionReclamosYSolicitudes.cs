@@ -27,9 +27,8 @@ namespace Fenberel.Wrapper.Negocio.BUS.ListarReclamos
         }
 
         /// <summary>
-        /// Only this constructor sets DataLogInterno; ListarReclamosVigentes dereferences it before
-        /// its try block, so an instance built with the other constructor throws
-        /// NullReferenceException there.
+        /// Only this constructor sets DataLogInterno; with the other one ListarReclamosVigentes
+        /// writes no internal log.
         /// </summary>
         public ConsultaGestionReclamosYSolicitudes(ConfiguracionAmbiente configuracion, DataLogInterno _DataLogInterno)
         {
@@ -46,10 +45,10 @@ namespace Fenberel.Wrapper.Negocio.BUS.ListarReclamos
             XmlDocument respuestaSTR = new XmlDocument();
             var url = Ambiente.URL;
 
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.Traza));
+            DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.Traza));
             try
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Armado de Header"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Armado de Header"));
                 string st = Ambiente.Datosdeconfiguracion;
                 // The configured template must hold "{0}" for the serialized header and "{1}" for
                 // the person id; a placeholder left out is simply not filled, with no error
@@ -60,19 +59,19 @@ namespace Fenberel.Wrapper.Negocio.BUS.ListarReclamos
                 // envelope.
                 st = st.Replace("{1}", SecurityElement.Escape(IdPersona));
                 #endregion
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(st, TipoLog.Peticion));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(st, TipoLog.Peticion));
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin Armado de Header"));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin Armado de Header"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"));
                 respuestaSTR = base.Ejecutar(st);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(respuestaSTR.InnerXml, TipoLog.Respuesta));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(respuestaSTR.InnerXml, TipoLog.Respuesta));
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Mapeo de respuesta del Servicio."));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Mapeo de respuesta del Servicio."));
                 var respuesta = new ConsultaGestionReclamosYSolicitudesMapeo(respuestaSTR);
                 respuesta.EvaluarRespuesta(response);
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin Mapeo de respuesta del Servicio."));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin Mapeo de respuesta del Servicio."));
                 // On a non-OK result the partly mapped response is replaced with a
                 // connection-service event, keeping only the operation result from the bus.
                 if (!respuesta.Exitoso)
@@ -80,7 +79,7 @@ namespace Fenberel.Wrapper.Negocio.BUS.ListarReclamos
             }
             catch (Exception ex)
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(ConsultaGestionReclamosYSolicitudes).Name}",TipoLog.ReglaNegocio), Serilog.Events.LogEventLevel.Error, ex);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(ConsultaGestionReclamosYSolicitudes).Name}",TipoLog.ReglaNegocio), Serilog.Events.LogEventLevel.Error, ex);
                 // The rethrown exception copies the message and keeps the original as
                 // InnerException.
                 throw new Exception(ex.Message, ex);
@@ -89,8 +88,8 @@ namespace Fenberel.Wrapper.Negocio.BUS.ListarReclamos
             {
                 // Runs even when an exception is thrown, so the message id is stamped on every
                 // path.
-                response.QUATEVOResultadoOperacion.MessageId = DataLogInterno.objLogueo.MessageId;
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.Traza));
+                if (DataLogInterno != null) response.QUATEVOResultadoOperacion.MessageId = DataLogInterno.objLogueo.MessageId;
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.Traza));
             }
             return response;
         }

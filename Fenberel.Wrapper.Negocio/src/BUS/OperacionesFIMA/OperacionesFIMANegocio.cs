@@ -17,7 +17,8 @@ namespace Fenberel.Wrapper.Negocio.BUS.OperacionesFIMA
     public class OperacionesFIMANegocio : BUSBaseRepository
     {
         /// <summary>
-        /// Assigned only by the two-argument constructor; ObtenerTenenciaFIMA logs through it.
+        /// Assigned only by the two-argument constructor; without it ObtenerTenenciaFIMA logs
+        /// nothing.
         /// </summary>
         private DataLogInterno DataLogInterno;
 
@@ -50,12 +51,12 @@ namespace Fenberel.Wrapper.Negocio.BUS.OperacionesFIMA
             var listarOperacionesResponse = new ListarOperacionesResponse();
             var xmlDocument = new XmlDocument();
             var url = Ambiente.URL;
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.LogNegocioNegocio));
+            DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.LogNegocioNegocio));
            
             try
             {
                 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Armado de Header"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Armado de Header"));
                 var xmlRequest = Ambiente.Datosdeconfiguracion;
                 xmlRequest = xmlRequest.Replace("{0}", Misc.Serializar(header, "http://ws.bus.example/webservices/globales/encabezado/2_0_0", "_01"));
                 // Placeholders {1} to {4} take the client, fund and date range, each XML-escaped.
@@ -63,18 +64,18 @@ namespace Fenberel.Wrapper.Negocio.BUS.OperacionesFIMA
                 xmlRequest = xmlRequest.Replace("{2}", SecurityElement.Escape(request.IdFondo));
                 xmlRequest = xmlRequest.Replace("{3}", SecurityElement.Escape(request.FechaDesde));
                 xmlRequest = xmlRequest.Replace("{4}", SecurityElement.Escape(request.FechaHasta));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(xmlRequest, TipoLog.RequestNegocio));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin Armado de Header"));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(xmlRequest, TipoLog.RequestNegocio));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin Armado de Header"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"));
                 xmlDocument = Ejecutar(xmlRequest);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(xmlDocument.InnerXml, TipoLog.ResponseNegocio));
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Mapeo de respuesta del Servicio."));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(xmlDocument.InnerXml, TipoLog.ResponseNegocio));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Mapeo de respuesta del Servicio."));
                 var mapeo = new OperacionesFIMAMapeo(xmlDocument);
                 // Fills listarOperacionesResponse in place, so the mapped data and result fields
                 // are read back from this same object.
                 mapeo.EvaluarRespuesta(listarOperacionesResponse);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin Mapeo de respuesta del Servicio."));
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin Mapeo de respuesta del Servicio."));
                 if (!mapeo.Exitoso)
                 {
                     // On failure the response is rebuilt with a Servicio event, keeping only the
@@ -85,15 +86,15 @@ namespace Fenberel.Wrapper.Negocio.BUS.OperacionesFIMA
             }
             catch (Exception ex)
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(OperacionesFIMANegocio).Name}", TipoLog.ExceptionNegocio), LogEventLevel.Error, ex);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(OperacionesFIMANegocio).Name}", TipoLog.ExceptionNegocio), LogEventLevel.Error, ex);
                 throw new Exception(ex.Message, ex);
             }
             finally
             {
                 // Runs on every path so the MessageId of this log session always goes back to the
                 // caller.
-                listarOperacionesResponse.QUATEVOResultadoOperacion.MessageId = DataLogInterno.objLogueo.MessageId;
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.",TipoLog.LogNegocioNegocio));
+                if (DataLogInterno != null) listarOperacionesResponse.QUATEVOResultadoOperacion.MessageId = DataLogInterno.objLogueo.MessageId;
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.",TipoLog.LogNegocioNegocio));
             }
 
             return listarOperacionesResponse;

@@ -41,7 +41,7 @@ namespace Fenberel.Wrapper.Negocio.NVSM.Persona
         /// </summary>
         public ModificacionPersonaResponse ObtenerEntidadDesdeReplica(string idPersona, string tipoPersona, UsuarioCRM usuarioCRM)
         {
-            this.DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Inicio ObtenerEntidadDesdeReplica."), LogEventLevel.Information);
+            this.DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Inicio ObtenerEntidadDesdeReplica."), LogEventLevel.Information);
             ModificacionPersonaResponse response = new ModificacionPersonaResponse(tipoPersona);
             try
             {
@@ -88,15 +88,15 @@ namespace Fenberel.Wrapper.Negocio.NVSM.Persona
             }
             catch (Exception ex)
             {
-                this.DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(ModificacionPersonasNegocio).Name}", TipoLog.Error), LogEventLevel.Error, ex);
+                this.DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(ModificacionPersonasNegocio).Name}", TipoLog.Error), LogEventLevel.Error, ex);
                 // Rethrown with the same message. The finally block still stamps the message id
                 // and logs the end of the call.
                 throw new Exception(ex.Message, ex);
             }
             finally
             {
-                response.Resultado.MessageId = this.DataLogInterno.objLogueo.MessageId;
-                this.DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin ObtenerEntidadDesdeReplica."), LogEventLevel.Information);
+                if (DataLogInterno != null) response.Resultado.MessageId = this.DataLogInterno.objLogueo.MessageId;
+                this.DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin ObtenerEntidadDesdeReplica."), LogEventLevel.Information);
             }
 
             return response;
@@ -130,18 +130,18 @@ namespace Fenberel.Wrapper.Negocio.NVSM.Persona
                     .Replace("{2}", organizacionInterna.tipo)
                     .Replace("{3}", organizacionInterna.id);
 
-                this.DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.DatosEntrada), LogEventLevel.Information);
+                this.DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(url, TipoLog.DatosEntrada), LogEventLevel.Information);
                 #endregion
                 #region log-invocacion
-                this.DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Voy a ejecutar la invocación al servicio"), LogEventLevel.Information);
+                this.DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Voy a ejecutar la invocación al servicio"), LogEventLevel.Information);
                 string responseSrv = Ejecutar(idPersona, usuarioCRM.legajo, organizacionInterna.tipo, organizacionInterna.id);
-                this.DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Finalicé la invocación al servicio"), LogEventLevel.Information);
+                this.DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Finalicé la invocación al servicio"), LogEventLevel.Information);
                 #endregion
                 #region log-response
-                this.DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(responseSrv, TipoLog.DatosSalida), LogEventLevel.Information);
+                this.DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(responseSrv, TipoLog.DatosSalida), LogEventLevel.Information);
                 #endregion
                 #region log-deserealize-response
-                this.DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Voy a deserializar el response"), LogEventLevel.Information);
+                this.DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Voy a deserializar el response"), LogEventLevel.Information);
                 // Parsing and re-serializing the body normalizes its formatting before it is
                 // mapped. Invalid JSON throws here and is logged and rethrown below.
                 object responseObject = JsonConvert.DeserializeObject(responseSrv);
@@ -151,7 +151,7 @@ namespace Fenberel.Wrapper.Negocio.NVSM.Persona
             }
             catch (Exception ex)
             {
-                this.DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(ModificacionPersonasNegocio).Name}", TipoLog.Error), LogEventLevel.Error, ex);
+                this.DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(ModificacionPersonasNegocio).Name}", TipoLog.Error), LogEventLevel.Error, ex);
                 throw new Exception(ex.Message, ex);
             }
 
@@ -1159,7 +1159,7 @@ namespace Fenberel.Wrapper.Negocio.NVSM.Persona
             string url = Ambiente.URL;
 
             #region log-parameters
-            this.DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"{url}", TipoLog.DatosEntrada), LogEventLevel.Information);
+            this.DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"{url}", TipoLog.DatosEntrada), LogEventLevel.Information);
             #endregion
 
             try
@@ -1174,32 +1174,32 @@ namespace Fenberel.Wrapper.Negocio.NVSM.Persona
                 string requestA = CrearRequestANVSM(request, usuarioCRM, organizacionInterna);
 
                 #region log-url
-                this.DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(requestA, TipoLog.DatosEntradaOperaciones), LogEventLevel.Information);
+                this.DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(requestA, TipoLog.DatosEntradaOperaciones), LogEventLevel.Information);
                 #endregion
                 #region log-invocacion
-                this.DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Voy a ejecutar la invocación al servicio"), LogEventLevel.Information);
+                this.DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Voy a ejecutar la invocación al servicio"), LogEventLevel.Information);
                 string responseSrv = Ejecutar(requestA);
-                this.DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Finalicé la invocación al servicio"), LogEventLevel.Information);
+                this.DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Finalicé la invocación al servicio"), LogEventLevel.Information);
                 #endregion
                 #region log-response
-                this.DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(responseSrv, TipoLog.DatosSalida), LogEventLevel.Information);
+                this.DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(responseSrv, TipoLog.DatosSalida), LogEventLevel.Information);
                 #endregion
                 #region log-deserealize-response
-                this.DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Voy a deserializar el response"), LogEventLevel.Information);
+                this.DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Voy a deserializar el response"), LogEventLevel.Information);
                 #endregion
                 response = EvaluarRespuesta(responseSrv);
             }
             catch (Exception ex)
             {
-                this.DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(ModificacionPersonasNegocio).Name}", TipoLog.Error), LogEventLevel.Error, ex);
+                this.DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(ModificacionPersonasNegocio).Name}", TipoLog.Error), LogEventLevel.Error, ex);
                 throw new Exception(ex.Message, ex);
             }
             finally
             {
                 // The message id is copied in finally so that it is set on the path that returns;
                 // it ties the response to the log entries of this call.
-                response.messageId = this.DataLogInterno.objLogueo.MessageId;
-                this.DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.DatosEntrada), LogEventLevel.Information);
+                if (DataLogInterno != null) response.messageId = this.DataLogInterno.objLogueo.MessageId;
+                this.DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.DatosEntrada), LogEventLevel.Information);
             }
 
             return response;
@@ -1215,7 +1215,7 @@ namespace Fenberel.Wrapper.Negocio.NVSM.Persona
         private string CrearRequestANVSM(ModificacionPersonasRequest request, UsuarioCRM usuarioCRM, QUATEVOHeaderOrigenOrganizacionInterna organizacionInterna)
         {
             string response = string.Empty;
-            this.DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Inicio de Mapero de Request."), LogEventLevel.Information);
+            this.DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Inicio de Mapero de Request."), LogEventLevel.Information);
             try
             {
                 string seccion = request.Seccion;
@@ -1582,13 +1582,13 @@ namespace Fenberel.Wrapper.Negocio.NVSM.Persona
             }
             catch (Exception ex)
             {
-                this.DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(ModificacionPersonasNegocio).Name}", TipoLog.Error), LogEventLevel.Error, ex);
+                this.DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get($"Error en {typeof(ModificacionPersonasNegocio).Name}", TipoLog.Error), LogEventLevel.Error, ex);
                 // The exception is wrapped with the same message so that callers see the original
                 // text, with the inner exception kept for the stack trace.
                 throw new Exception(ex.Message, ex);
             }
             finally {
-                this.DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin de Mapero de Request."), LogEventLevel.Information);
+                this.DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin de Mapero de Request."), LogEventLevel.Information);
             }
             
             return response;
@@ -1656,17 +1656,17 @@ namespace Fenberel.Wrapper.Negocio.NVSM.Persona
             {
                 response.codigo = "500";
                 response.descripcion = "Internal Server Error";
-                response.messageId = this.DataLogInterno.objLogueo.MessageId;
+                if (DataLogInterno != null) response.messageId = this.DataLogInterno.objLogueo.MessageId;
                 response.valido = false;
-                this.DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Error 500-Internal Server Error, Servicio BUS no respondío correctamente."), LogEventLevel.Error);
+                this.DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Error 500-Internal Server Error, Servicio BUS no respondío correctamente."), LogEventLevel.Error);
             }
             else if (responseSrv.IndexOf("504 Gateway Time-out") > 0)
             {
                 response.codigo = "504";
                 response.descripcion = "Gateway Time-out";
-                response.messageId = this.DataLogInterno.objLogueo.MessageId;
+                if (DataLogInterno != null) response.messageId = this.DataLogInterno.objLogueo.MessageId;
                 response.valido = false;
-                this.DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Error 504-Gateway Time-out, Servicio Openshift está lento y no llegó a procesar respuesta y no respondío correctamente."), LogEventLevel.Error);
+                this.DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Error 504-Gateway Time-out, Servicio Openshift está lento y no llegó a procesar respuesta y no respondío correctamente."), LogEventLevel.Error);
 
             }
             else

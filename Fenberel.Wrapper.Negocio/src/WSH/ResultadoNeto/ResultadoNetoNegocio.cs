@@ -38,8 +38,8 @@ namespace Fenberel.Wrapper.Negocio.WSH.ResultadoNeto
         {
             this.Ambiente = configuracion;
             this.DataLogInterno = _DataLogInterno;
-            // Only this constructor sets DataLogInterno, and ObtenerResultadoNeto logs through it
-            // on its first line, so that method needs an instance built with this constructor.
+            // Only this constructor sets DataLogInterno; without it ObtenerResultadoNeto writes no
+            // internal log.
             DataLogInterno.Servicio = this.Ambiente.URL;
         }
 
@@ -58,11 +58,11 @@ namespace Fenberel.Wrapper.Negocio.WSH.ResultadoNeto
             string URLServer = this.Ambiente.URL;
             // The URL is logged before the try, so an error here reaches the caller without the
             // error log entry written in the catch.
-            DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(URLServer, TipoLog.Request));
+            DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(URLServer, TipoLog.Request));
 
             try
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Armado de Request"), Serilog.Events.LogEventLevel.Information);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Inicio Armado de Request"), Serilog.Events.LogEventLevel.Information);
                 string requestService = this.Ambiente.Datosdeconfiguracion;
 
                 // The configured request is a template whose {0}, {1} and {2} markers are replaced
@@ -72,14 +72,14 @@ namespace Fenberel.Wrapper.Negocio.WSH.ResultadoNeto
                 requestService = requestService.Replace("{1}", (anio == null ? "" : anio.ToString()));
                 requestService = requestService.Replace("{2}", (mes == null ? "" : mes.ToString()));
 
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(requestService, TipoLog.RequestMensaje), Serilog.Events.LogEventLevel.Information);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin Armado de Request"), Serilog.Events.LogEventLevel.Information);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(requestService, TipoLog.RequestMensaje), Serilog.Events.LogEventLevel.Information);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin Armado de Request"), Serilog.Events.LogEventLevel.Information);
 
                 #region NIVEL WSHOST
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"), Serilog.Events.LogEventLevel.Information);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Voy a ejecutar la invocación al servicio"), Serilog.Events.LogEventLevel.Information);
                 document = this.Ejecutar(requestService);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"), Serilog.Events.LogEventLevel.Information);
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(document.InnerXml, TipoLog.ResponseMensaje), Serilog.Events.LogEventLevel.Information);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Finalicé la invocación al servicio"), Serilog.Events.LogEventLevel.Information);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(document.InnerXml, TipoLog.ResponseMensaje), Serilog.Events.LogEventLevel.Information);
                 var mapper = new ResultadoNetoMapeo(document);
                 // EvaluarRespuesta fills the response object passed in, so this response is the
                 // one returned.
@@ -91,7 +91,7 @@ namespace Fenberel.Wrapper.Negocio.WSH.ResultadoNeto
             }
             catch (Exception ex)
             {
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get(String.Format("Error en {0}", typeof(ResultadoNetoNegocio).Name), TipoLog.ErrorGenerico), Serilog.Events.LogEventLevel.Error, ex);
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get(String.Format("Error en {0}", typeof(ResultadoNetoNegocio).Name), TipoLog.ErrorGenerico), Serilog.Events.LogEventLevel.Error, ex);
                 // The original exception is kept as the inner exception, so callers can still
                 // inspect it.
                 throw new Exception(ex.Message, ex);
@@ -100,8 +100,8 @@ namespace Fenberel.Wrapper.Negocio.WSH.ResultadoNeto
             {
                 // The finally block runs on errors too and stamps the log's message id on the
                 // response, so the response must never be null at this point.
-                response.Meta.messageId = DataLogInterno.objLogueo.MessageId;
-                DataLogInterno.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.Request));
+                if (DataLogInterno != null) response.Meta.messageId = DataLogInterno.objLogueo.MessageId;
+                DataLogInterno?.SetDataLog(DataLogInterno.objLogueo.Get("Fin reglas de Negocio del servicio.", TipoLog.Request));
             }
             return response;
         }
