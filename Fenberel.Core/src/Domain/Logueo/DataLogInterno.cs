@@ -252,70 +252,19 @@ namespace Fenberel.Core.Domain.Logueo
         }
 
         /// <summary>
-        /// Always writes an Error block with timing, user, host, request, stack and exception, then
-        /// closes the logger. For any level other than Error, a second block follows, opening and
-        /// closing at Information while its inner lines stay at Error.
+        /// Writes one block with timing, user, host, request, stack and exception, then closes the
+        /// logger. The block is written at Error for the Error level and at Information otherwise.
         /// </summary>
         public void Imprimir(LogEventLevel eventLevel)
         {
             if (this.ActiveLog)
             {
-                this.Logueo.Error(Environment.NewLine);
-                this.Logueo.Error("Inicio: " + this.Inicio.ToShortDateString() + " " + this.Inicio.ToShortTimeString());
-                this.Logueo.Error("Fin: " + DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString());
-
-                if (!string.IsNullOrEmpty(this.Legajo))
+                if (eventLevel == LogEventLevel.Error)
                 {
-                    this.Logueo.Error("Usuario: " + this.Legajo);
-                }
+                    this.Logueo.Error(Environment.NewLine);
+                    this.Logueo.Error("Inicio: " + this.Inicio.ToShortDateString() + " " + this.Inicio.ToShortTimeString());
+                    this.Logueo.Error("Fin: " + DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString());
 
-                if (!string.IsNullOrEmpty(this.IdHost))
-                {
-                    this.Logueo.Error("IdHost: " + this.IdHost);
-                }
-
-                if (!string.IsNullOrEmpty(this.ServicioToken))
-                {
-                    this.Logueo.Error("ServicioToken: " + this.ServicioToken);
-                }
-
-                if (!string.IsNullOrEmpty(this.Servicio))
-                {
-                    this.Logueo.Error("Servicio: " + this.Servicio);
-                }
-
-                if (!string.IsNullOrEmpty(this.Request))
-                {
-                    this.Logueo.Error("Request: " + this.Request);
-                }
-
-                if (this.Pila != null)
-                {
-                    foreach (var item in this.Pila)
-                    {
-                        this.Logueo.Error("Pila: " + item);
-                    }
-                }
-
-                // The Response line is written only when Request is non-empty. ServicioToken,
-                // Request and Error default to "N/A", so their lines appear even when unset.
-                if (!string.IsNullOrEmpty(this.Request))
-                {
-                    this.Logueo.Error("Response: " + this.Response);
-                }
-
-                if (!string.IsNullOrEmpty(this.Error))
-                {
-                    this.Logueo.Error("Exception: " + this.Error);
-                }
-
-                this.Logueo.Error("Fin");
-
-                if (eventLevel != LogEventLevel.Error)
-                {
-                    this.Logueo.Information(Environment.NewLine);
-                    this.Logueo.Information("Inicio: " + this.Inicio.ToShortDateString() + " " + this.Inicio.ToShortTimeString());
-                    this.Logueo.Information("Fin: " + DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString());
                     if (!string.IsNullOrEmpty(this.Legajo))
                     {
                         this.Logueo.Error("Usuario: " + this.Legajo);
@@ -324,6 +273,11 @@ namespace Fenberel.Core.Domain.Logueo
                     if (!string.IsNullOrEmpty(this.IdHost))
                     {
                         this.Logueo.Error("IdHost: " + this.IdHost);
+                    }
+
+                    if (!string.IsNullOrEmpty(this.ServicioToken))
+                    {
+                        this.Logueo.Error("ServicioToken: " + this.ServicioToken);
                     }
 
                     if (!string.IsNullOrEmpty(this.Servicio))
@@ -344,6 +298,8 @@ namespace Fenberel.Core.Domain.Logueo
                         }
                     }
 
+                    // The Response line is written only when Request is non-empty. ServicioToken,
+                    // Request and Error default to "N/A", so their lines appear even when unset.
                     if (!string.IsNullOrEmpty(this.Request))
                     {
                         this.Logueo.Error("Response: " + this.Response);
@@ -352,6 +308,51 @@ namespace Fenberel.Core.Domain.Logueo
                     if (!string.IsNullOrEmpty(this.Error))
                     {
                         this.Logueo.Error("Exception: " + this.Error);
+                    }
+
+                    this.Logueo.Error("Fin");
+                }
+                else
+                {
+                    this.Logueo.Information(Environment.NewLine);
+                    this.Logueo.Information("Inicio: " + this.Inicio.ToShortDateString() + " " + this.Inicio.ToShortTimeString());
+                    this.Logueo.Information("Fin: " + DateTime.Now.ToShortDateString() + " " + DateTime.Now.ToShortTimeString());
+                    if (!string.IsNullOrEmpty(this.Legajo))
+                    {
+                        this.Logueo.Information("Usuario: " + this.Legajo);
+                    }
+
+                    if (!string.IsNullOrEmpty(this.IdHost))
+                    {
+                        this.Logueo.Information("IdHost: " + this.IdHost);
+                    }
+
+                    if (!string.IsNullOrEmpty(this.Servicio))
+                    {
+                        this.Logueo.Information("Servicio: " + this.Servicio);
+                    }
+
+                    if (!string.IsNullOrEmpty(this.Request))
+                    {
+                        this.Logueo.Information("Request: " + this.Request);
+                    }
+
+                    if (this.Pila != null)
+                    {
+                        foreach (var item in this.Pila)
+                        {
+                            this.Logueo.Information("Pila: " + item);
+                        }
+                    }
+
+                    if (!string.IsNullOrEmpty(this.Request))
+                    {
+                        this.Logueo.Information("Response: " + this.Response);
+                    }
+
+                    if (!string.IsNullOrEmpty(this.Error))
+                    {
+                        this.Logueo.Information("Exception: " + this.Error);
                     }
 
                     this.Logueo.Information("Fin");
