@@ -137,31 +137,31 @@ namespace Fenberel.Services
 
         /// <summary>
         /// Only the exact, case-sensitive string "POST" selects POST, and any other value falls
-        /// back to GET. servicio is not used; the request always goes to Ambiente.URL.
+        /// back to GET. The request goes to servicio.
         /// </summary>
         public virtual string Ejecutar(string servicio, string body, string _metodo)
         {
             if (_metodo == "POST")
             {
-                return new RestAD(Ambiente.URL, Ambiente.esMock, Ambiente.Respuesta, Method.POST)
+                return new RestAD(servicio, Ambiente.esMock, Ambiente.Respuesta, Method.POST)
                 {
                     Authorization = Configuracion.Obtener("AuthorizationPom", string.Empty),
                     Encabezados =
                     {
                         { "id_channel", Configuracion.Obtener("id_channel", "sucursal") }
                     }
-                }.EnviarMensaje(Ambiente.URL, "", Method.POST, body);
+                }.EnviarMensaje(servicio, "", Method.POST, body);
             }
             else
             {
-                return new RestAD(Ambiente.URL, Ambiente.esMock, Ambiente.Respuesta, Method.GET)
+                return new RestAD(servicio, Ambiente.esMock, Ambiente.Respuesta, Method.GET)
                 {
                     Authorization = Configuracion.Obtener("AuthorizationPom", string.Empty),
                     Encabezados =
                     {
                         { "id_channel", Configuracion.Obtener("id_channel", "sucursal") }
                     }
-                }.EnviarMensaje(Ambiente.URL, "", Method.GET, body);
+                }.EnviarMensaje(servicio, "", Method.GET, body);
             }
         }
 
@@ -169,25 +169,25 @@ namespace Fenberel.Services
         {
             if (_metodo == "POST")
             {
-                return new RestAD(Ambiente.URL, Ambiente.esMock, Ambiente.Respuesta, Method.POST, _registry)
+                return new RestAD(servicio, Ambiente.esMock, Ambiente.Respuesta, Method.POST, _registry)
                 {
                     Authorization = Configuracion.Obtener("AuthorizationPom", string.Empty),
                     Encabezados =
                     {
                         { "id_channel", Configuracion.Obtener("id_channel", "sucursal") }
                     }
-                }.EnviarMensajeWithResiliencyPolicy(Ambiente.URL, "", Method.POST, body);
+                }.EnviarMensajeWithResiliencyPolicy(servicio, "", Method.POST, body);
             }
             else
             {
-                return new RestAD(Ambiente.URL, Ambiente.esMock, Ambiente.Respuesta, Method.GET, _registry)
+                return new RestAD(servicio, Ambiente.esMock, Ambiente.Respuesta, Method.GET, _registry)
                 {
                     Authorization = Configuracion.Obtener("AuthorizationPom", string.Empty),
                     Encabezados =
                     {
                         { "id_channel", Configuracion.Obtener("id_channel", "sucursal") }
                     }
-                }.EnviarMensajeWithResiliencyPolicy(Ambiente.URL, "", Method.GET, body);
+                }.EnviarMensajeWithResiliencyPolicy(servicio, "", Method.GET, body);
             }
         }
 
