@@ -511,7 +511,7 @@ namespace Fenberel.Wrapper.Negocio.CRM
                         evaluarClienteFisicaRequest.Datos.CanalVenta = new CanalVenta();
                         evaluarClienteFisicaRequest.Datos.CanalVenta.CodigoCanal = "SU";
                         evaluarClienteFisicaRequest.Datos.CanalVenta.PuntoVenta = string.Empty;
-                        evaluarClienteFisicaRequest.Datos.CanalVenta.NumeroSucursal = 999;
+                        evaluarClienteFisicaRequest.Datos.CanalVenta.NumeroSucursal = numeroSucursal;
 
                         foreach (var entidad in lstEntidades.Entities)
                         {
@@ -557,7 +557,7 @@ namespace Fenberel.Wrapper.Negocio.CRM
                         evaluarClienteJuridicaRequest.Datos.CanalVenta = new CanalVenta();
                         evaluarClienteJuridicaRequest.Datos.CanalVenta.CodigoCanal = "SU";
                         evaluarClienteJuridicaRequest.Datos.CanalVenta.PuntoVenta = string.Empty;
-                        evaluarClienteJuridicaRequest.Datos.CanalVenta.NumeroSucursal = 999;
+                        evaluarClienteJuridicaRequest.Datos.CanalVenta.NumeroSucursal = numeroSucursal;
                         foreach (var entidad in lstEntidades.Entities)
                         {
                             evaluarClienteJuridicaRequest.Datos.PersonaEvaluar = new PersonaEvaluarJuridica();
