@@ -8,6 +8,7 @@ namespace Fenberel.Wrapper.API
     {
         public void Configuration(IAppBuilder app)
         {
+            ConfigureAuth(app);
         }
     }
 }
